@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CoinsShopManager : MonoBehaviour {
+
+	/// <summary>
+	/// Start and Update are empty, so this component adds no behaviour.
+	/// </summary>
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}
