@@ -198,7 +198,7 @@ public class BuyRolePopup : BaseUI
         if (BuyRoleSuccess != null) {
             BuyRoleSuccess();
         } else {
-            DSKYScreenShotManager.Instance.TakeScreenShot(ShotType.NewHero, ResultSceneType.Default, GunViewController.Instance.CurrentWeapon.GunId);
+            DRAROLIXScreenShotManager.Instance.TakeScreenShot(ShotType.NewHero, ResultSceneType.Default, GunViewController.Instance.CurrentWeapon.GunId);
         }
         Intro.Instance.PlayGunBuyEffect();
         VoiceoverManager.Instance.Play("bought-ammo", false);

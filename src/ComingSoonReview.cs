@@ -1,4 +1,3 @@
-using galaxyAPI;
 using UnityEngine;
 using UnityEngine.UI;
 

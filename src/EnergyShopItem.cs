@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Newtonsoft.Json;
 
 public class EnergyShopItem : ShopItem {
 	private static string SWRVE_PURCHASE_KEY =

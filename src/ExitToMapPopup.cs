@@ -19,7 +19,7 @@ public class ExitToMapPopup : BaseUI
 	}
 
     /// <summary>
-    /// Leaves the run: players before the Ability launch state go back to the first-launch screen,
+    /// Leaves the run: players before the MissionComplete launch state go back to the first-launch screen,
     /// others to game over.
     /// </summary>
     private void ExitButtonClicked(GameObject go)
@@ -31,9 +31,9 @@ public class ExitToMapPopup : BaseUI
         if (SingletonMonoBehaviour<TutorialManager>.Instance.IsActive)
             SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = false;
 
-        // Relies on FirstLaunchStates being ordered; every state below Ability counts as still in
+        // Relies on FirstLaunchStates being ordered; every state below MissionComplete counts as still in
         // the first-launch flow.
-        if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState <FirstLaunchStates.Ability)
+        if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState <FirstLaunchStates.MissionComplete)
         {
             Debug.LogError("----------------FirstLaunchUI----------------");
             UIManager.Get(UIScreens.FirstLaunchUI).Open(true);

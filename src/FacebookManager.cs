@@ -3,6 +3,7 @@ using System;
 using Facebook.Unity;
 using System.Collections.Generic;
 using MiniJSON;
+using Newtonsoft.Json;
 
 public class FacebookManager : MonoBehaviour
 {

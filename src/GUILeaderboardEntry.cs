@@ -158,7 +158,7 @@ public class GUILeaderboardEntry : MonoBehaviour
 			challengeButton.enabled = false;
 			inviteBtn.gameObject.SetActive(false);
         }
-        else if (userObj.UserType == UserType.Facebook)
+        else if (userObj.UserType == UserType.GcFriend)
         {
             challengeButtonBgd.color = disabledBgdColor;
             challengeButtonShadow.SetActive(false);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
+[RequireComponent(typeof(MapShadersControl), typeof(GUIMapKeysController), typeof(MapNodeRewardControl))]
 public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsControllerNew>
 {
     //------------------------------------------------------
@@ -60,7 +61,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
     private bool isDebug;
 
     [SerializeField]
-    private List<NodeTypes> nodeTypes;
+    private List<NodeTypes> nodeTypes = new List<NodeTypes> { global::NodeTypes.Racks, global::NodeTypes.Forest, global::NodeTypes.City, global::NodeTypes.Desert, global::NodeTypes.Snow };
 
     [SerializeField]
     private List<GameObject> nodePrefabLinks;
@@ -69,7 +70,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
     private MapNodeAnimatedChange nodeAnimatedPrefabLinks;
 
     [SerializeField]
-    private List<NodeTypes> zonesType;
+    private List<NodeTypes> zonesType = new List<NodeTypes> { global::NodeTypes.Racks, global::NodeTypes.Forest, global::NodeTypes.City, global::NodeTypes.Desert, global::NodeTypes.Snow };
 
     private List<bool> collectedRewards;
 
@@ -1013,7 +1014,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
         return zoneControllers[zone - 1].ZoneEntries.Count < prevZoneMaxLevel;
     }
 
-    public void ShowDecor(bool show, System.Action onComplete)
+    public void ShowDecor(bool show, System.Action onComplete = null)
     {
         // Asking for the state the map is already in only runs the callback.
         if (IsMapActive == show)
@@ -1410,7 +1411,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
         }
     }
 
-    public static void OnMapStuffPositionChangeEvent()
+    public void OnMapStuffPositionChangeEvent()
     {
         if (OnMapStuffPositionChange != null)
         {

@@ -37,7 +37,7 @@ public class GUIOfferTimer : MonoBehaviour
 
 	void OnEnable ()
 	{
-        if (SingletonMonoBehaviour<OfferManager>.Instance.GiftOffer.CurrentState == Offer.eState.Taken)
+        if (SingletonMonoBehaviour<OfferManager>.Instance.GiftOffer.CurrentState == OfferState.Timer)
         {
             timer2.text = null;
         }

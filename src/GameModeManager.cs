@@ -9,7 +9,7 @@ public class GameModeManager:MonoBehaviour {
 		
 	}
 
-	public enum GameMode {mark, challenge, endless}
+	public enum GameMode {mark, challenge, endless, story = mark}
 	public GameMode gameMode = GameMode.mark;
 
 	public static GameModeManager Instance

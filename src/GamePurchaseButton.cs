@@ -238,7 +238,7 @@ public class GamePurchaseButton : MonoBehaviour
 			break;
 		}
 		// Before first launch is completed every offer is given free and no payment is attempted.
-		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState < FirstLaunchStates.Completed)
+		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState < FirstLaunchStates.FullyComplete)
 		{
 			shopItem.GetForFree();
 			this.IsButtonActive = false;
@@ -325,7 +325,7 @@ public class GamePurchaseButton : MonoBehaviour
 				// again.
 				this.currentButtonTimeout = inGamePurchaseInfo.Timeout;
 				this.currentPurchaseType = type;
-				if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState < FirstLaunchStates.Completed)
+				if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState < FirstLaunchStates.FullyComplete)
 				{
 					this.price.IsIconHidden = true;
 					this.price.SetPrice("gui.shopitem.hints.free", false);

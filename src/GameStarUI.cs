@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
-using com.lorribex.framework;
 
 public class GameStarUI : BaseUI
 {

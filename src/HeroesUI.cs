@@ -5,7 +5,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using UnityExtensions;
 
 /// <summary>
 /// Plays a short floating-text effect over a button: slides the root, fades the text and fades the

@@ -2,9 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using com.google.zxing;
-using com.google.zxing.qrcode;
-using com.google.zxing.common;
 using UnityEngine;
 
 #if UNITY_ANDROID || UNITY_IPHONE || UNITY_STANDALONE_WIN || UNITY_EDITOR
@@ -266,7 +263,7 @@ public class LLParseManagerOURS
             }
 
             // ***** FB 
-            CustomPlayerPrefs.SetString("FBAccessToken", AccessToken.CurrentAccessToken.TokenString);
+            CustomPlayerPrefs.SetString("FBAccessToken", Facebook.Unity.AccessToken.CurrentAccessToken.TokenString);
             CustomPlayerPrefs.SetString("FBAccessTokenExpiresAt", DateTime.Now.AddDays(1).ToString());
 
             CustomPlayerPrefs.SetString(FACEBOOK_ID, PlatformId);

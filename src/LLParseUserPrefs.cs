@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using Newtonsoft.Json;
 
 public class LLParseUserPrefs : LLParseObject
 {

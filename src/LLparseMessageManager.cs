@@ -34,7 +34,7 @@ public class LLparseMessageManager
     bool isStart = true;
     //接收的数据
     public List<RewardItem> rewardItemData = new List<RewardItem>();
-    string str = "{\"code\":200,\"msg\":\"success\",\"data\":{\"list\":[{\"id\":\"1\",\"title\":\"11111\", \"content\":{\"nick\":\"&%Name&\",\"head\":\"\",\"topScore\":\"500\",\"availableNode\":\"0\"},\"type\":\"1\",\"award\":\"&%Num&\",\"awardContent\":{\"1001\":\"20\"\"2001\":\"1\"},\"endTime\":\"1489967445\",\"startTime\":\"1467967445\"}]}}";
+    string str = "{\"code\":200,\"msg\":\"success\",\"data\":{\"list\":[{\"id\":\"1\",\"title\":\"11111\", \"content\":{\"nick\":\"&%Name&\",\"head\":\"\",\"topScore\":\"500\",\"availableNode\":\"0\"},\"type\":\"1\",\"award\":\"&%Num&\",\"awardContent\":{\"1001\":\"20\",\"2001\":\"1\"},\"endTime\":\"1489967445\",\"startTime\":\"1467967445\"}]}}";
     
     public void UpdateMessage(string id)
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI.Extensions;
-using SimpleJsonV45;
 
 // 客户端的主界面
 public class MainMenuWeaponSwitchControl: MonoBehaviour

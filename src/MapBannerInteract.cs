@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Newtonsoft.Json;
 
 public class MapBannerInteract : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using Facebook.Unity;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using System;
-using TinyTeam.Debuger;
 using UnityEngine.UI;
 public class MapUI : BaseUI
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using DeviceParameterExtended;
 
 /// <summary>
 /// Inbox row carrying a claimable reward; claiming it can grant the Rambo hero for free.

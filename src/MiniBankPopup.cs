@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DeviceParameterExtended;
 using System;
 using UnityEngine.UI;
 

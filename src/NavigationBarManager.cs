@@ -80,6 +80,7 @@ public class NavigationBarManager : BaseUI
         UIEventListener.Get(addCoins).onClick += OnAddCoins;
         UIEventListener.Get(addDiamond).onClick += OnAddDiamond;
         UIEventListener.Get(addEnergy).onClick += OnAddEnergy;
+        OnClose += bar => bar.gameObject.SetActive(false);
     }
 
     void OnAddEnergy(GameObject go)

@@ -71,7 +71,7 @@ public class NewOfferButton : MonoBehaviour
                 DlogManager.DlogGameEvent(string.Format("{0}.{1}", DlogManager.PLAY_NUMBER, DlogManager.CurrentDate));
 
                 float waitTime = 0f;
-                SingletonMonoBehaviour<DSKYScreenShotManager>.Instance.StartGame();
+                SingletonMonoBehaviour<DRAROLIXScreenShotManager>.Instance.StartGame();
                 // Energy is deducted before the delay, so the charge stands even if the delayed
                 // restart never runs.
                 SingletonMonoBehaviour<EnergyManager>.Instance.SubEnergyAmount(SingletonMonoBehaviour<EnergyManager>.Instance.EnergyAmountForPlay);

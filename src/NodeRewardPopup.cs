@@ -1,4 +1,3 @@
-using DeviceParameterExtended;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -131,7 +130,7 @@ public class NodeRewardPopup : BaseUI
 			CustomReward.CollectReward();
 		} else
 		{
-			SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.CollectReward(node: this.CurrentNode,reward: this.CurrentReward);
+			SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.CollectReward(rewardNodePosition: this.CurrentNode,reward: this.CurrentReward);
 			SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.IsTimeToCollectReward = false;
 		}
 

@@ -135,7 +135,7 @@ public class PreGameBoosterPrice : MonoBehaviour
         {
             title.text = LocalisationManager.Instance.GetTextByKey(HEADSTART_TITLE_KEY);
         }
-        else if (boosterType == BoosterType.Ammo)
+        else if (boosterType == BoosterType.AmmoBonus)
         {
             // %tag_target% becomes the shot count for the current weapon's ammo booster upgrade
             // level.

@@ -54,7 +54,7 @@ public class PriceDataInGame : PriceData
         }
         else 
         {
-            UIManager.Get (isGemsCurrency ? UIScreens.BuyGems : UIScreens.BuyCoins).Open (true);
+            UIManager.Get (isGemsCurrency ? UIScreens.GemsUI : UIScreens.CoinsUI).Open (true);
             reuslt = false;
         }
 

@@ -1,6 +1,4 @@
 using System;
-using DialogType = UIManager.DialogType;
-using DialogMood = UIManager.DialogMood;
 using UnityEngine;
 using System.Linq;
 
@@ -1289,5 +1287,9 @@ public enum FirstLaunchStates
 	GunExplained,
 	ShopShowed,
 	MissionComplete,
+	ShowMap,
+	MapOpened,
+	MapFirstHint,
+	MapSecondHint,
 	FullyComplete
 }

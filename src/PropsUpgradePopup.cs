@@ -1,4 +1,3 @@
-using DeviceParameterExtended;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -25,6 +25,7 @@ public class QuestionnaireUI : BaseUI {
         base.Open (isClosePreScreen);
         IsCanSend = true;
         LLParseManagerOURS.FeedImproperString+=FeedImproperString;
+        QuestionnaireManager.Instance.LoadQuestions(this);
     }
 
     private void Start () {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using GameTouches;
-using Norvitro.GameServices;
 
 /// <summary>
 /// Gift-code popup: closes itself, sends the typed code to ShopManager, and shows a success or

@@ -603,7 +603,7 @@ public class SecondChancePopup : BaseUI
 			if (UIManager.Instance.CurrentScreen != null) {
 				DlogManager.CurrentSceneName = UIManager.Instance.CurrentScreen.ID.ToString();
 			}
-			if (saveMeItem.InGameCurrencyType == GameItemCurrencyType.SoftCurrency) {
+			if (saveMeItem.InGameCurrencyType == InGameCurrencyType.Coins) {
 				DlogManager.DlogMoneyFlow (DlogManager.MoneyType.Coins, saveMeItem.Price, SingletonMonoBehaviour<Profile> .Instance.Coins, 1,(int)DlogRoom.Resurrect, DlogManager.CurrentSceneName);
 			} else {
 				DlogManager.DlogMoneyFlow (DlogManager.MoneyType.Gems, saveMeItem.Price, SingletonMonoBehaviour<Profile> .Instance.Gems, 1, (int)DlogRoom.Resurrect, DlogManager.CurrentSceneName);

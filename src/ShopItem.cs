@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using TinyTeam.Debuger;
-using BX;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -202,7 +200,7 @@ public class ShopItem : MonoBehaviour
             else
             {
                 // The popup gets the shortfall, not the full price.
-                UI.UIManager.Instance.ShowNoCoinsPopup((int)this.DiscountedPrice - SingletonMonoBehaviour<Profile>.Instance.TotalCoins, this);
+                UIManager.Instance.ShowNoCoinsPopup((int)this.DiscountedPrice - SingletonMonoBehaviour<Profile>.Instance.TotalCoins, this);
             }             
         }
         else if (this.InGameCurrencyType == InGameCurrencyType.Gems)
@@ -216,7 +214,7 @@ public class ShopItem : MonoBehaviour
             }
             else
             {
-                UI.UIManager.Instance.ShowNoGemsPopup((int)this.DiscountedPrice - SingletonMonoBehaviour<Profile>.Instance.Gems, this);
+                UIManager.Instance.ShowNoGemsPopup((int)this.DiscountedPrice - SingletonMonoBehaviour<Profile>.Instance.Gems, this);
             }
         }
         else

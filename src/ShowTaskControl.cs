@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using SimpleJsonV45;
-using ClickerHeroes;
 using UnityEngine;
 using UnityEngine.UI;
-using Spine.Unity;
 
 public class ShowTaskControl : MonoBehaviour
 {

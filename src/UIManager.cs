@@ -674,7 +674,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	private  IEnumerator TryShowStartScreen()
 	{
-		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState >= Profile.FirstLaunchStates.InProcess)
+		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState >= FirstLaunchStates.NodeLaunched)
 		{
 			SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.ShowDecor(true, null);
 		}
@@ -684,7 +684,7 @@ public class UIManager : MonoBehaviour
 			yield return null;
 		}
 
-		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState >= Profile.FirstLaunchStates.Completed)
+		if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState >= FirstLaunchStates.MissionComplete)
 		{
 			Get(UIScreens.MapUI).Open(false);
 		}
@@ -835,7 +835,7 @@ public class UIManager : MonoBehaviour
 
 	public UIScreens PauseScreens()
 	{
-		return OnLineSetting.instance.DaillyState ? (GameModeManager.Instance.gameMode == GameModeManager.GameMode.endless ? UIScreens.EndlessModePausePopup : UIScreens.ChallgePausePopup) : UIScreens.DaillyPausePopup;
+		return OnLineSetting.instance.DaillyState ? (GameModeManager.Instance.gameMode == GameModeManager.GameMode.endless ? UIScreens.PausePopup : UIScreens.ChallgePausePopup) : UIScreens.DaillyPausePopup;
 	}
 
 	public bool HasPause(UIScreens uid)

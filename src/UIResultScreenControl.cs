@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.skynet.android.payment;
-using Scopely;
 
 public class UIResultScreenControl : BaseUI
 {

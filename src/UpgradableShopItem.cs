@@ -1,4 +1,5 @@
 using UnityEngine;
+using Newtonsoft.Json;
 
 [System.Serializable]
 public class UpgradePrice {

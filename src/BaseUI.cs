@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of every screen and popup that UIManager opens. Opening goes through UIManager.MoveFront,
+/// which puts the current window on the back-stack (closing it when asked) and makes this one
+/// current; Close reopens the window under this one.
+/// </summary>
+public abstract class BaseUI : MonoBehaviour
+{
+	/// <summary>
+	/// The screens that show the navigation bar, with the localisation key of the bar's title, as
+	/// lines "screen,titleKey".
+	/// </summary>
+	private const string NAVIGATION_BAR_SCREENS_PATH = "UI/NavigationBarScreens";
+
+	private static Dictionary<UIScreens, string> navigationBarTitles;
+
+	public UIScreens ID;
+
+	public Action<BaseUI> OnOpen;
+	public Action<BaseUI> OnClose;
+
+	public bool IsShow
+	{
+		get { return gameObject.activeSelf; }
+	}
+
+	public bool showNavigationBar
+	{
+		get { return NavigationBarTitles.ContainsKey(ID); }
+	}
+
+	private static Dictionary<UIScreens, string> NavigationBarTitles
+	{
+		get
+		{
+			if (navigationBarTitles == null)
+			{
+				navigationBarTitles = new Dictionary<UIScreens, string>();
+				var table = Resources.Load<TextAsset>(NAVIGATION_BAR_SCREENS_PATH);
+				foreach (var line in table.text.Split('\n'))
+				{
+					string[] fields = CSVReader.SplitCsvLine(line);
+					UIScreens screen;
+					if (fields.Length == 2 && Enum.TryParse(fields[0], out screen))
+					{
+						navigationBarTitles[screen] = fields[1];
+					}
+				}
+			}
+			return navigationBarTitles;
+		}
+	}
+
+	public virtual void Open(bool isClosePreScreen = false)
+	{
+		UIManager.Instance.MoveFront(this, isClosePreScreen);
+		gameObject.SetActive(true);
+		UpdateUI();
+		if (OnOpen != null)
+		{
+			OnOpen(this);
+		}
+	}
+
+	public virtual void Close()
+	{
+		UIManager.Instance.OpenPreScreen();
+	}
+
+	/// <summary>
+	/// Hides this window; with isSetCurrent the window under it becomes current again without being
+	/// reopened.
+	/// </summary>
+	public virtual void CloseAndNoOpenPreWind(bool isSetCurrent = true)
+	{
+		gameObject.SetActive(false);
+		UIManager.Remove(this);
+		if (isSetCurrent)
+		{
+			UIManager.Instance.CurrentScreen = UIManager.Instance.GetPreWindow();
+		}
+		if (OnClose != null)
+		{
+			OnClose(this);
+		}
+	}
+
+	public abstract void UpdateUI();
+
+	public virtual void OnEnable()
+	{
+	}
+
+	public virtual void OnDisable()
+	{
+	}
+
+	public virtual string GetNavigationbarTitle()
+	{
+		string titleKey;
+		NavigationBarTitles.TryGetValue(ID, out titleKey);
+		return LocalisationManager.Instance.GetTextByKey(titleKey);
+	}
+}

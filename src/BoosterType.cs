@@ -1,0 +1,9 @@
+public enum BoosterType
+{
+	None,
+	Headstart,
+	BonusMultiplier,
+	AmmoBonus,
+	Energy,
+	Heroes_RamBo
+}

@@ -1,0 +1,6 @@
+public enum DailyRewardType
+{
+	Coins,
+	Gems,
+	EnergyBooster
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Groups of debug messages.
+/// </summary>
+public enum DebugGroup
+{
+	All,
+	Purchases,
+	Social,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Where a currency flow logged through DlogManager happened.
+/// </summary>
+public enum DlogRoom
+{
+	Resurrect,
+}

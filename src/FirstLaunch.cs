@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The first launch screen: its play button starts the tutorial run, free of energy, and the
+/// screen stays on during the run with the tutorial hints over it.
+/// </summary>
+public class FirstLaunch : BaseUI
+{
+	/// <summary>
+	/// First-launch step from which the run's level has started.
+	/// </summary>
+	public const FirstLaunchStates LevelStarted = FirstLaunchStates.NodeLaunched;
+
+	[SerializeField]
+	private Button playButton;
+
+	[SerializeField]
+	private TutorialHudManager tutorialHud;
+
+	private void Start()
+	{
+		playButton.onClick.AddListener(Play);
+	}
+
+	public override void Open(bool isClosePreScreen = false)
+	{
+		base.Open(isClosePreScreen);
+		playButton.gameObject.SetActive(true);
+	}
+
+	private void Play()
+	{
+		playButton.gameObject.SetActive(false);
+
+		Profile profile = SingletonMonoBehaviour<Profile>.Instance;
+		if (profile.FirstLaunchState < LevelStarted)
+		{
+			profile.FirstLaunchState = LevelStarted;
+		}
+
+		GameModeManager.Instance.gameMode = GameModeManager.GameMode.mark;
+		SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = !profile.IsTutorialCompleted;
+		FirstLaunchSpawner.StartFirstLaunch();
+		SingletonMonoBehaviour<GameStateMachine>.Instance.Restart();
+	}
+
+	public override void UpdateUI()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A bouncing pointer or highlight, shown and hidden as a control.
+/// </summary>
+public class GUIBounceControl : GUIControl
+{
+}

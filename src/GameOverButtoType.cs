@@ -1,0 +1,9 @@
+public enum GameOverButtoType
+{
+	NONE,
+	EVENT_OK,
+	EVENT_REPLAY,
+	EVENT_SHARE,
+	EVENT_HERO,
+	EVENT_VIDEO
+}

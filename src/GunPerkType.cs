@@ -1,0 +1,13 @@
+/// <summary>
+/// What a gun perk adds.
+/// </summary>
+public enum GunPerkType
+{
+	MaxAmmo,
+	AmmoPickUp,
+	NoReload,
+	CoinsIncreaser,
+	TreasureChestCoins,
+	BulletJumps,
+	BulletJumpRange
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Whether a gun is offered at its sale price.
+/// </summary>
+public enum GunSaleState
+{
+	NoneSale,
+	SimpleSale,
+	SuperSale
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The tuned parameters of a gun.
+/// </summary>
+public enum GunsParamsEnum
+{
+	MaxAmmoCount,
+	ShootDistance,
+	BoosterUpgradeCount
+}

@@ -1,0 +1,6 @@
+public interface IPriceComponent
+{
+	InGameCurrencyType Currency { get; }
+
+	int CurrencyAmoount { get; }
+}

@@ -1,0 +1,5 @@
+public enum InGameMessageType
+{
+	Achievement,
+	DailyBonus
+}

@@ -1,0 +1,8 @@
+public enum InGamePurchaseType
+{
+	None,
+	Ammo,
+	Airstrike,
+	GoldenRush,
+	Magnet
+}

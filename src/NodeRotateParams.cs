@@ -1,0 +1,5 @@
+public enum NodeRotateParams
+{
+	Vertical,
+	Horizontal
+}

@@ -1,0 +1,5 @@
+public enum OfferEventType
+{
+	Video,
+	Invite
+}

@@ -1,0 +1,9 @@
+public enum OfferType
+{
+	Gift,
+	Advertisement,
+	FacebookLogin,
+	FacebookInvite,
+	OutfitTest,
+	OutfitSupperBuy
+}

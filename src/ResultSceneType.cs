@@ -1,0 +1,7 @@
+public enum ResultSceneType
+{
+	Default,
+	BearDeath,
+	HelicopterDeath,
+	MonsterTruckDeath
+}

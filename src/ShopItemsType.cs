@@ -1,0 +1,6 @@
+public enum ShopItemsType
+{
+	Coins,
+	Gems,
+	Energy
+}

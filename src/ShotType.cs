@@ -1,0 +1,8 @@
+public enum ShotType
+{
+	RunComplete,
+	ChallengeWon,
+	MonsterDeath,
+	HelicopterDeath,
+	NewHero
+}

@@ -1,0 +1,8 @@
+public enum TutorialHintType
+{
+	Jump,
+	Slide,
+	StrafeLeft,
+	StrafeRight,
+	Shoot
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Screens of the older GUI.
+/// </summary>
+public enum UIScreenIDEnum
+{
+	None,
+	Map,
+	Store,
+	PauseMenu,
+	GameOver,
+	GiftReward,
+}

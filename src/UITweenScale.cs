@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UITweenScale : UITween
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void OnUpdate(float factor)
+	{
+		transform.localScale = Vector3.Lerp(from, to, factor);
+	}
+}

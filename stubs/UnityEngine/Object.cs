@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine (UnityEngine.Object): Unity's null rule, names, Instantiate, Destroy, Find.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		private static int nextId = 1;
+		internal int instanceId = nextId++;
+		internal string m_name = "";
+		internal bool destroyed;
+
+		public string name
+		{
+			get { var c = this as Component; return (object)c != null && (object)c.m_gameObject != null ? c.m_gameObject.m_name : m_name; }
+			set { var c = this as Component; if ((object)c != null && (object)c.m_gameObject != null) c.m_gameObject.m_name = value; else m_name = value; }
+		}
+
+		public int GetInstanceID() { return instanceId; }
+
+		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
+
+		public override bool Equals(object other) { if (other != null && !(other is Object)) return false; return this == (Object)other; }
+
+		public override int GetHashCode() { return instanceId; }
+
+		private static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.instanceId = nextId++; o.destroyed = false; return o; }
+
+		// Instantiate
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, true, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Instantiate(original, parent, true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+
+		// Destroy
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			var go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.dontDestroy = true;
+		}
+
+		// Find
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (var o in Engine.FindLive(type)) return o;
+			return null;
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object { var l = new List<T>(); foreach (var o in Engine.FindLive(typeof(T))) l.Add((T)o); return l.ToArray(); }
+		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindLive(type)).ToArray(); }
+	}
+}
