@@ -32,6 +32,7 @@ public class GameHost
 			Engine.Hosts[pair.Key] = pair.Value;
 		}
 		Scenes.Register();
+		Prefabs.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 		WaitFor(() => CurrentScreen() != null, MaxSecondsToFirstScreen);
 		Engine.RunFor(1f);
