@@ -97,22 +97,32 @@ public class GameHost
 	{
 		foreach (var go in Candidates(name))
 		{
-			var button = go.GetComponent<Button>();
-			if (button != null && button.enabled)
+			// As the event systems do: a disabled or non-interactable button ignores the tap, NGUI sends OnClick, and an
+			// exception in a handler is logged.
+			try
 			{
-				button.onClick.Invoke();
-				return true;
+				var button = go.GetComponent<Button>();
+				if (button != null)
+				{
+					button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+					return true;
+				}
+				var listener = go.GetComponent<UIEventListener>();
+				if (listener != null && listener.onClick != null)
+				{
+					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					return true;
+				}
+				var item = go.GetComponent<tk2dUIItem>();
+				if (item != null)
+				{
+					item.SimulateClick();
+					return true;
+				}
 			}
-			var listener = go.GetComponent<UIEventListener>();
-			if (listener != null && listener.onClick != null)
+			catch (Exception e)
 			{
-				listener.onClick(go);
-				return true;
-			}
-			var item = go.GetComponent<tk2dUIItem>();
-			if (item != null)
-			{
-				item.SimulateClick();
+				Debug.LogException(e);
 				return true;
 			}
 		}
@@ -127,6 +137,7 @@ public class GameHost
 			if (field != null)
 			{
 				field.text = text;
+				field.OnSubmit(null);
 				return true;
 			}
 		}

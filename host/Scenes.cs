@@ -1,6 +1,7 @@
 // The start: the game's scenes as the engine's scene files would create them (root objects with the game's real classes
 // and the serialized values the scenes set). Scene ids and names follow SceneLoadingManager.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -19,23 +20,53 @@ public static class Scenes
 			Create<MainLoaderUI>("Loader/MainLoaderUI");
 		});
 		Engine.RegisterScene(4, MainSceneName, BuildMain);
+		Engine.RegisterScene(5, "Map", () => Create<MapRoot>("MapRoot"));
 	}
 
 	private static void BuildMain()
 	{
-		var ui = Create<UIManager>("UIManager");
+		// UIManager: a canvas with the UI camera (GUINodeInfo under it), the navigation bar, touch button, lock panel and
+		// shield (both hidden); the rest of its references as blank children.
+		var uiObject = new GameObject("UIManager", typeof(RectTransform));
+		uiObject.SetActive(false);
+		var ui = uiObject.AddComponent<UIManager>();
 		var uiCamera = new GameObject("UICamera", typeof(Camera));
 		uiCamera.transform.SetParent(ui.transform, false);
 		new GameObject("GUINodeInfo").transform.SetParent(uiCamera.transform, false);
 		Set(ui, "uiCamera", uiCamera.GetComponent<Camera>());
-		Engine.FillSerializedReferences(ui.gameObject);
+		Engine.FillSerializedReferences(uiObject);
+		ui.lockPlanel.SetActive(false);
+		Get<GameObject>(ui, "ShieldUIPopus").SetActive(false);
+		uiObject.SetActive(true);
+
+		// The map controller with its node prefabs: opened, closed, first opened.
+		var map = Create<GUIMapLevelsControllerNew>("GUIMapLevelsControllerNew");
+		Set(map, "nodePrefabLinks", new List<GameObject> { Resources.Load<GameObject>(Prefabs.OpenedNode), Resources.Load<GameObject>(Prefabs.ClosedNode), Resources.Load<GameObject>(Prefabs.FirstOpenedNode) });
+		// It also carries the reward models the map and the reward popup show.
+		map.gameObject.AddComponent<MapNodeRewardControl>();
+		Engine.FillSerializedReferences(map.gameObject);
+
+		// The run: its level (spawners and chunk blocks), the game camera's rig with its Animator, and the epic titles with
+		// the countdown that resumes a paused run.
+		PrefabData.Create<GameLayerController>(null, "Level/GameLayer");
+		Create<ThirdPersonCameraControl>("ThirdPersonCameraControl").gameObject.AddComponent<Animator>();
+		var titles = new GameObject("EpicTitlesContainer");
+		titles.SetActive(false);
+		titles.AddComponent<EpicTitlesContainer>();
+		var countdown = new GameObject("RunShootDestroy").AddComponent<GUIEpicTimerSequence>();
+		countdown.transform.SetParent(titles.transform, false);
+		typeof(GUIEpicSequence).GetField("epicTitleId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(countdown, EpicTitleId.RunShootDestroy);
+		var splash = new GameObject("splash").AddComponent<GUIEpicTimerSplash>();
+		splash.transform.SetParent(countdown.transform, false);
+		Set(countdown, "sequence", new[] { new EpicTimerInfo { root = splash.gameObject, epicTimerSplash = splash } });
+		Engine.FillSerializedReferences(titles);
+		titles.SetActive(true);
 
 		var loader = new GameObject("GameLoader");
 		loader.SetActive(false);
 		var gameLoader = loader.AddComponent<GameLoader>();
-		Get<System.Collections.Generic.List<GameObject>>(gameLoader, "managers").Add(Resources.Load<GameObject>("Profile"));
-		var splash = Resources.Load<GameObject>("SplashLoader");
-		Get<System.Collections.Generic.List<GameObject>>(gameLoader, "sceneComponents").Add(splash);
+		Get<List<GameObject>>(gameLoader, "managers").Add(Resources.Load<GameObject>("Profile"));
+		Get<List<GameObject>>(gameLoader, "sceneComponents").Add(Resources.Load<GameObject>("SplashLoader"));
 		loader.SetActive(true);
 	}
 

@@ -198,7 +198,8 @@ public class Actor : SingletonMonoBehaviour<Actor>
 	}
 
 	/// <summary>
-	/// Loads the current gun's hero and puts the runner at the start.
+	/// Starts the world's mover (GameManager), loads the current gun's hero and puts the runner at
+	/// the start.
 	/// </summary>
 	public void Initialize()
 	{

@@ -54,11 +54,15 @@ public abstract class BaseUI : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The window is shown and updated before MoveFront puts the one it replaces on the back-stack, so that a window
+	/// whose update resets the stack (the map) still leaves that entry for OpenPreScreen's RemoveAtStack.
+	/// </summary>
 	public virtual void Open(bool isClosePreScreen = false)
 	{
-		UIManager.Instance.MoveFront(this, isClosePreScreen);
 		gameObject.SetActive(true);
 		UpdateUI();
+		UIManager.Instance.MoveFront(this, isClosePreScreen);
 		if (OnOpen != null)
 		{
 			OnOpen(this);

@@ -19,11 +19,11 @@ public class EnergyTimer : MonoBehaviour
 	private float lastCallDownTime = float.MinValue;
 
 	/// <summary>
-	/// Game time since this session began, placed on the UTC clock.
+	/// Real time since this session began (paused or not), placed on the UTC clock.
 	/// </summary>
 	private DateTime Now
 	{
-		get { return sessionStart.AddSeconds(Time.time); }
+		get { return sessionStart.AddSeconds(Time.realtimeSinceStartup); }
 	}
 
 	private EnergyManager Manager
@@ -49,7 +49,7 @@ public class EnergyTimer : MonoBehaviour
 
 	private void Awake()
 	{
-		sessionStart = DateTime.UtcNow.AddSeconds(-Time.time);
+		sessionStart = DateTime.UtcNow.AddSeconds(-Time.realtimeSinceStartup);
 	}
 
 	private void Update()

@@ -15,8 +15,6 @@ public class GunPerk
 	private int price;
 	[SerializeField]
 	private InGameCurrencyType currency;
-	[SerializeField]
-	private string descriptionKey;
 
 	public int Price
 	{
@@ -26,19 +24,6 @@ public class GunPerk
 	public InGameCurrencyType Currency
 	{
 		get { return currency; }
-	}
-
-	/// <summary>
-	/// The localisation key of the perk's text; %tag_target% in it stands for the value.
-	/// </summary>
-	public string DescriptionKey
-	{
-		get { return descriptionKey; }
-	}
-
-	public float Value
-	{
-		get { return value; }
 	}
 
 	public bool IsActive { get; private set; }

@@ -22,7 +22,7 @@ public class LockedLevelContentManager : SingletonMonoBehaviour<LockedLevelConte
 		int node = SingletonMonoBehaviour<Profile>.Instance.CurrentNode;
 		foreach (var content in lockedContent)
 		{
-			if ((link.CustomMask & (long)content.mask) != 0 && node < content.unlockNode)
+			if ((link.CustomMask & (1L << (int)content.mask)) != 0 && node < content.unlockNode)
 			{
 				return false;
 			}

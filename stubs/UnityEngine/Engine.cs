@@ -574,10 +574,12 @@ namespace UnityEngine
 						foreach (var f in t.GetFields(All))
 						{
 							var ft = f.FieldType;
-							if (!IsSerialized(f) || ft.IsAbstract || ft.IsInterface) continue;
-							if (!typeof(Object).IsAssignableFrom(ft)) { SerializedDefault(c, f, 0); continue; }
+							if (!IsSerialized(f) || ft.IsInterface) continue;
+							// an abstract-typed reference: the prefab wires the one on this object or above it
+							if (ft.IsAbstract) { if (typeof(Component).IsAssignableFrom(ft) && !(f.GetValue(c) as Object)) f.SetValue(c, go.GetComponentInParent(ft)); continue; }
+							if (!typeof(Object).IsAssignableFrom(ft)) { FillNested(go, f.GetValue(c), depth, path); continue; }
 							if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) continue;
-							if (path.Contains(ft) || f.GetValue(c) as Object) continue;
+							if (path.Contains(ft) && !typeof(Transform).IsAssignableFrom(ft) || f.GetValue(c) as Object) continue;
 							var child = go.m_transform is RectTransform ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
 							child.m_transform.SetParent(go.m_transform, false);
 							Object v = ft == typeof(GameObject) ? child : (Object)child.AddComponent(ft);
@@ -596,6 +598,28 @@ namespace UnityEngine
 				}
 			}
 			finally { buildingTemplate = was; }
+		}
+
+		// A [Serializable] class held by a component: its null Component/GameObject fields get blank children of that object too.
+		private static void FillNested(GameObject go, object v, int depth, HashSet<Type> path)
+		{
+			if (v == null || v is IEnumerable || !v.GetType().IsDefined(typeof(SerializableAttribute), false)) return;
+			foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				var ft = f.FieldType;
+				if (!IsSerialized(f) || ft.IsAbstract || f.GetValue(v) as Object || ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || path.Contains(ft))) continue;
+				var child = go.m_transform is RectTransform ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
+				child.m_transform.SetParent(go.m_transform, false);
+				f.SetValue(v, ft == typeof(GameObject) ? child : (Object)child.AddComponent(ft));
+				if (ft != typeof(GameObject)) Fill(child, depth - 1, new HashSet<Type>(path) { ft });
+			}
+		}
+
+		internal static void SetSerializedDefaults(Component c)
+		{
+			for (var t = c.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+				foreach (var f in t.GetFields(All))
+					if (IsSerialized(f) && !f.FieldType.IsAbstract && !f.FieldType.IsInterface && !typeof(Object).IsAssignableFrom(f.FieldType)) SerializedDefault(c, f, 0);
 		}
 
 		// As Unity's serializer leaves them: a null serialized array, list, string or [Serializable] class becomes empty.

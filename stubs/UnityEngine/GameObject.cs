@@ -73,6 +73,7 @@ namespace UnityEngine
 			var c = (Component)Engine.Create(type);
 			c.m_gameObject = this;
 			components.Add(c);
+			Engine.SetSerializedDefaults(c);
 			Engine.OnComponentAdded(c);
 			return c;
 		}

@@ -1,0 +1,256 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EconomyTests
+{
+	// ---------- jobs, through the start ----------
+
+	/// <summary>
+	/// A game whose first launch is done, with the given prefs ("ints"/"floats" members) on top: it opens on the map,
+	/// whose notice the first command closes.
+	/// </summary>
+	private static GameProcess Game(string ints = "", string floats = "")
+	{
+		var game = new GameProcess();
+		Directory.CreateDirectory(game.DataDirectory);
+		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\"}}");
+		return game;
+	}
+
+	private static string PrefsFile(GameProcess game)
+	{
+		return Path.Combine(game.DataDirectory, "PlayerPrefs.json");
+	}
+
+	private static JObject Prefs(GameProcess game)
+	{
+		return JObject.Parse(File.ReadAllText(PrefsFile(game)));
+	}
+
+	/// <summary>
+	/// What the game printed after the command that starts with the given text.
+	/// </summary>
+	private static string After(string output, string command)
+	{
+		int i = output.IndexOf("> " + command, StringComparison.Ordinal);
+		Assert.True(i >= 0, output);
+		return output.Substring(i);
+	}
+
+	[Fact]
+	public void CoinsShopSellsStorePacksAndAnUnpaidPurchaseCreditsNothing()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click addCoins", "click item1/buyButton");
+			var shop = After(output, "click addCoins");
+			Assert.Contains("screen: CoinsUI", shop);
+			Assert.Contains("titleLabel: Pile of coins", shop);
+			Assert.Contains("priceLabel: $0.99", shop);
+			Assert.Contains("amountLabel: 37500", shop);
+			Assert.Contains("text coins: 500", After(output, "click item1/buyButton"));
+			Assert.Equal(500, (int)Prefs(game)["ints"]["Coins"]);
+		}
+	}
+
+	[Fact]
+	public void GemsShopSellsStorePacks()
+	{
+		using (var game = Game())
+		{
+			var output = After(game.Run("click closeButton", "click addDiamond"), "click addDiamond");
+			Assert.Contains("screen: GemsUI", output);
+			Assert.Contains("titleLabel: Vault of gems", output);
+			Assert.Contains("priceLabel: $49.99", output);
+		}
+	}
+
+	[Fact]
+	public void EnergyShopSellsEnergyForGems()
+	{
+		using (var game = Game(",\"Gems\":100"))
+		{
+			var output = game.Run("click closeButton", "click addEnergy", "click item3/buyButton");
+			Assert.Contains("screen: EnergyUI", After(output, "click addEnergy"));
+			var bought = After(output, "click item3/buyButton");
+			Assert.Contains("text gems: 95", bought);
+			Assert.Contains("text energy: 40", bought);
+		}
+	}
+
+	[Fact]
+	public void BoostersShopUpgradesABoosterForCoins()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click store", "click boostersButton", "click item1/buyButton");
+			Assert.Contains("screen: BonusesUI", After(output, "click boostersButton"));
+			var bought = After(output, "click item1/buyButton");
+			Assert.Contains("levelLabel: 1", bought);
+			Assert.Contains("text coins: 0", bought);
+			Assert.Equal(1, (int)Prefs(game)["ints"]["BoosterLevel_Headstart"]);
+		}
+	}
+
+	[Fact]
+	public void TooFewGemsOpenTheMiniBankWhosePurchaseIsAnsweredUnpaid()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click addEnergy", "click item1/buyButton", "click leftBuyButton");
+			var bank = After(output, "click item1/buyButton");
+			Assert.Contains("screen: MiniBankDoublePopup", bank);
+			Assert.Contains("Not enough gems!", bank);
+			var after = After(output, "click leftBuyButton");
+			Assert.Contains("text gems: 10", after);
+			Assert.Contains("text energy: 30", after);
+		}
+	}
+
+	[Fact]
+	public void APlayCostsEnergy()
+	{
+		using (var game = Game())
+		{
+			var output = After(game.Run("click closeButton", "click buttonChallge"), "click buttonChallge");
+			Assert.Contains("text energy: 25", output);
+			Assert.Equal(25f, (float)Prefs(game)["floats"]["EnergyAmount"]);
+		}
+	}
+
+	[Fact]
+	public void EnergyComesBackOverTimeAlsoAcrossARestart()
+	{
+		using (var game = Game(floats: "\"EnergyAmount\":20"))
+		{
+			Assert.Contains("text energy: 21", After(game.Run("click closeButton", "wait 301"), "wait 301"));
+			// Away from the game for ten minutes (beyond the five the game waited, which pass in a moment here).
+			var prefs = Prefs(game);
+			prefs["strings"]["EnergyRegenerationStart"] = ((long)prefs["strings"]["EnergyRegenerationStart"] - TimeSpan.FromMinutes(15).Ticks).ToString();
+			File.WriteAllText(PrefsFile(game), prefs.ToString());
+			Assert.Contains("text energy: 23", game.Run("show"));
+		}
+	}
+
+	[Fact]
+	public void DailyBonusPopupShowsTheWeeksRewards()
+	{
+		using (var game = Game())
+		{
+			var output = After(game.Run("click closeButton", "click events"), "click events");
+			Assert.Contains("screen: DailyBonusPopup", output);
+			Assert.Contains("textTitle: Daily bonus", output);
+			Assert.Contains("amountLabel: 500", output);
+		}
+	}
+
+	[Fact]
+	public void QuestionnaireRewardPopupCreditsGems()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click buttonQuestionnaire", "click Q1Option1", "click doneButton", "click getRewardButton");
+			Assert.Contains("screen: NodeRewardPopup", After(output, "click doneButton"));
+			Assert.Contains("text gems: 20", After(output, "click getRewardButton"));
+			Assert.Equal(20, (int)Prefs(game)["ints"]["Gems"]);
+		}
+	}
+
+	[Fact]
+	public void FreeEnergyGiftCreditsEnergy()
+	{
+		using (var game = Game(floats: "\"EnergyAmount\":2"))
+		{
+			var output = game.Run("click closeButton", "click buttonChallge", "click okBtn", "click collectButton");
+			Assert.Contains("Get it now?", After(output, "click buttonChallge"));
+			Assert.Contains("text energy: 42", After(output, "click collectButton"));
+		}
+	}
+
+	// ---------- rules ----------
+
+	/// <summary>
+	/// An empty engine with fresh prefs and the main scene's screen manager (no screen open).
+	/// </summary>
+	private static void FreshEngine()
+	{
+		Engine.Reset();
+		var directory = Path.Combine(Path.GetTempPath(), "economy-tests");
+		if (Directory.Exists(directory))
+		{
+			Directory.Delete(directory, true);
+		}
+		Engine.PersistentDataPath = directory;
+		new GameObject("UIManager").AddComponent<UIManager>();
+	}
+
+	[Fact]
+	public void AStorePackIsCreditedOnlyWhenThePurchaseIsPaid()
+	{
+		FreshEngine();
+		var shop = SingletonMonoBehaviour<ShopManager>.Instance;
+		var pack = (StoreKitShopItem)shop.GemsPurchases[1];
+		var profile = SingletonMonoBehaviour<Profile>.Instance;
+		int gems = profile.Gems;
+		shop.PurchaseProduct(pack, 1, null);
+		Assert.Equal(gems, profile.Gems);
+		LLStoreManager.SetPurchasePaid(pack.PurchaseID);
+		shop.PurchaseProduct(pack, 1, null);
+		Assert.Equal(gems + pack.Quantity, profile.Gems);
+		shop.PurchaseProduct(pack, 1, null);
+		Assert.Equal(gems + pack.Quantity, profile.Gems);
+	}
+
+	[Fact]
+	public void TheDailyRewardIsGivenOnceADayAndTheStreakNeedsYesterdaysReward()
+	{
+		FreshEngine();
+		var daily = SingletonMonoBehaviour<DailyBonusManager>.Instance;
+		var profile = SingletonMonoBehaviour<Profile>.Instance;
+		daily.CheckDailyReward(false);
+		Assert.Equal(0, profile.Coins);
+		daily.CollectedWord = daily.CurrentWord;
+		daily.CheckDailyReward(false);
+		daily.CheckDailyReward(false);
+		Assert.Equal(daily.GetRewardInfoForDay(0).amount, profile.Coins);
+
+		PlayerPrefs.SetString("DailyBonusDay", DateTime.Today.AddDays(-1).ToString("yyyyMMdd"));
+		Assert.Equal(1, daily.DailyBonusLevel);
+		Assert.Equal(string.Empty, daily.CollectedWord);
+		PlayerPrefs.SetString("DailyBonusDay", DateTime.Today.AddDays(-2).ToString("yyyyMMdd"));
+		Assert.Equal(0, daily.DailyBonusLevel);
+	}
+
+	[Fact]
+	public void EnergyRegeneratesNoFurtherThanFull()
+	{
+		FreshEngine();
+		PlayerPrefs.SetFloat("EnergyAmount", 28f);
+		PlayerPrefs.SetString("EnergyRegenerationStart", DateTime.UtcNow.AddHours(-1).Ticks.ToString());
+		var energy = SingletonMonoBehaviour<EnergyManager>.Instance;
+		Engine.Step(2);
+		Assert.Equal(energy.EnergyFullAmount, energy.EnergyAmount);
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("EnergyRegenerationStart"));
+	}
+
+	[Fact]
+	public void TheGiftOfferGivesItsRewardThenWaitsOutItsTimer()
+	{
+		FreshEngine();
+		var gift = SingletonMonoBehaviour<OfferManager>.Instance.GiftOffer;
+		var profile = SingletonMonoBehaviour<Profile>.Instance;
+		Assert.Equal(OfferState.Proposal, gift.CurrentState);
+		gift.ChooseOffer();
+		gift.ChooseOffer();
+		Assert.Equal(OfferState.Timer, gift.CurrentState);
+		Assert.Equal(100, profile.Coins);
+		Engine.Step();
+		Assert.Equal(OfferState.Timer, gift.CurrentState);
+		PlayerPrefs.SetString("OfferTimerEnd_Gift", DateTime.UtcNow.AddSeconds(-1).Ticks.ToString());
+		Engine.Step();
+		Assert.Equal(OfferState.Proposal, gift.CurrentState);
+	}
+}
