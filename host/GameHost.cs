@@ -97,36 +97,33 @@ public class GameHost
 	{
 		foreach (var go in Candidates(name))
 		{
-			// As the event systems do: a disabled or non-interactable button ignores the tap, NGUI sends OnClick, and an
-			// exception in a handler is logged.
-			try
+			// As the event system does: every click handler on the object gets the tap (a disabled or non-interactable
+			// button ignores it), and an exception in a handler is logged.
+			var button = go.GetComponent<Button>();
+			var listener = go.GetComponent<UIEventListener>();
+			var item = go.GetComponent<tk2dUIItem>();
+			if (button == null && (listener == null || listener.onClick == null) && item == null)
 			{
-				var button = go.GetComponent<Button>();
-				if (button != null)
-				{
-					button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-					return true;
-				}
-				var listener = go.GetComponent<UIEventListener>();
-				if (listener != null && listener.onClick != null)
-				{
-					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-					return true;
-				}
-				var item = go.GetComponent<tk2dUIItem>();
-				if (item != null)
-				{
-					item.SimulateClick();
-					return true;
-				}
+				continue;
 			}
-			catch (Exception e)
-			{
-				Debug.LogException(e);
-				return true;
-			}
+			Handle(() => { if (button != null) button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); });
+			Handle(() => { if (listener != null && listener.onClick != null) listener.onClick(go); });
+			Handle(() => { if (item != null) item.SimulateClick(); });
+			return true;
 		}
 		return false;
+	}
+
+	private static void Handle(Action handler)
+	{
+		try
+		{
+			handler();
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 	}
 
 	public bool Type(string name, string text)
@@ -136,8 +133,7 @@ public class GameHost
 			var field = go.GetComponent<InputField>();
 			if (field != null)
 			{
-				field.text = text;
-				field.OnSubmit(null);
+				Handle(() => { field.text = text; field.OnSubmit(null); });
 				return true;
 			}
 		}

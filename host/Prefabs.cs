@@ -25,6 +25,8 @@ public static class Prefabs
 		Engine.RegisterPrefab("Prefabs/UI/Popups/SecondChanceVideoPopup", typeof(SecondChancePopup));
 		Engine.RegisterPrefab("Prefabs/UI/Popups/ChallgePausePopup", typeof(PausePopup));
 		Engine.RegisterPrefab("Prefabs/UI/Popups/DaillyPausePopup", typeof(PausePopup));
+		Track();
+		Hud();
 		// Each screen's prefab holds its own id.
 		foreach (UIScreens screen in System.Enum.GetValues(typeof(UIScreens)))
 		{
@@ -54,8 +56,39 @@ public static class Prefabs
 		Resources.Load<GameObject>("Prefabs/UI/Popups/FriendPopupUI").GetComponentInChildren<ListScrollView>(true).ItemObj = Resources.Load<GameObject>("Prefabs/UI/Cells/FriendItem");
 		// The login popup's button is drawn with an image.
 		Resources.Load<GameObject>("Prefabs/UI/Popups/FacebookLoginPopup").transform.Find("LoginButton").gameObject.AddComponent<UnityEngine.UI.Image>();
+		// The feedback popup's notice fades and slides in, and so does its text.
+		var notice = Resources.Load<GameObject>("Prefabs/UI/Popups/FeedbackPopup").GetComponentInChildren<ShowDialog>(true);
+		notice.gameObject.AddComponent<UITweenColor>();
+		notice.gameObject.AddComponent<UITweenPosition>();
+		notice.transform.Find("DialogText").gameObject.AddComponent<UITweenColor>();
+		// The map's badge of received invite rewards shows their count.
+		Part(Resources.Load<GameObject>("Prefabs/UI/Screens/MapUI").transform.Find("GetFriendInvite"), "count", typeof(UnityEngine.UI.Text));
+		// The map's log-in button waits for the log-in's answer, then shows its first-time or usual look again.
+		var map = Resources.Load<GameObject>("Prefabs/UI/Screens/MapUI").transform;
+		var loading = map.Find("loginBtn").gameObject.AddComponent<FacebookLoading>();
+		Wire(loading, "FirstLogin", map.Find("firstLogin").gameObject);
+		Wire(loading, "GeneralLogin", map.Find("normalLogin").gameObject);
+		Wire(loading, "LoadingObj", Part(loading.transform, "LoadingObj"));
+		// The inbox's hidden row templates: a reward's row, then a friend's.
+		var inbox = Resources.Load<GameObject>("Prefabs/UI/Popups/MessagePopup").GetComponent<MessagePopup>();
+		foreach (var row in new[] { typeof(MessageRewardItem), typeof(MessageFriendsItem) })
+		{
+			var template = Part(inbox.transform, row.Name, row);
+			Engine.FillSerializedReferences(template);
+			template.SetActive(false);
+			inbox.messageListObject.Add((MessageItemBase)template.GetComponent(row));
+		}
 		// The reward popup's camera prefab carries a camera.
 		Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardPopup").transform.Find("cameraPrefab").gameObject.AddComponent<Camera>();
+		// So does the invite gift popup's, whose hero model is the gift's Rambo.
+		var gift = Resources.Load<GameObject>("Prefabs/UI/Popups/FriendInvitGiftPopup").transform;
+		gift.Find("CurrentCameraPrefab").gameObject.AddComponent<Camera>();
+		gift.Find("HeroModel").gameObject.AddComponent<RamboRig>();
+		Engine.FillSerializedReferences(gift.Find("HeroModel").gameObject);
+		// The challenge screen's buttons, which it looks up by path.
+		var challenge = Resources.Load<GameObject>("Prefabs/UI/Screens/SendChallengeUI").transform;
+		Part(Part(challenge, "ChallengeInfo").transform, "SendButton");
+		Part(Part(challenge, "ChallengeTitle").transform, "ReturnBtn");
 	}
 
 	/// <summary>
@@ -73,6 +106,7 @@ public static class Prefabs
 			var child = Object.Instantiate(Resources.Load<GameObject>(Blank), component.transform);
 			child.name = names[i];
 			items.SetValue(type == typeof(GameObject) ? (object)child : child.AddComponent(type), i);
+			Engine.FillSerializedReferences(child);
 		}
 		info.SetValue(component, info.FieldType.IsArray ? items : System.Activator.CreateInstance(info.FieldType, items));
 	}
@@ -98,5 +132,89 @@ public static class Prefabs
 			var array = cells.ToArray(type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0]);
 			field.SetValue(owner, type.IsArray ? array : System.Activator.CreateInstance(type, array));
 		}
+	}
+
+	/// <summary>
+	/// The run's prefabs: each gun's bullet carries a body and a box; each track chunk (CSVData/ChunksData) holds a row of
+	/// coins on the middle track and, past the tutorial, an obstacle of its first level component after them, as trigger boxes.
+	/// </summary>
+	private static void Track()
+	{
+		foreach (GunID gun in System.Enum.GetValues(typeof(GunID)))
+		{
+			Engine.RegisterPrefab("Guns/Bullets/" + gun + "/Bullet", typeof(Bullet), typeof(Rigidbody), typeof(BoxCollider));
+		}
+		// The start chunk is long enough for the pre-game countdown to end on it.
+		Wire(Resources.Load<Chunk>("Chunks/Start/Start01/Chunk"), "chunkSize", 100f);
+		foreach (var data in new[] { "Final", "Tutorial" })
+		{
+			foreach (var entry in Newtonsoft.Json.Linq.JArray.Parse(Resources.Load<TextAsset>("CSVData/ChunksData/" + data).text))
+			{
+				var chunk = Resources.Load<GameObject>((string)entry["path"]).transform;
+				if (data == "Final")
+				{
+					var obstacle = Trigger(chunk, typeof(LevelComponentObstacle), new Vector3(0f, 1f, 10f), new Vector3(2f, 2f, 2f));
+					Wire(obstacle, "componentType", System.Enum.Parse(typeof(LevelComponentType), (string)entry["components"][0]));
+				}
+				for (int z = -15; z <= 0; z += 5)
+				{
+					Trigger(chunk, typeof(Coin), new Vector3(0f, 1f, z), Vector3.one);
+				}
+			}
+		}
+	}
+
+	private static Component Trigger(Transform chunk, System.Type type, Vector3 position, Vector3 size)
+	{
+		var child = Object.Instantiate(Resources.Load<GameObject>(Blank), chunk);
+		child.name = type.Name;
+		child.transform.localPosition = position;
+		var box = child.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = size;
+		return child.AddComponent(type);
+	}
+
+	/// <summary>
+	/// The run's screen holds the HUD: the controls manager with the controls it slides in (score, coins, gems, ammo,
+	/// mayhem meter), the counters of GameScreenController in them, the in-run buy button and a timer for each ability.
+	/// </summary>
+	private static void Hud()
+	{
+		var hud = Part(Resources.Load<GameObject>("Prefabs/UI/Screens/GameUI").transform, "GameScreen", typeof(GUIGameScreenControlsManager), typeof(GameScreenController));
+		var manager = hud.GetComponent<GUIGameScreenControlsManager>();
+		var counters = hud.GetComponent<GameScreenController>();
+		foreach (var name in new[] { "score", "coins", "gems" })
+		{
+			var control = Part(hud.transform, name + "Control", typeof(UIScreenPosition));
+			Wire(manager, name == "score" ? "scoresControl" : name + "Control", control);
+			var counter = Part(control.transform, name, typeof(DynamicCounter)).GetComponent<DynamicCounter>();
+			Wire(counter, "counterLabel", Part(counter.transform, name + "Label", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Wire(counters, name + "Counter", counter);
+		}
+		Wire(manager, "ammoControl", Part(hud.transform, "ammoControl", typeof(UIScreenPosition), typeof(GUIAmmoCounter)));
+		Wire(manager, "mayhemControl", Part(hud.transform, "mayhemControl", typeof(UIScreenPosition), typeof(MayhemControl)));
+		var timers = Part(hud.transform, "abilityTimers", typeof(AbilityTimersControl)).transform;
+		foreach (var type in new[] { AbilityType.Dash, AbilityType.Magnet, AbilityType.GoldenRain, AbilityType.AirStrike })
+		{
+			Part(timers, type + "Timer", typeof(HUDAbilityTimer)).GetComponent<HUDAbilityTimer>().attachedAbilityType = type;
+		}
+		Engine.FillSerializedReferences(hud);
+	}
+
+	private static GameObject Part(Transform parent, string name, params System.Type[] components)
+	{
+		var child = Object.Instantiate(Resources.Load<GameObject>(Blank), parent);
+		child.name = name;
+		foreach (var type in components)
+		{
+			child.AddComponent(type);
+		}
+		return child;
+	}
+
+	private static void Wire(Component owner, string field, object value)
+	{
+		owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(owner, value);
 	}
 }

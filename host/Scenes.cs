@@ -11,7 +11,15 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Engine.RegisterScene(0, "CompanyLogo", () => Create<CompanyLogo>("CompanyLogo"));
+		// The first scene also holds the objects that stay for the whole game (DontDestroyOnLoad): the SDK's log-in
+		// (HouseKeeper), its message receiver and the game server account.
+		Engine.RegisterScene(0, "CompanyLogo", () =>
+		{
+			Create<CompanyLogo>("CompanyLogo");
+			Create<HouseKeeper>("HouseKeeper");
+			Create<SkyNetSDKController>("SkyNetSDKController");
+			Create<LLParseManager>("LLParseManager");
+		});
 		Engine.RegisterScene(1, "Splash", () => Set(Create<NewSplashLoader>("Splash"), "needshowNextScene", true));
 		Engine.RegisterScene(2, "Intro", () => Create<IntroTrailer>("IntroTrailer"));
 		Engine.RegisterScene(3, "Buffer", () =>
@@ -25,6 +33,15 @@ public static class Scenes
 
 	private static void BuildMain()
 	{
+		// The loader first (it wakes first, as its execution order has it): it makes the managers (the Profile) and the
+		// splash with no next scene.
+		var loader = new GameObject("GameLoader");
+		loader.SetActive(false);
+		var gameLoader = loader.AddComponent<GameLoader>();
+		Get<List<GameObject>>(gameLoader, "managers").Add(Resources.Load<GameObject>("Profile"));
+		Get<List<GameObject>>(gameLoader, "sceneComponents").Add(Resources.Load<GameObject>("SplashLoader"));
+		loader.SetActive(true);
+
 		// UIManager: a canvas with the UI camera (GUINodeInfo under it), the navigation bar, touch button, lock panel and
 		// shield (both hidden); the rest of its references as blank children.
 		var uiObject = new GameObject("UIManager", typeof(RectTransform));
@@ -42,9 +59,6 @@ public static class Scenes
 		// The map controller with its node prefabs: opened, closed, first opened.
 		var map = Create<GUIMapLevelsControllerNew>("GUIMapLevelsControllerNew");
 		Set(map, "nodePrefabLinks", new List<GameObject> { Resources.Load<GameObject>(Prefabs.OpenedNode), Resources.Load<GameObject>(Prefabs.ClosedNode), Resources.Load<GameObject>(Prefabs.FirstOpenedNode) });
-		// It also carries the reward models the map and the reward popup show.
-		map.gameObject.AddComponent<MapNodeRewardControl>();
-		Engine.FillSerializedReferences(map.gameObject);
 
 		// The run: its level (spawners and chunk blocks), the game camera's rig with its Animator, and the epic titles with
 		// the countdown that resumes a paused run.
@@ -61,13 +75,14 @@ public static class Scenes
 		Set(countdown, "sequence", new[] { new EpicTimerInfo { root = splash.gameObject, epicTimerSplash = splash } });
 		Engine.FillSerializedReferences(titles);
 		titles.SetActive(true);
-
-		var loader = new GameObject("GameLoader");
-		loader.SetActive(false);
-		var gameLoader = loader.AddComponent<GameLoader>();
-		Get<List<GameObject>>(gameLoader, "managers").Add(Resources.Load<GameObject>("Profile"));
-		Get<List<GameObject>>(gameLoader, "sceneComponents").Add(Resources.Load<GameObject>("SplashLoader"));
-		loader.SetActive(true);
+		// The runner: a kinematic body whose box meets the track's triggers. The UI's touch button shoots.
+		var runner = Create<Actor>("Actor").gameObject;
+		runner.AddComponent<Rigidbody>().isKinematic = true;
+		var body = runner.AddComponent<BoxCollider>();
+		body.center = Vector3.up;
+		body.size = new Vector3(1f, 2f, 1f);
+		var touch = Get<GameObject>(ui, "touchButton");
+		Set(touch.AddComponent<TouchButton>(), "touchButton", touch);
 	}
 
 	/// <summary>

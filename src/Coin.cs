@@ -18,6 +18,11 @@ public class Coin : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
+		if (other.GetComponentInParent<Actor>() == null)
+		{
+			return;
+		}
+
 		gameObject.SetActive(false);
 		if (CoinHitEvent != null)
 		{

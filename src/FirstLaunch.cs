@@ -43,6 +43,8 @@ public class FirstLaunch : BaseUI
 		SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = !profile.IsTutorialCompleted;
 		FirstLaunchSpawner.StartFirstLaunch();
 		SingletonMonoBehaviour<GameStateMachine>.Instance.Restart();
+		// The tutorial run stays on this screen (GameUI, which turns touch on for other runs, does not open).
+		SingletonMonoBehaviour<Actor>.Instance.TouchActive = true;
 	}
 
 	public override void UpdateUI()

@@ -854,7 +854,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
         {
             // A popup opens only for a node with at least three stars whose reward is neither in
             // the collected list nor in the persisted per-node key.
-            if (SingletonMonoBehaviour<MissionManager>.Instance.GetNodeCompletedStars(SingletonMonoBehaviour<Profile>.Instance.CurrentNode) >= 3 && !GUIMapLevelsControllerNew.Instance.CollectedRewards[Mathf.Max(0, Profile.Instance.CurrentNode - 1)] && !CustomPlayerPrefs.GetBool("RewardNodePosition - " + Profile.Instance.CurrentNode))
+            if (SingletonMonoBehaviour<MissionManager>.Instance.GetNodeCompletedStars(SingletonMonoBehaviour<Profile>.Instance.CurrentNode) >= 3 && !GUIMapLevelsControllerNew.Instance.CollectedRewards[Mathf.Max(0, Profile.Instance.CurrentNode - 1)] && !CustomPlayerPrefs.GetBool("RewardNodePosition - " + Mathf.Max(0, Profile.Instance.CurrentNode - 1)))
             {
                 UIManager.Get(UIScreens.NodeRewardPopup).Open(false);
             }

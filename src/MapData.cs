@@ -408,9 +408,7 @@ public class MapData
 				levels[i].RoadController.EndParams();
 				
 				levels[i].CreateNode();
-				// Star lookup uses the 0-based loop index, but stars are stored under the node
-				// number passed to SetNodeCompletedStarsForNodeNumber.
-				levels[i].UpdateKeys(GetNodeCompletedStarsForNode(i));
+				levels[i].UpdateKeys(GetNodeCompletedStarsForNode(i + 1));
 			}
 			else
 			{

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// A task counted from mission events: each target value reached earns one star. A node mission
-/// counts within one run and keeps its best stars in the map data; an achievement's mission counts
-/// over all runs and keeps its progress itself.
+/// counts within one run and keeps its best stars in the map data as soon as they are earned; an
+/// achievement's mission counts over all runs and keeps its progress itself.
 /// </summary>
 public class Mission
 {
@@ -44,6 +44,10 @@ public class Mission
 				stars++;
 			}
 			CurrentEarnStars = Mathf.Max(CurrentEarnStars, stars);
+			if (NodeNumber > 0)
+			{
+				SaveRunResult();
+			}
 		}
 	}
 

@@ -5,25 +5,10 @@ using UnityEngine;
 /// </summary>
 public static class PriceTierManager
 {
-	public class PriceTier : IPriceComponent
+	public class PriceTier : PriceAmount
 	{
-		private int amount;
-		private InGameCurrencyType currency;
-
-		public PriceTier(int amount, InGameCurrencyType currency)
+		public PriceTier(int amount, InGameCurrencyType currency) : base(amount, currency)
 		{
-			this.amount = amount;
-			this.currency = currency;
-		}
-
-		public InGameCurrencyType Currency
-		{
-			get { return currency; }
-		}
-
-		public int CurrencyAmoount
-		{
-			get { return amount; }
 		}
 
 		/// <summary>
@@ -31,7 +16,7 @@ public static class PriceTierManager
 		/// </summary>
 		public PriceTier PriceTierWithSale(int salePercent)
 		{
-			return new PriceTier(Mathf.RoundToInt(amount * (100 - salePercent) / 100f), currency);
+			return new PriceTier(Mathf.RoundToInt(CurrencyAmoount * (100 - salePercent) / 100f), Currency);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity.FB): a sign-in service. Log-in succeeds as the local user the settings
-// name (FacebookLocalUser); Graph calls for "me", "me/friends" and "me/invitable_friends" (alone or in a batch) are
-// answered from those settings; shares, app requests and app invites are answered as sent. Every answer comes on a
-// later frame, as the SDK's do.
+// name (FacebookLocalUser), and as the SDK does, Init restores an earlier log-in's session until LogOut. Graph calls for
+// "me", "me/friends" and "me/invitable_friends" (alone or in a batch) are answered from those settings; shares, app
+// requests and app invites are answered as sent. Every answer comes on a later frame, as the SDK's do.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -11,6 +11,8 @@ namespace Facebook.Unity
 {
 	public static class FB
 	{
+		private const string SessionKey = "FacebookSDK.Session";
+
 		private static int sent;
 
 		public static bool IsInitialized { get; private set; }
@@ -25,6 +27,11 @@ namespace Facebook.Unity
 			IsInitialized = true;
 			FacebookCallbacks.Enqueue(() =>
 			{
+				string userId = UnityEngine.PlayerPrefs.GetString(SessionKey);
+				if (userId.Length > 0)
+				{
+					AccessToken.CurrentAccessToken = new AccessToken("local-session-" + userId, userId);
+				}
 				if (onInitComplete != null)
 				{
 					onInitComplete();
@@ -45,6 +52,7 @@ namespace Facebook.Unity
 			FacebookCallbacks.Enqueue(() =>
 			{
 				AccessToken.CurrentAccessToken = token;
+				UnityEngine.PlayerPrefs.SetString(SessionKey, userId);
 				if (callback != null)
 				{
 					callback(new FacebookResult(answer, null));
@@ -55,6 +63,7 @@ namespace Facebook.Unity
 		public static void LogOut()
 		{
 			AccessToken.CurrentAccessToken = null;
+			UnityEngine.PlayerPrefs.DeleteKey(SessionKey);
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

@@ -1,6 +1,7 @@
-// Stand-in for the game's server (game-server.example:8080, messages.example:8080, friends.game.example:8080)
-// and the banner mirrors (203.0.113.10/11): a small HTTP server on 127.0.0.1 answering the routes the
-// client calls from in-memory state (GameServerRoutes). The hosts setting of the engine's stand-in points
+// Stand-in for the game's server (game-server.example:8080, messages.example:8080, friends.game.example:8080),
+// the banner mirrors (203.0.113.10/11) and Facebook's profile pictures (graph.facebook.com): a small HTTP server
+// on 127.0.0.1 answering the routes the client calls from in-memory state (GameServerRoutes), and every
+// ".../picture" with a blank picture. The hosts setting of the engine's stand-in points
 // those names and addresses at it: Engine.Hosts, or env GAME_HOSTS = GameServer.HostsValue(port).
 using System;
 using System.Collections.Generic;
@@ -18,8 +19,12 @@ namespace GameServerStandIn
 	{
 		private static readonly string[] ServedHosts =
 		{
-			"game-server.example:8080", "messages.example:8080", "friends.game.example:8080", "203.0.113.10", "203.0.113.11"
+			"game-server.example:8080", "messages.example:8080", "friends.game.example:8080", "203.0.113.10", "203.0.113.11", "graph.facebook.com"
 		};
+
+		/// <summary>A blank 1x1 PNG.</summary>
+		private static readonly byte[] BlankPicture = Convert.FromBase64String(
+			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
 
 		private static TcpListener listener;
 
@@ -28,7 +33,8 @@ namespace GameServerStandIn
 		public static GameServerRoutes Routes { get; private set; }
 
 		/// <summary>
-		/// Starts on 127.0.0.1 (port 0 picks a free one) with fresh state and returns the port. A running server is kept.
+		/// Starts on 127.0.0.1 (port 0 picks a free one) with fresh state (the players that the file named by env
+		/// GAME_SERVER_SEED lists) and returns the port. A running server is kept.
 		/// </summary>
 		public static int Start(int port = 0)
 		{
@@ -37,6 +43,11 @@ namespace GameServerStandIn
 				return Port;
 			}
 			Routes = new GameServerRoutes();
+			string seed = Environment.GetEnvironmentVariable("GAME_SERVER_SEED");
+			if (!string.IsNullOrEmpty(seed))
+			{
+				Routes.Seed(File.ReadAllText(seed));
+			}
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -134,10 +145,11 @@ namespace GameServerStandIn
 						path = path.Substring(0, query);
 					}
 
-					string answer = Routes.Answer(path, form);
-					byte[] content = Encoding.UTF8.GetBytes(answer ?? "not found");
+					bool picture = path.EndsWith("/picture");
+					string answer = picture ? string.Empty : Routes.Answer(path, form);
+					byte[] content = picture ? BlankPicture : Encoding.UTF8.GetBytes(answer ?? "not found");
 					string head = "HTTP/1.1 " + (answer != null ? "200 OK" : "404 Not Found") + "\r\n" +
-						"Content-Type: " + (path.EndsWith(".txt") ? "text/plain" : "application/json") + "; charset=utf-8\r\n" +
+						"Content-Type: " + (picture ? "image/png" : (path.EndsWith(".txt") ? "text/plain" : "application/json") + "; charset=utf-8") + "\r\n" +
 						"Content-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
 					byte[] headBytes = Encoding.ASCII.GetBytes(head);
 					stream.Write(headBytes, 0, headBytes.Length);

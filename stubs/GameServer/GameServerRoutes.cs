@@ -21,14 +21,13 @@ namespace GameServerStandIn
 		private readonly HashSet<string> resetRequests = new HashSet<string>();
 		private readonly HashSet<string> claimed = new HashSet<string>();
 		private readonly Dictionary<string, string> answeredSort = new Dictionary<string, string>();
-		private int lastMessageId = 1000;
 		private int lastFile;
 
-		public readonly List<Dictionary<string, string>> Feedback = new List<Dictionary<string, string>>();
-		public readonly List<Dictionary<string, string>> Answers = new List<Dictionary<string, string>>();
+		private readonly List<Dictionary<string, string>> feedback = new List<Dictionary<string, string>>();
+		private readonly List<Dictionary<string, string>> answers = new List<Dictionary<string, string>>();
 
-		/// <summary>The announcement getNotice gives; null: none.</summary>
-		public Dictionary<string, string> Notice = new Dictionary<string, string>
+		/// <summary>The announcement getNotice gives.</summary>
+		private readonly Dictionary<string, string> notice = new Dictionary<string, string>
 		{
 			{ "title", "Welcome" },
 			{ "content", "New levels and heroes are waiting on the map." },
@@ -38,9 +37,9 @@ namespace GameServerStandIn
 			{ "frequency", "2" },
 		};
 
-		public string QuestionnaireId = "1";
+		private const string QuestionnaireId = "1";
 
-		public JArray Questionnaire = JArray.Parse(@"[
+		private readonly JArray questionnaire = JArray.Parse(@"[
 			{ 'qid': '1', 'name': 'How do you like the game?', 'essential': '1', 'type': '0',
 			  'question': [ { 'qtype': '0', 'name': 'Very much' }, { 'qtype': '0', 'name': 'It is fine' }, { 'qtype': '0', 'name': 'Not much' } ] },
 			{ 'qid': '2', 'name': 'What do you play most?', 'essential': '0', 'type': '1',
@@ -49,60 +48,22 @@ namespace GameServerStandIn
 		]");
 
 		/// <summary>The banner file: store links by device word and kind.</summary>
-		public Dictionary<string, string> Banner = new Dictionary<string, string>
+		private readonly Dictionary<string, string> banner = new Dictionary<string, string>
 		{
 			{ "phone_default", "https://apps.example/runner/phone" },
 			{ "pad_default", "https://apps.example/runner/pad" },
 		};
 
 		/// <summary>
-		/// Puts a message in a user's inbox (type "1": a reward with awardContent such as {"1001": "20"}; type "2": a friend's note).
+		/// The players the server already knows (the friends' accounts, or the player's own from another device), from the
+		/// JSON of env GAME_SERVER_SEED: {"userId": {"fbId": "...", "topScore": "500", "availableNode": "3", ...}}.
 		/// </summary>
-		public string AddMessage(string userId, string type, string nick, string topScore, string availableNode, Dictionary<string, string> awardContent = null)
+		public void Seed(string json)
 		{
-			lock (gate)
+			foreach (JProperty user in JObject.Parse(json).Properties())
 			{
-				string id = (++lastMessageId).ToString();
-				Inbox(userId).Add(new JObject
-				{
-					{ "id", id },
-					{ "title", type == "1" ? "reward" : "friend" },
-					{ "type", type },
-					{ "award", "1" },
-					{ "content", new JObject { { "nick", nick }, { "head", string.Empty }, { "topScore", topScore }, { "availableNode", availableNode } } },
-					{ "awardContent", JObject.FromObject(awardContent ?? new Dictionary<string, string>()) },
-					{ "startTime", "1467967445" },
-					{ "endTime", "4102444800" },
-				});
-				return id;
-			}
-		}
-
-		/// <summary>
-		/// Another player known to the server (e.g. a friend of the signed-in user), bound to its platform id, with data
-		/// such as {"topScore": "500", "availableNode": "3"}.
-		/// </summary>
-		public void AddUser(string platformId, string userId, Dictionary<string, string> data)
-		{
-			lock (gate)
-			{
-				platformUsers[platformId] = userId;
-				JObject user = User(userId);
-				user["fbId"] = platformId;
-				foreach (var field in data)
-				{
-					user[field.Key] = field.Value;
-				}
-			}
-		}
-
-		/// <summary>A user's stored data (as updateInfo left it), or null.</summary>
-		public JObject UserData(string userId)
-		{
-			lock (gate)
-			{
-				JObject user;
-				return users.TryGetValue(userId, out user) ? (JObject)user.DeepClone() : null;
+				users[user.Name] = (JObject)user.Value;
+				platformUsers[(string)user.Value["fbId"]] = user.Name;
 			}
 		}
 
@@ -110,7 +71,7 @@ namespace GameServerStandIn
 		{
 			if (path.EndsWith("/runner-banner.txt"))
 			{
-				return JsonConvert.SerializeObject(Banner);
+				return JsonConvert.SerializeObject(banner);
 			}
 			if (!path.StartsWith("/game/"))
 			{
@@ -163,7 +124,7 @@ namespace GameServerStandIn
 					User(userId)["newAward"] = "1";
 					return Result(200, "success");
 				case "addMsg":
-					Feedback.Add(form);
+					feedback.Add(form);
 					return Result(200, "thanks for your feedback");
 				case "getMsgList":
 					int page;
@@ -195,7 +156,7 @@ namespace GameServerStandIn
 				case "questionAct":
 					return Result(200, "success", new JObject { { "sortId", QuestionnaireId } });
 				case "questionList":
-					return Result(200, "success", Questionnaire);
+					return Result(200, "success", questionnaire);
 				case "questionSubmit":
 					string sortId;
 					if (answeredSort.TryGetValue(userId, out sortId) && sortId == Field(form, "sortId"))
@@ -203,10 +164,10 @@ namespace GameServerStandIn
 						return Result(201, "already submitted");
 					}
 					answeredSort[userId] = Field(form, "sortId");
-					Answers.Add(form);
+					answers.Add(form);
 					return Result(200, "success");
 				case "getNotice":
-					return Notice == null ? Result(3001, "no notice") : Result(200, "success", JObject.FromObject(Notice));
+					return Result(200, "success", JObject.FromObject(notice));
 				case "readFriendsList":
 					return Result(200, "success", new JObject { { "list", FriendEntries(u => (string)u["fbId"] != userId) } });
 				case "recommondFriends":

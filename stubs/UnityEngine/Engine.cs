@@ -113,6 +113,7 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= fixedDeltaTime;
 				CallAll("FixedUpdate");
+				Physics.Simulate();
 			}
 			CallAll("Update");
 			RunInvokes();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (WWW, WWWForm): a real HTTP request through HttpClient, started on construction, to the
 // address after Engine.Hosts ("host[:port]" -> "host:port"; a mapped request carries the original name in
-// X-Forwarded-Host). file:// URLs and plain paths read the file. Polling isDone (as a coroutine's yield does) waits for the answer.
+// X-Forwarded-Host; plain HTTP, as the local stand-ins speak). file:// URLs and plain paths read the file. Polling isDone (as a coroutine's yield does) waits for the answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +74,8 @@ namespace UnityEngine
 		{
 			string to;
 			if (!Engine.Hosts.TryGetValue(uri.Host + ":" + uri.Port, out to) && !Engine.Hosts.TryGetValue(uri.Host, out to)) return uri;
-			var b = new UriBuilder(uri);
+			// The stand-ins on this machine speak plain HTTP, also for an https address.
+			var b = new UriBuilder(uri) { Scheme = Uri.UriSchemeHttp };
 			int i = to.LastIndexOf(':');
 			if (i > 0) { b.Host = to.Substring(0, i); b.Port = int.Parse(to.Substring(i + 1)); }
 			else b.Host = to;

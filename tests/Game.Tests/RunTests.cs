@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	// ---------- jobs, through the start ----------
+
+	/// <summary>
+	/// A game whose first launch is done, playing with the given hero's gun (bought), with the given prefs on top.
+	/// </summary>
+	private static GameProcess Game(string gun = "BuddyGun", string floats = "")
+	{
+		var game = new GameProcess();
+		Directory.CreateDirectory(game.DataDirectory);
+		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1,\"Gun_" + gun + "\":0},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\",\"CurrentGunGrade\":\"" + gun + "\"}}");
+		return game;
+	}
+
+	private static string PrefsFile(GameProcess game)
+	{
+		return Path.Combine(game.DataDirectory, "PlayerPrefs.json");
+	}
+
+	/// <summary>
+	/// Closes the map's notice, opens level 1's lobby, presses play and types the commands; returns what each command
+	/// printed, in order (index 0 is the notice's close, 2 the play).
+	/// </summary>
+	private static string[] PlayRun(GameProcess game, params string[] commands)
+	{
+		var output = game.Run(new[] { "click closeButton", "click levelButton", "click buttonPlay" }.Concat(commands).ToArray());
+		return output.Split("\n> ").Skip(1).ToArray();
+	}
+
+	private static string[] Taps(int count)
+	{
+		return Enumerable.Repeat("click touchButton", count).ToArray();
+	}
+
+	/// <summary>
+	/// The number a text shows (-1 when it is not shown).
+	/// </summary>
+	private static int Value(string step, string text)
+	{
+		var match = Regex.Match(step, "text " + text + ": :?(\\d+)");
+		return match.Success ? int.Parse(match.Groups[1].Value) : -1;
+	}
+
+	[Fact]
+	public void ARunStartsFromTheLevelsLobbyAndCostsEnergy()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, "wait 4");
+			Assert.Contains("screen: GameStarUI", steps[1]);
+			Assert.Contains("text energy: 30", steps[1]);
+			Assert.Contains("screen: PreGameUI", steps[2]);
+			Assert.Contains("text energy: 25", steps[2]);
+			Assert.Contains("screen: GameUI", steps[3]);
+			Assert.Equal(25f, (float)JObject.Parse(File.ReadAllText(PrefsFile(game)))["floats"]["EnergyAmount"]);
+		}
+	}
+
+	[Fact]
+	public void TheRunnerRunsOnCollectingCoinsAndScoreWhileItShootsTheObstaclesAhead()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(20)).ToArray()).Skip(3).Take(21).ToArray();
+			Assert.All(steps, step => Assert.Contains("screen: GameUI", step));
+			var scores = steps.Select(step => Value(step, "scoreLabel")).ToArray();
+			Assert.True(scores.Zip(scores.Skip(1), (a, b) => a < b).All(up => up), string.Join(" ", scores));
+			// The chunks first placed reach 80 ahead (5 s); coins still come in the last ten seconds.
+			Assert.True(Value(steps[20], "coinsLabel") > Value(steps[10], "coinsLabel"), steps[20]);
+			Assert.True(Value(steps[10], "coinsLabel") > 0, steps[10]);
+		}
+	}
+
+	[Theory]
+	[InlineData("BuddyGun")]
+	[InlineData("M16")]
+	[InlineData("Shotgun")]
+	[InlineData("PirateCannon")]
+	[InlineData("Railgun")]
+	[InlineData("Chicken")]
+	[InlineData("Rifle")]
+	[InlineData("Stick")]
+	[InlineData("Rambo")]
+	public void ShootingSpendsAmmoAndAnEmptyClipReloadsWithoutRefillingIt(string gun)
+	{
+		using (var game = Game(gun))
+		{
+			var steps = PlayRun(game, new[] { "wait 6" }.Concat(Taps(13)).ToArray());
+			var shots = steps.Skip(3).Take(14).Select(step => Value(step, "ammoText")).ToArray();
+			var text = string.Join(" ", shots);
+			Assert.True(shots[1] == shots[0] - 1, text);
+			// While the clip reloads a tap fires nothing; then the shots go on from what was left.
+			int reload = Enumerable.Range(2, shots.Length - 2).First(i => shots[i] == shots[i - 1]);
+			Assert.Contains(shots.Skip(reload + 1), left => left == shots[reload] - 1);
+		}
+	}
+
+	[Fact]
+	public void BreakingObstaclesStartsTheDashWhoseTimerRunsOut()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(32)).ToArray());
+			int start = Array.FindIndex(steps, step => Value(step, "timerLbl") >= 0);
+			Assert.True(start > 0, string.Join("", steps));
+			Assert.Equal(5, Value(steps[start], "timerLbl"));
+			Assert.Equal(4, Value(steps[start + 1], "timerLbl"));
+			Assert.Equal(-1, Value(steps[start + 5], "timerLbl"));
+			Assert.Contains("screen: GameUI", steps[start + 5]);
+		}
+	}
+
+	[Fact]
+	public void PauseHoldsTheRunUntilItIsResumed()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, "wait 5", "click pauseDone", "wait 3", "click buttonDone", "wait 1");
+			Assert.Contains("PausePopup", steps[4]);
+			Assert.Equal(Value(steps[4], "scoreLabel"), Value(steps[5], "scoreLabel"));
+			Assert.Contains("screen: GameUI", steps[6]);
+			Assert.True(Value(steps[7], "scoreLabel") > Value(steps[5], "scoreLabel"), steps[7]);
+		}
+	}
+
+	[Fact]
+	public void ACrashOpensTheSecondChanceAndUnsavedTheRunEndsOnTheResults()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, "wait 10", "wait 8");
+			Assert.Contains("screen: SecondChance", steps[3]);
+			Assert.Contains("button reviveButton", steps[3]);
+			Assert.Contains("screen: GameOverUI", steps[4]);
+			Assert.Contains("text title: Results", steps[4]);
+		}
+	}
+
+	// ---------- rules ----------
+
+	[Fact]
+	public void WithoutEnoughEnergyNoRunStartsAndNoEnergyIsTaken()
+	{
+		using (var game = Game(floats: "\"EnergyAmount\":2"))
+		{
+			var steps = PlayRun(game, "wait 4");
+			Assert.DoesNotContain("screen: PreGameUI", steps[2] + steps[3]);
+			Assert.DoesNotContain("screen: GameUI", steps[3]);
+			Assert.Contains("text energy: 2", steps[3]);
+		}
+	}
+
+	[Fact]
+	public void TheSecondChanceRevivesForAGemAndTheRunGoesOn()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, new[] { "wait 10", "click reviveButton" }.Concat(Taps(3)).ToArray());
+			Assert.Contains("screen: GameUI", steps[4]);
+			Assert.Equal(9, Value(steps[4], "gemsLabel"));
+			Assert.Contains("screen: GameUI", steps[7]);
+			Assert.True(Value(steps[7], "scoreLabel") > Value(steps[4], "scoreLabel"), steps[7]);
+		}
+	}
+
+	[Fact]
+	public void AbilityTimersRunOnlyWhileTheRunGoesOnAndAFullHitStopsThem()
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "run-tests");
+		var actor = new GameObject("Actor").AddComponent<Actor>();
+		var state = SingletonMonoBehaviour<GameStateMachine>.Instance;
+		var abilities = SingletonMonoBehaviour<AbilityManager>.Instance;
+		var dash = abilities.DashAbility;
+		state.CurrentState = GameState.IsRunning;
+		dash.IsActived = true;
+		Engine.RunFor(2f);
+		float left = dash.TimeLeft;
+		Assert.InRange(left, dash.Duration - 2.1f, dash.Duration - 1.9f);
+		state.Pause();
+		Engine.RunFor(3f);
+		Assert.Equal(left, dash.TimeLeft);
+		state.Resume();
+		Engine.RunFor(left + 0.1f);
+		Assert.False(dash.IsActived);
+
+		abilities.MagnetAbility.IsActived = true;
+		actor.FullHit(new GameObject("Obstacle").AddComponent<LevelComponentObstacle>());
+		Assert.False(abilities.MagnetAbility.IsActived);
+	}
+}
