@@ -47,8 +47,39 @@ public static class Prefabs
 		// The level's lobby shows the node's mission: three stars and three targets.
 		Children(GameStarUI, typeof(ShowTaskControl), "starSprites", "star1", "star2", "star3");
 		Children(GameStarUI, typeof(ShowTaskControl), "targetValues", "target1", "target2", "target3");
+		// It sells the pre-game boosters: each one's buy button (a BuyPropsButton) with its price beside it.
+		var quick = Resources.Load<GameObject>(GameStarUI).GetComponentInChildren<QuickPurchasesController>(true);
+		var boosters = new[] { BoosterType.Headstart, BoosterType.BonusMultiplier, BoosterType.AmmoBonus };
+		var boosterViews = new PreGameBooster[boosters.Length];
+		var priceViews = new PreGameBoosterPrice[boosters.Length];
+		for (int i = 0; i < boosters.Length; i++)
+		{
+			var cell = Part(quick.transform, boosters[i] + "Booster", typeof(PreGameBooster), typeof(PreGameBoosterPrice));
+			var buy = Part(cell.transform, "buy", typeof(BuyPropsButton)).GetComponent<BuyPropsButton>();
+			Wire(boosterViews[i] = cell.GetComponent<PreGameBooster>(), "boosterType", boosters[i]);
+			Wire(boosterViews[i], "button", buy);
+			Wire(priceViews[i] = cell.GetComponent<PreGameBoosterPrice>(), "boosterType", boosters[i]);
+			Wire(priceViews[i], "targetButton", buy);
+			Engine.FillSerializedReferences(cell);
+		}
+		Wire(quick, "boosterViews", boosterViews);
+		Wire(quick, "boosterPriceViews", priceViews);
 		// The results screen's row of buttons, as NewOfferButton indexes them.
 		Children("Prefabs/UI/Screens/GameOverUI", typeof(NewOfferButton), "functionButtons", "nextButton", "homeButton", "shareButton", "heroButton", "videoButton", "offerButton", "button6", "button7", "replayButton");
+		// Its weapon offer slots show their offer on a button, its labels as texts.
+		foreach (var slot in new[] { "heroButton", "button6" })
+		{
+			var offer = Resources.Load<GameObject>("Prefabs/UI/Screens/GameOverUI").GetComponentInChildren<NewOfferButton>(true).transform.Find(slot).gameObject;
+			offer.AddComponent<UnityEngine.UI.Image>();
+			offer.AddComponent<UnityEngine.UI.Button>();
+			var item = offer.AddComponent<OfferItem>();
+			item.offerIcon = Part(offer.transform, "offerIcon", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+			foreach (var label in new[] { "FreeIcon", "TimeText", "LoginButton", "ReceivedText" })
+			{
+				Wire(item, label, Part(offer.transform, label, typeof(UnityEngine.UI.Text)));
+			}
+			Engine.FillSerializedReferences(offer);
+		}
 		// Its star controller shows the run's three stars.
 		Resources.Load<GameObject>("Prefabs/UI/Screens/GameOverUI").transform.Find("StarController").gameObject.AddComponent<OverStarUI>();
 		Children("Prefabs/UI/Screens/GameOverUI", typeof(OverStarUI), "stars", "star1", "star2", "star3");
@@ -78,6 +109,18 @@ public static class Prefabs
 			template.SetActive(false);
 			inbox.messageListObject.Add((MessageItemBase)template.GetComponent(row));
 		}
+		// The run screen's message area announces the achievements earned; its message views are filled and hidden.
+		var messages = Resources.Load<GameObject>("Prefabs/UI/Screens/GameUI").GetComponentInChildren<InGameMessageController>(true).gameObject;
+		messages.AddComponent<AchievementUnlockedMessage>();
+		Engine.FillSerializedReferences(messages);
+		foreach (var view in messages.GetComponentsInChildren<InGameMessageInfo>(true))
+		{
+			view.gameObject.SetActive(false);
+		}
+		// The first launch's tutorial messages stay on for two seconds each.
+		typeof(TutorialHudManager).GetField("timeToShowText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Resources.Load<GameObject>("Prefabs/UI/Screens/FirstLaunchUI").GetComponentInChildren<TutorialHudManager>(true), 2f);
+		// The run's achievement message shows its reward as a price with its label and icon.
+		Engine.FillSerializedReferences(Resources.Load<GameObject>("Prefabs/UI/Screens/GameUI").GetComponentInChildren<PriceWithIcon>(true).gameObject);
 		// The reward popup's camera prefab carries a camera.
 		Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardPopup").transform.Find("cameraPrefab").gameObject.AddComponent<Camera>();
 		// So does the invite gift popup's, whose hero model is the gift's Rambo.

@@ -40,6 +40,9 @@ public class NewOfferButton : MonoBehaviour
         functionButtons[3].buttoType = GameOverButtoType.EVENT_HERO;
         functionButtons[4].buttoType = GameOverButtoType.EVENT_VIDEO;
         functionButtons[5].buttoType = GameOverButtoType.NONE;
+        // The weapon offer slots choose their offer when tapped.
+        UIEventListener.Get(functionButtons[3].gameObject).onClick += ChooseOffer;
+        UIEventListener.Get(functionButtons[6].gameObject).onClick += ChooseOffer;
    
     }
 

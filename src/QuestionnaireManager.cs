@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -98,14 +99,24 @@ public class QuestionnaireManager : SingletonMonoBehaviour<QuestionnaireManager>
 			if (answer.Count == 0 && data._essential == "1")
 			{
 				screen.OpenTips();
-				if (LLParseManagerOURS.FeedImproperString != null)
-				{
-					LLParseManagerOURS.FeedImproperString();
-				}
+				StartCoroutine(ReopenSending());
 				return;
 			}
 			answers.Add(new Dictionary<string, object> { { "qid", data._qid }, { "answer", string.Join(",", answer.ToArray()) } });
 		}
 		LLParseManagerOURS.Instance.SendAnswerData(answers.ToArray());
+	}
+
+	/// <summary>
+	/// As a refused answer from the server does, the open answer lets the player send again: on a later frame, after the
+	/// screen has closed sending behind this try.
+	/// </summary>
+	private IEnumerator ReopenSending()
+	{
+		yield return null;
+		if (LLParseManagerOURS.FeedImproperString != null)
+		{
+			LLParseManagerOURS.FeedImproperString();
+		}
 	}
 }

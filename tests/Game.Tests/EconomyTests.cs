@@ -111,27 +111,29 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void APlayCostsEnergy()
+	public void TheLevelsLobbySellsPreGameBoosters()
 	{
 		using (var game = Game())
 		{
-			var output = After(game.Run("click closeButton", "click buttonChallge"), "click buttonChallge");
-			Assert.Contains("text energy: 25", output);
-			Assert.Equal(25f, (float)Prefs(game)["floats"]["EnergyAmount"]);
+			var output = game.Run("click closeButton", "click levelButton", "click HeadstartBooster/buy/buttonClick");
+			Assert.Contains("price: 300", After(output, "click levelButton"));
+			Assert.Contains("text coins: 200", After(output, "click HeadstartBooster"));
 		}
 	}
 
 	[Fact]
-	public void EnergyComesBackOverTimeAlsoAcrossARestart()
+	public void APlayCostsEnergyThatComesBackOverTimeAlsoAcrossARestart()
 	{
-		using (var game = Game(floats: "\"EnergyAmount\":20"))
+		using (var game = Game())
 		{
-			Assert.Contains("text energy: 21", After(game.Run("click closeButton", "wait 301"), "wait 301"));
+			var output = game.Run("click closeButton", "click levelButton", "click buttonPlay", "wait 301");
+			Assert.Contains("text energy: 25", After(output, "click buttonPlay"));
+			Assert.Contains("text energy: 26", After(output, "wait 301"));
 			// Away from the game for ten minutes (beyond the five the game waited, which pass in a moment here).
 			var prefs = Prefs(game);
 			prefs["strings"]["EnergyRegenerationStart"] = ((long)prefs["strings"]["EnergyRegenerationStart"] - TimeSpan.FromMinutes(15).Ticks).ToString();
 			File.WriteAllText(PrefsFile(game), prefs.ToString());
-			Assert.Contains("text energy: 23", game.Run("show"));
+			Assert.Contains("text energy: 28", game.Run("show"));
 		}
 	}
 

@@ -109,7 +109,7 @@ public class RunTests
 	{
 		using (var game = Game())
 		{
-			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(32)).ToArray());
+			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(34)).ToArray());
 			int start = Array.FindIndex(steps, step => Value(step, "timerLbl") >= 0);
 			Assert.True(start > 0, string.Join("", steps));
 			Assert.Equal(5, Value(steps[start], "timerLbl"));
@@ -177,6 +177,10 @@ public class RunTests
 	{
 		Engine.Reset();
 		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "run-tests");
+		if (Directory.Exists(Engine.PersistentDataPath))
+		{
+			Directory.Delete(Engine.PersistentDataPath, true);
+		}
 		var actor = new GameObject("Actor").AddComponent<Actor>();
 		var state = SingletonMonoBehaviour<GameStateMachine>.Instance;
 		var abilities = SingletonMonoBehaviour<AbilityManager>.Instance;
