@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The first launch screen: its play button starts the tutorial run, free of energy, and the
-/// screen stays on during the run with the tutorial hints over it.
+/// The first launch screen: its play button starts the tutorial run, free of energy, on the run's
+/// screen, and this screen stays on under it with the tutorial hints.
 /// </summary>
 public class FirstLaunch : BaseUI
 {
@@ -43,8 +43,7 @@ public class FirstLaunch : BaseUI
 		SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = !profile.IsTutorialCompleted;
 		FirstLaunchSpawner.StartFirstLaunch();
 		SingletonMonoBehaviour<GameStateMachine>.Instance.Restart();
-		// The tutorial run stays on this screen (GameUI, which turns touch on for other runs, does not open).
-		SingletonMonoBehaviour<Actor>.Instance.TouchActive = true;
+		UIManager.Get(UIScreens.GameUI).Open(false);
 	}
 
 	public override void UpdateUI()

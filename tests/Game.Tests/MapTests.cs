@@ -13,15 +13,15 @@ public class MapTests
 	/// A game whose first launch is done, with the given prefs ("ints" members, the map's stars per node) on top: it
 	/// opens on the map.
 	/// </summary>
-	private static GameProcess Game(string ints, string stars, string strings = "")
+	private static GameProcess Game(string ints, string stars, string strings = "", string floats = "")
 	{
 		var game = new GameProcess();
 		Directory.CreateDirectory(game.DataDirectory);
-		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{},\"strings\":{\"FirstLaunch\":\"FullyComplete\",\"NodeKeys\":" + JsonConvertString(stars) + strings + "}}");
+		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\",\"NodeKeys\":" + Quoted(stars) + strings + "}}");
 		return game;
 	}
 
-	private static string JsonConvertString(string value)
+	private static string Quoted(string value)
 	{
 		return new JValue(value).ToString(Newtonsoft.Json.Formatting.None);
 	}
@@ -47,7 +47,7 @@ public class MapTests
 	}
 
 	/// <summary>
-	/// Eight levels of the first zone played with one star each (twelve keys open its gate) plus the given ones.
+	/// The first zone's eight levels with a star each; its gate asks for twelve keys (stars) or twenty gems.
 	/// </summary>
 	private const string FirstZoneStars = "{\"1\":1,\"2\":1,\"3\":1,\"4\":1,\"5\":1,\"6\":1,\"7\":1,\"8\":1";
 
@@ -102,6 +102,95 @@ public class MapTests
 			Assert.Contains("text coins: 610", After(output, "click getRewardButton"));
 			Assert.DoesNotContain("NodeRewardPopup", game.Run());
 			Assert.Equal(610, (int)Prefs(game)["ints"]["Coins"]);
+		}
+	}
+
+	/// <summary>
+	/// Level 1 played from its lobby, the runner shooting on thirty taps, until the results show.
+	/// </summary>
+	private static readonly string[] PlayLevel1 = new[] { "click closeButton", "click Node1/levelButton", "click buttonPlay" }
+		.Concat(Enumerable.Repeat("click touchButton", 30)).Concat(new[] { "wait 10", "wait 3" }).ToArray();
+
+	private static int Number(string output, string text)
+	{
+		var match = System.Text.RegularExpressions.Regex.Match(output, "text " + text + ": (\\d+)");
+		Assert.True(match.Success, output);
+		return int.Parse(match.Groups[1].Value);
+	}
+
+	[Fact]
+	public void ARunCountsTowardsTheLevelsMissionAndTheAchievements()
+	{
+		using (var game = Game("", "{}", floats: "\"AchievementProgress_collect_points\":49800"))
+		{
+			var output = game.Run(PlayLevel1.Concat(new[] { "click homeButton", "click achievementBtn" }).ToArray());
+			var run = After(output, "click buttonPlay");
+			Assert.Contains("text message: SCORE 50000 POINTS", run);
+			Assert.Contains("text priceLabel: Reward: 5", run);
+			int stars = (int)JObject.Parse((string)Prefs(game)["strings"]["NodeKeys"])["1"];
+			Assert.True(stars > 0, output);
+			var map = After(output, "click homeButton");
+			Assert.Contains("currentKeysCount: " + stars, map);
+			Assert.Contains("text gems: 15", map);
+			var popup = After(output, "click achievementBtn");
+			Assert.Contains("Score 50000 points: 50000/50000, Collected", popup);
+			Assert.Matches("Fire 500 bullets: [1-9][0-9]*/500", popup);
+		}
+	}
+
+	[Fact]
+	public void TheResultsAfterARunShowItsStarsScoreAndNewHighScore()
+	{
+		using (var game = Game(",\"TopScore\":100,\"LastTopScore\":100", "{}"))
+		{
+			var output = game.Run(PlayLevel1.Concat(new[] { "click nextButton", "wait 2" }).ToArray());
+			var results = After(output, "wait 3");
+			Assert.Contains("text title: Results", results);
+			Assert.Contains("textCenter: Next", results);
+			Assert.Contains("stateLabel: New high score!", results);
+			int score = Number(results, "scoreText");
+			Assert.True(score > 100, results);
+			Assert.Equal(score, (int)Prefs(game)["ints"]["TopScore"]);
+			Assert.Contains("Level 2 mission", After(output, "click nextButton"));
+		}
+	}
+
+	[Fact]
+	public void TheResultsShowTheFriendsAroundThePlayer()
+	{
+		using (var game = Game("", "{}"))
+		{
+			var seed = Path.Combine(game.DataDirectory, "server.json");
+			File.WriteAllText(seed, "{\"200\":{\"fbId\":\"f1\",\"topScore\":\"900\"},\"201\":{\"fbId\":\"f2\",\"topScore\":\"50\"}}");
+			Environment.SetEnvironmentVariable("GAME_LOCAL_USER_FRIENDS", "f1:Ann,f2:Bob");
+			Environment.SetEnvironmentVariable("GAME_SERVER_SEED", seed);
+			try
+			{
+				var output = game.Run(new[] { "click closeButton", "click loginBtn", "click getRewardButton" }.Concat(PlayLevel1.Skip(1)).ToArray());
+				Assert.Contains("listText: 2. Bob 50 3. Player 0", After(output, "wait 3"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_LOCAL_USER_FRIENDS", null);
+				Environment.SetEnvironmentVariable("GAME_SERVER_SEED", null);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheFirstLaunchPlaysTheTutorialRunThenOpensTheMap()
+	{
+		using (var game = new GameProcess())
+		{
+			var commands = new[] { "click playButton" }.Concat(Enumerable.Repeat("click touchButton", 20)).Concat(new[] { "wait 10", "click nextButton" });
+			var output = game.Run(commands.ToArray());
+			int jump = output.IndexOf("text text: Swipe up to jump"), shoot = output.IndexOf("text text: Touch with two fingers to shoot");
+			Assert.True(jump > 0 && shoot > jump && output.IndexOf("text text: Collect coins for upgrades") > shoot, output);
+			Assert.Contains("text title: Results", After(output, "wait 10"));
+			Assert.Contains("text title: Map", After(output, "click nextButton"));
+			var prefs = Prefs(game);
+			Assert.Equal(1, (int)prefs["ints"]["TutorialCompleted"]);
+			Assert.Equal("FullyComplete", (string)prefs["strings"]["FirstLaunch"]);
 		}
 	}
 
