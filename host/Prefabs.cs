@@ -100,6 +100,28 @@ public static class Prefabs
 		Wire(loading, "FirstLogin", map.Find("firstLogin").gameObject);
 		Wire(loading, "GeneralLogin", map.Find("normalLogin").gameObject);
 		Wire(loading, "LoadingObj", Part(loading.transform, "LoadingObj"));
+		// The heroes screen's carousel switches the hero with the screen's own scroll buttons and scroll snap; its Rambo
+		// page leaves the carousel where the settings hide that hero.
+		var heroes = Resources.Load<GameObject>("Prefabs/UI/Screens/HeroesUI").GetComponent<HeroesUI>();
+		var carousel = heroes.gameObject.AddComponent<MainMenuWeaponSwitchControl>();
+		carousel.scrollOrder = new System.Collections.Generic.List<GunID>((GunID[])System.Enum.GetValues(typeof(GunID)));
+		foreach (var field in new[] { "heroesUI", "MParnt" })
+		{
+			Wire(carousel, field, heroes);
+		}
+		foreach (var field in new[] { "scrollLeftButton", "scrollRightButton" })
+		{
+			Wire(carousel, field, heroes.transform.Find(field).gameObject.AddComponent<UnityEngine.UI.Button>());
+		}
+		Wire(carousel, "horizontalScrollSnap", heroes.GetComponentInChildren<UnityEngine.UI.Extensions.HorizontalScrollSnap>(true));
+		var rambo = heroes.gameObject.AddComponent<SetRambo>();
+		rambo.mainMenuWeaponSwitchControl = carousel;
+		rambo.ramboImage = Part(heroes.transform, "ramboImage", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+		// The perk lists sit in their info nodes, the hero's price on the buy button.
+		heroes.transform.Find("nextUpgradeDescription").SetParent(heroes.transform.Find("nextUpgradeInfoNode"), false);
+		heroes.transform.Find("installedUpgradesDescription").SetParent(heroes.transform.Find("installedUpgradesInfoNode"), false);
+		var heroButtons = heroes.transform.Find("shopButtonsControl");
+		heroButtons.Find("priceWithIcon").SetParent(heroButtons.Find("centerButton"), false);
 		// The inbox's hidden row templates: a reward's row, then a friend's.
 		var inbox = Resources.Load<GameObject>("Prefabs/UI/Popups/MessagePopup").GetComponent<MessagePopup>();
 		foreach (var row in new[] { typeof(MessageRewardItem), typeof(MessageFriendsItem) })
@@ -119,8 +141,6 @@ public static class Prefabs
 		}
 		// The first launch's tutorial messages stay on for two seconds each.
 		typeof(TutorialHudManager).GetField("timeToShowText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Resources.Load<GameObject>("Prefabs/UI/Screens/FirstLaunchUI").GetComponentInChildren<TutorialHudManager>(true), 2f);
-		// The run's achievement message shows its reward as a price with its label and icon.
-		Engine.FillSerializedReferences(Resources.Load<GameObject>("Prefabs/UI/Screens/GameUI").GetComponentInChildren<PriceWithIcon>(true).gameObject);
 		// The reward popup's camera prefab carries a camera.
 		Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardPopup").transform.Find("cameraPrefab").gameObject.AddComponent<Camera>();
 		// So does the invite gift popup's, whose hero model is the gift's Rambo.

@@ -24,11 +24,6 @@ public class Asset
 		this.path = path;
 	}
 
-	public string Path
-	{
-		get { return path; }
-	}
-
 	public virtual Type AssetType
 	{
 		get { return typeof(UnityEngine.Object); }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,9 +23,11 @@ public abstract class BaseUI : MonoBehaviour
 	public Action<BaseUI> OnOpen;
 	public Action<BaseUI> OnClose;
 
+	private bool isClosing;
+
 	public bool IsShow
 	{
-		get { return gameObject.activeSelf; }
+		get { return gameObject.activeSelf && !isClosing; }
 	}
 
 	public bool showNavigationBar
@@ -60,6 +63,7 @@ public abstract class BaseUI : MonoBehaviour
 	/// </summary>
 	public virtual void Open(bool isClosePreScreen = false)
 	{
+		isClosing = false;
 		gameObject.SetActive(true);
 		UpdateUI();
 		UIManager.Instance.MoveFront(this, isClosePreScreen);
@@ -75,12 +79,14 @@ public abstract class BaseUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides this window; with isSetCurrent the window under it becomes current again without being
+	/// Hides this window at the end of the frame, so that what a screen's own close does after this (HeroesUI scrolls its
+	/// carousel back) still reaches its parts; with isSetCurrent the window under it becomes current again without being
 	/// reopened.
 	/// </summary>
 	public virtual void CloseAndNoOpenPreWind(bool isSetCurrent = true)
 	{
-		gameObject.SetActive(false);
+		isClosing = true;
+		UIManager.Instance.StartCoroutine(HideAtEndOfFrame());
 		UIManager.Remove(this);
 		if (isSetCurrent)
 		{
@@ -89,6 +95,16 @@ public abstract class BaseUI : MonoBehaviour
 		if (OnClose != null)
 		{
 			OnClose(this);
+		}
+	}
+
+	private IEnumerator HideAtEndOfFrame()
+	{
+		yield return new WaitForEndOfFrame();
+		if (isClosing)
+		{
+			isClosing = false;
+			gameObject.SetActive(false);
 		}
 	}
 

@@ -1,5 +1,4 @@
 public enum BoosterDescriptionType
 {
-	CurrentLevel,
-	NextLevel
+	CurrentLevel
 }

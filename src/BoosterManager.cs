@@ -117,12 +117,10 @@ public class BoosterManager : SingletonMonoBehaviour<BoosterManager>
 	}
 
 	/// <summary>
-	/// The booster's text with its value at the current or the next level in place of %tag_target%.
+	/// The booster's text with its value at the current level in place of %tag_target%.
 	/// </summary>
 	public string GetDescriptionByType(BoosterType type, BoosterDescriptionType descriptionType)
 	{
-		BoosterShopItem booster = GetBoosterByType(type);
-		int value = descriptionType == BoosterDescriptionType.CurrentLevel ? booster.CurrentBoostValue : booster.NextBoostValue;
-		return LocalisationManager.Instance.GetTextByKey(descriptionKeys[type]).Replace(TARGET_TAG, value.ToString());
+		return LocalisationManager.Instance.GetTextByKey(descriptionKeys[type]).Replace(TARGET_TAG, GetBoosterByType(type).CurrentBoostValue.ToString());
 	}
 }

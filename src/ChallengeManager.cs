@@ -56,14 +56,6 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
 		LLParseManagerOURS.Instance.GetChallageList();
 	}
 
-	public void ReceiveChallenge(string uniqueID, string fromID, string fromName, Challenge.ChallengeType type, float quantity)
-	{
-		if (!challenges.Exists(c => c.uniqueID == uniqueID))
-		{
-			challenges.Add(new Challenge(uniqueID, fromID, fromName, type, quantity));
-		}
-	}
-
 	public void RemoveChallenges(List<Challenge> toRemove)
 	{
 		foreach (var challenge in toRemove)

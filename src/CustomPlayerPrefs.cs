@@ -11,9 +11,9 @@ public static class CustomPlayerPrefs
 		return PlayerPrefs.HasKey(key);
 	}
 
-	public static int GetInt(string key, int defaultValue = 0)
+	public static int GetInt(string key, int DEFAULT = 0)
 	{
-		return PlayerPrefs.GetInt(key, defaultValue);
+		return PlayerPrefs.GetInt(key, DEFAULT);
 	}
 
 	public static void SetInt(string key, int value, bool saveImmediately = false)

@@ -369,7 +369,7 @@ public class GameOverUI : BaseUI
     {
         // The play count is kept per gun id. BuddyGun is never counted, and the first run with any
         // other gun counts as a successful run for rating.
-        int playedTimes = CustomPlayerPrefs.GetInt(Gun.PLAY_TIMES_WITH_GUN + GunViewController.Instance.CurrentGunID, 0);
+        int playedTimes = CustomPlayerPrefs.GetInt(Gun.PLAY_TIMES_WITH_GUN + GunViewController.Instance.CurrentGunID, DEFAULT: 0);
         if (GunViewController.Instance.CurrentGunID != GunID.BuddyGun)
         {
             CustomPlayerPrefs.SetInt(Gun.PLAY_TIMES_WITH_GUN + GunViewController.Instance.CurrentGunID, ++playedTimes, true);

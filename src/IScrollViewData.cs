@@ -10,9 +10,4 @@ public interface IScrollViewData
 	Transform CellForIndex(int cellIndex);
 
 	void ReturnCellToPool(Transform cell);
-
-	/// <summary>
-	/// The row the view keeps in sight (the player's), or -1.
-	/// </summary>
-	int GetLockedCellIndex();
 }

@@ -4,6 +4,5 @@
 public class LLStoreProduct
 {
 	public string productIdentifier;
-	public string title;
 	public string localizedPrice;
 }

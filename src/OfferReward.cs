@@ -1,15 +1,13 @@
 /// <summary>
-/// Something an offer gives: its value and what it would cost in the shop.
+/// Something an offer gives, and its value.
 /// </summary>
 public abstract class OfferReward
 {
 	protected float value;
-	protected int publicPrice;
 
-	protected OfferReward(float value, int publicPrice)
+	protected OfferReward(float value)
 	{
 		this.value = value;
-		this.publicPrice = publicPrice;
 	}
 
 	public abstract string Description { get; }

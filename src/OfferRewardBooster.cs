@@ -7,7 +7,7 @@ public class OfferRewardBooster : OfferReward
 	private BoosterType boosterType;
 	private int count;
 
-	public OfferRewardBooster(float value, BoosterType boosterType, int count) : base(value, 0)
+	public OfferRewardBooster(float value, BoosterType boosterType, int count) : base(value)
 	{
 		this.boosterType = boosterType;
 		this.count = count;

@@ -5,7 +5,7 @@ public class OfferRewardCurrency : OfferReward
 {
 	private InGameCurrencyType currency;
 
-	public OfferRewardCurrency(float value, InGameCurrencyType currency, int publicPriceInBux) : base(value, publicPriceInBux)
+	public OfferRewardCurrency(float value, InGameCurrencyType currency, int publicPriceInBux) : base(value)
 	{
 		this.currency = currency;
 	}

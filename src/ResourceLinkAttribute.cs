@@ -1,19 +1,16 @@
 using System;
 
 /// <summary>
-/// Marks an AssetLink field and the type of asset it links to.
+/// Marks an AssetLink field and the type of asset it links to (for the editor).
 /// </summary>
 [AttributeUsage(AttributeTargets.Field)]
 public class ResourceLinkAttribute : Attribute
 {
-	public readonly Type AssetType;
-
-	public ResourceLinkAttribute() : this(typeof(UnityEngine.Object))
+	public ResourceLinkAttribute()
 	{
 	}
 
 	public ResourceLinkAttribute(Type assetType)
 	{
-		AssetType = assetType;
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the game's server (game-server.example:8080, messages.example:8080, friends.game.example:8080),
 // the banner mirrors (203.0.113.10/11) and Facebook's profile pictures (graph.facebook.com): a small HTTP server
 // on 127.0.0.1 answering the routes the client calls from in-memory state (GameServerRoutes), and every
-// ".../picture" with a blank picture. The hosts setting of the engine's stand-in points
-// those names and addresses at it: Engine.Hosts, or env GAME_HOSTS = GameServer.HostsValue(port).
+// ".../picture" with a blank picture. The hosts setting of the engine's stand-in (Engine.Hosts = HostsSetting(port))
+// points those names and addresses at it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,14 +71,6 @@ namespace GameServerStandIn
 		public static Dictionary<string, string> HostsSetting(int port)
 		{
 			return ServedHosts.ToDictionary(h => h, h => "127.0.0.1:" + port);
-		}
-
-		/// <summary>
-		/// The same as the value of env GAME_HOSTS ("a:8080=127.0.0.1:5000;b=127.0.0.1:5000").
-		/// </summary>
-		public static string HostsValue(int port)
-		{
-			return string.Join(";", HostsSetting(port).Select(p => p.Key + "=" + p.Value));
 		}
 
 		private static async Task AcceptLoop(TcpListener current)

@@ -29,8 +29,6 @@ namespace UnityEngine
 			set { persistentDataPath = value; PlayerPrefs.Unload(); }
 		}
 
-		/// <summary>Set when the game called Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
 
 		private static Dictionary<string, string> ParseHosts(string s)
 		{
@@ -57,13 +55,11 @@ namespace UnityEngine
 		private static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
 		internal static bool buildingTemplate;
-		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		private static int deferDepth;
 		private static float fixedAccumulator;
 
-		internal static float time, unscaledTime, realtime, timeScale = 1f, fixedDeltaTime = 0.02f;
+		internal static float time, realtime, timeScale = 1f, fixedDeltaTime = 0.02f;
 		internal static int frameCount;
-		internal static int sceneIndex = -1;
 		internal static string sceneName = "";
 
 		private class InvokeEntry { public MonoBehaviour target; public string name; public float at; public float rate; }
@@ -89,10 +85,10 @@ namespace UnityEngine
 		{
 			foreach (var go in sceneObjects.ToArray()) MarkDestroyed(go);
 			sceneObjects.Clear(); live.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
-			destroyQueue.Clear(); delayedDestroys.Clear(); pendingLoads.Clear(); deferred.Clear(); keysDown.Clear();
+			destroyQueue.Clear(); delayedDestroys.Clear(); pendingLoads.Clear(); deferred.Clear();
 			deferDepth = 0; buildingTemplate = false; fixedAccumulator = 0f;
-			time = unscaledTime = realtime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
-			sceneIndex = -1; sceneName = ""; QuitRequested = false;
+			time = realtime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
+			sceneName = "";
 			Resources.Forget(null);
 			PlayerPrefs.Unload();
 		}
@@ -106,7 +102,7 @@ namespace UnityEngine
 			ProcessSceneLoads();
 			frameCount++;
 			float dt = FrameDelta * timeScale;
-			time += dt; unscaledTime += FrameDelta; realtime += FrameDelta;
+			time += dt; realtime += FrameDelta;
 			RunStarts();
 			fixedAccumulator += dt;
 			for (int n = 0; fixedDeltaTime > 0f && fixedAccumulator >= fixedDeltaTime && n < 10; n++)
@@ -128,7 +124,6 @@ namespace UnityEngine
 				destroyQueue.Clear();
 				foreach (var o in batch) DestroyNow(o);
 			}
-			keysDown.Clear();
 			ProcessSceneLoads();
 			sceneObjects.RemoveAll(g => g.destroyed);
 			live.RemoveAll(m => m.destroyed);
@@ -140,15 +135,9 @@ namespace UnityEngine
 		public static void FillSerializedReferences(GameObject go)
 		{
 			BeginDefer();
-			try { Fill(go, 3, new HashSet<Type>(go.components.Select(c => c.GetType()))); }
+			try { Fill(go, FillDepth, new HashSet<Type>(go.components.Select(c => c.GetType()))); }
 			finally { EndDefer(); }
 		}
-
-		/// <summary>Holds a key (e.g. KeyCode.Escape, the phone's back button) down during the next frame.</summary>
-		public static void PressKey(KeyCode key) { keysDown.Add(key); }
-
-		/// <summary>Sends OnApplicationPause(paused) to every live behaviour.</summary>
-		public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
 		// ---------- registry ----------
 		internal static void Register(GameObject go) { sceneObjects.Add(go); }
@@ -223,16 +212,6 @@ namespace UnityEngine
 		{
 			foreach (var mb in live.ToArray())
 				if (!mb.destroyed && mb.started && mb.m_enabled && mb.m_gameObject.activeInHierarchy) Message(mb, name);
-		}
-
-		internal static void Broadcast(string name, object arg)
-		{
-			foreach (var mb in live.ToArray())
-			{
-				if (mb.destroyed) continue;
-				var m = FindMessage(mb.GetType(), name, arg);
-				if (m != null) Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
-			}
 		}
 
 		private static void RunStarts()
@@ -479,11 +458,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.target == (object)mb && (name == null || i.name == name));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return invokes.Any(i => i.target == (object)mb && (name == null || i.name == name));
-		}
-
 		private static void RunInvokes()
 		{
 			foreach (var i in invokes.ToArray())
@@ -534,7 +508,6 @@ namespace UnityEngine
 				foreach (var go in sceneObjects.ToArray())
 					if (!go.destroyed && (object)go.m_transform.m_parent == null && !go.dontDestroy) DestroyNow(go);
 				sceneObjects.RemoveAll(g => g.destroyed);
-				sceneIndex = p.index;
 				sceneName = p.name;
 			}
 			Console.WriteLine("[scene] loaded " + p.index + " " + p.name);
@@ -545,10 +518,9 @@ namespace UnityEngine
 				try { scenes[p.index].Value?.Invoke(); }
 				catch (Exception e) { Debug.LogException(e); }
 				foreach (var go in sceneObjects.Skip(first).ToArray())
-					if (!go.destroyed && (object)go.m_transform.m_parent == null) { Fill(go, 3, new HashSet<Type>(go.components.Select(c => c.GetType()))); deferred.Add(go); }
+					if (!go.destroyed && (object)go.m_transform.m_parent == null) { Fill(go, FillDepth, new HashSet<Type>(go.components.Select(c => c.GetType()))); deferred.Add(go); }
 			}
 			finally { EndDefer(); }
-			SceneManager.RaiseSceneLoaded(new Scene(p.index, p.name), p.additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
 		}
 
 		// ---------- serialized references ----------
@@ -559,6 +531,9 @@ namespace UnityEngine
 			return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
 				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
+
+		// A prefab's content is whole: only the guard that no type nests itself ends the fill.
+		internal const int FillDepth = int.MaxValue;
 
 		internal static void Fill(GameObject go, int depth, HashSet<Type> path)
 		{

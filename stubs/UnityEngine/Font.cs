@@ -1,22 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine.Font, FontStyle, CharacterInfo, TextAnchor, wrap modes): a font with rough glyph widths, nothing is drawn.
+// Stand-in for the Unity engine (UnityEngine.Font, FontStyle, CharacterInfo, TextAnchor): a font with rough glyph widths, nothing is drawn.
 namespace UnityEngine
 {
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum FontStyle { Normal = 0, Bold = 1, BoldAndItalic = 3 }
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-
-	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-
-	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
+	public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4 }
 
 	public struct CharacterInfo
 	{
-		public int index;
-		public int size;
-		public FontStyle style;
 		public int advance;
-		public int glyphWidth;
-		public int glyphHeight;
 	}
 
 	public class Font : Object
@@ -25,10 +16,6 @@ namespace UnityEngine
 		public Font(string name) { this.name = name; }
 
 		public int fontSize { get; set; } = 16;
-		public bool dynamic { get { return true; } }
-		public int lineHeight { get { return fontSize; } }
-
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
 
 		// Widths are rough: about half the size for most glyphs, more for wide ones, less for narrow ones and spaces.
 		internal static float Advance(char c, int size, FontStyle style)
@@ -38,18 +25,13 @@ namespace UnityEngine
 			return w * size;
 		}
 
-		public bool HasCharacter(char c) { return true; }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 
-		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
 		{
 			if (size <= 0) size = fontSize;
-			int adv = Mathf.RoundToInt(Advance(ch, size, style));
-			info = new CharacterInfo { index = ch, size = size, style = style, advance = adv, glyphWidth = adv, glyphHeight = size };
+			info = new CharacterInfo { advance = Mathf.RoundToInt(Advance(ch, size, style)) };
 			return true;
 		}
 

@@ -10,11 +10,6 @@ namespace UnityEngine
 		private bool m_Instanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public Material sharedMaterial
 		{
@@ -50,30 +45,22 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public class TrailRenderer : Renderer
 	{
-		public float time { get; set; } = 5f;
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
-		public void Clear() { }
 	}
-
 
 	public class Mesh : Object
 	{
 		private Vector3[] m_Vertices = new Vector3[0];
 
 		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public int[] triangles { get; set; } = new int[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
@@ -82,7 +69,6 @@ namespace UnityEngine
 
 		public void MarkDynamic() { }
 		public void Optimize() { }
-		public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; }
 
 		public void RecalculateBounds()
 		{
@@ -91,19 +77,6 @@ namespace UnityEngine
 			foreach (var v in m_Vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[m_Vertices.Length];
-			var t = triangles;
-			for (int i = 0; i + 2 < t.Length; i += 3)
-			{
-				var f = Vector3.Cross(m_Vertices[t[i + 1]] - m_Vertices[t[i]], m_Vertices[t[i + 2]] - m_Vertices[t[i]]);
-				n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			normals = n;
-		}
 	}
 
 	public class MeshFilter : Component
@@ -111,41 +84,21 @@ namespace UnityEngine
 		private Mesh m_Mesh;
 
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
 	public class Camera : Behaviour
 	{
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Texture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
 		public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
 		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
-
-		// The first enabled camera tagged MainCamera, as in Unity.
-		public static Camera main
-		{
-			get
-			{
-				foreach (var c in Engine.AllObjects<Camera>())
-					if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-				return null;
-			}
-		}
-
-		public void Render() { }
 
 		// A simple pinhole projection from this camera's transform (orthographic when set), enough to place things on screen.
 		public Vector3 WorldToViewportPoint(Vector3 p)
@@ -155,16 +108,7 @@ namespace UnityEngine
 			return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			float h = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			var local = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
-			return transform.position + transform.rotation * local;
-		}
-
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-		public Vector3 ScreenToViewportPoint(Vector3 s) { var r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 	}
 
@@ -173,24 +117,15 @@ namespace UnityEngine
 		private bool m_Playing;
 
 		public bool isPlaying { get { return m_Playing; } }
-		public bool isStopped { get { return !m_Playing; } }
 		public bool isPaused { get; private set; }
 		public float startSize { get; set; } = 1f;
 		public float startSpeed { get; set; } = 5f;
-		public float startLifetime { get; set; } = 5f;
-		public Color startColor { get; set; } = Color.white;
-		public bool loop { get; set; } = true;
-		public int particleCount { get { return 0; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { ForAll(withChildren, p => { p.m_Playing = true; p.isPaused = false; }); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { ForAll(withChildren, p => { p.m_Playing = false; p.isPaused = false; }); }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { ForAll(withChildren, p => { p.m_Playing = false; p.isPaused = true; }); }
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { }
 
 		private void ForAll(bool withChildren, Action<ParticleSystem> a)
 		{

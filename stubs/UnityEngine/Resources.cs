@@ -15,7 +15,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -89,7 +88,7 @@ namespace UnityEngine
 			{
 				go = new GameObject(name, typeof(RectTransform));
 				foreach (var t in types) go.AddComponent(t);
-				Engine.Fill(go, 3, new HashSet<Type>(go.components.Select(c => c.GetType())));
+				Engine.Fill(go, Engine.FillDepth, new HashSet<Type>(go.components.Select(c => c.GetType())));
 			}
 			finally { Engine.buildingTemplate = was; }
 			cache[key] = go;
@@ -112,22 +111,11 @@ namespace UnityEngine
 		}
 
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			var r = new ResourceRequest { m_asset = Load(path, type) };
 			r.Finish();
 			return r;
-		}
-
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] LoadAll(string path, Type type)
-		{
-			var dir = Path.Combine(Engine.ResourcesPath, path);
-			if (!Directory.Exists(dir) || !(type == typeof(Object) || type == typeof(TextAsset))) return new Object[0];
-			return Directory.GetFiles(dir).Where(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()))
-				.Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), typeof(TextAsset))).Where(o => o).ToArray();
 		}
 
 		public static void UnloadAsset(Object assetToUnload) { }
@@ -139,7 +127,6 @@ namespace UnityEngine
 	{
 		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(); }
 
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type) { return Resources.Placeholder(name, type); }
 
@@ -152,7 +139,6 @@ namespace UnityEngine
 		}
 
 		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
-		public Object[] LoadAllAssets() { return new Object[0]; }
 
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}

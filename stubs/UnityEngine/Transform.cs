@@ -48,8 +48,6 @@ namespace UnityEngine
 
 		public bool IsChildOf(Transform p) { for (var t = this; (object)t != null; t = t.m_parent) if ((object)t == (object)p) return true; return false; }
 
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-
 		public Transform Find(string n)
 		{
 			var t = this;
@@ -75,8 +73,6 @@ namespace UnityEngine
 			l.Remove(this);
 			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// TRS
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
@@ -103,16 +99,11 @@ namespace UnityEngine
 			get { return (object)m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale; }
 		}
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			var v = m_localRotation * Vector3.Scale(m_localScale, p) + m_localPosition;
 			return (object)m_parent != null ? m_parent.TransformPoint(v) : v;
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -125,16 +116,7 @@ namespace UnityEngine
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space relativeTo)
-		{
-			var q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
@@ -142,11 +124,8 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			var d = worldPosition - position;
@@ -187,7 +166,6 @@ namespace UnityEngine
 
 		public Vector2 anchorMin { get { return m_anchorMin; } set { var a = anchoredPosition; m_anchorMin = value; anchoredPosition = a; } }
 		public Vector2 anchorMax { get { return m_anchorMax; } set { var a = anchoredPosition; m_anchorMax = value; anchoredPosition = a; } }
-		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
 		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
 
 		public Rect rect
@@ -200,28 +178,5 @@ namespace UnityEngine
 				return new Rect(-m_pivot.x * w, -m_pivot.y * h, w, h);
 			}
 		}
-
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
-			set
-			{
-				var o = value - offsetMin;
-				m_sizeDelta -= o;
-				anchoredPosition += Vector2.Scale(o, Vector2.one - m_pivot);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(m_sizeDelta, Vector2.one - m_pivot); }
-			set
-			{
-				var o = value - offsetMax;
-				m_sizeDelta += o;
-				anchoredPosition += Vector2.Scale(o, m_pivot);
-			}
-		}
-
 	}
 }

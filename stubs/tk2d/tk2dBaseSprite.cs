@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit (tk2dBaseSprite, tk2dSprite): a sprite keeps its colour and sprite name; there is no art,
+// Stand-in for 2D Toolkit (tk2dBaseSprite, tk2dSprite): a sprite keeps its colour; there is no art,
 // so its bounds are those of a blank one-unit placeholder.
 using UnityEngine;
 
@@ -6,11 +6,8 @@ public class tk2dBaseSprite : MonoBehaviour
 {
 	public Color color = Color.white;
 
-	public string CurrentSpriteName { get; private set; }
-
 	public void SetSprite(string spriteName)
 	{
-		CurrentSpriteName = spriteName;
 	}
 
 	public Bounds GetBounds()

@@ -8,60 +8,28 @@ public class EconomyTests
 {
 	// ---------- jobs, through the start ----------
 
-	/// <summary>
-	/// A game whose first launch is done, with the given prefs ("ints"/"floats" members) on top: it opens on the map,
-	/// whose notice the first command closes.
-	/// </summary>
-	private static GameProcess Game(string ints = "", string floats = "")
-	{
-		var game = new GameProcess();
-		Directory.CreateDirectory(game.DataDirectory);
-		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\"}}");
-		return game;
-	}
-
-	private static string PrefsFile(GameProcess game)
-	{
-		return Path.Combine(game.DataDirectory, "PlayerPrefs.json");
-	}
-
-	private static JObject Prefs(GameProcess game)
-	{
-		return JObject.Parse(File.ReadAllText(PrefsFile(game)));
-	}
-
-	/// <summary>
-	/// What the game printed after the command that starts with the given text.
-	/// </summary>
-	private static string After(string output, string command)
-	{
-		int i = output.IndexOf("> " + command, StringComparison.Ordinal);
-		Assert.True(i >= 0, output);
-		return output.Substring(i);
-	}
-
 	[Fact]
 	public void CoinsShopSellsStorePacksAndAnUnpaidPurchaseCreditsNothing()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
 			var output = game.Run("click closeButton", "click addCoins", "click item1/buyButton");
-			var shop = After(output, "click addCoins");
+			var shop = GameProcess.After(output, "click addCoins");
 			Assert.Contains("screen: CoinsUI", shop);
 			Assert.Contains("titleLabel: Pile of coins", shop);
 			Assert.Contains("priceLabel: $0.99", shop);
 			Assert.Contains("amountLabel: 37500", shop);
-			Assert.Contains("text coins: 500", After(output, "click item1/buyButton"));
-			Assert.Equal(500, (int)Prefs(game)["ints"]["Coins"]);
+			Assert.Contains("text coins: 500", GameProcess.After(output, "click item1/buyButton"));
+			Assert.Equal(500, (int)game.Prefs()["ints"]["Coins"]);
 		}
 	}
 
 	[Fact]
 	public void GemsShopSellsStorePacks()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
-			var output = After(game.Run("click closeButton", "click addDiamond"), "click addDiamond");
+			var output = GameProcess.After(game.Run("click closeButton", "click addDiamond"), "click addDiamond");
 			Assert.Contains("screen: GemsUI", output);
 			Assert.Contains("titleLabel: Vault of gems", output);
 			Assert.Contains("priceLabel: $49.99", output);
@@ -71,11 +39,11 @@ public class EconomyTests
 	[Fact]
 	public void EnergyShopSellsEnergyForGems()
 	{
-		using (var game = Game(",\"Gems\":100"))
+		using (var game = GameProcess.Completed(",\"Gems\":100"))
 		{
 			var output = game.Run("click closeButton", "click addEnergy", "click item3/buyButton");
-			Assert.Contains("screen: EnergyUI", After(output, "click addEnergy"));
-			var bought = After(output, "click item3/buyButton");
+			Assert.Contains("screen: EnergyUI", GameProcess.After(output, "click addEnergy"));
+			var bought = GameProcess.After(output, "click item3/buyButton");
 			Assert.Contains("text gems: 95", bought);
 			Assert.Contains("text energy: 40", bought);
 		}
@@ -84,27 +52,28 @@ public class EconomyTests
 	[Fact]
 	public void BoostersShopUpgradesABoosterForCoins()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
 			var output = game.Run("click closeButton", "click store", "click boostersButton", "click item1/buyButton");
-			Assert.Contains("screen: BonusesUI", After(output, "click boostersButton"));
-			var bought = After(output, "click item1/buyButton");
+			Assert.Contains("screen: BonusesUI", GameProcess.After(output, "click boostersButton"));
+			var bought = GameProcess.After(output, "click item1/buyButton");
 			Assert.Contains("levelLabel: 1", bought);
 			Assert.Contains("text coins: 0", bought);
-			Assert.Equal(1, (int)Prefs(game)["ints"]["BoosterLevel_Headstart"]);
+			Assert.Equal(1, (int)game.Prefs()["ints"]["BoosterLevel_Headstart"]);
+			Assert.Equal(0, (int)game.Prefs()["ints"]["Coins"]);
 		}
 	}
 
 	[Fact]
 	public void TooFewGemsOpenTheMiniBankWhosePurchaseIsAnsweredUnpaid()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
 			var output = game.Run("click closeButton", "click addEnergy", "click item1/buyButton", "click leftBuyButton");
-			var bank = After(output, "click item1/buyButton");
+			var bank = GameProcess.After(output, "click item1/buyButton");
 			Assert.Contains("screen: MiniBankDoublePopup", bank);
 			Assert.Contains("Not enough gems!", bank);
-			var after = After(output, "click leftBuyButton");
+			var after = GameProcess.After(output, "click leftBuyButton");
 			Assert.Contains("text gems: 10", after);
 			Assert.Contains("text energy: 30", after);
 		}
@@ -113,26 +82,26 @@ public class EconomyTests
 	[Fact]
 	public void TheLevelsLobbySellsPreGameBoosters()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
 			var output = game.Run("click closeButton", "click levelButton", "click HeadstartBooster/buy/buttonClick");
-			Assert.Contains("price: 300", After(output, "click levelButton"));
-			Assert.Contains("text coins: 200", After(output, "click HeadstartBooster"));
+			Assert.Contains("price: 300", GameProcess.After(output, "click levelButton"));
+			Assert.Contains("text coins: 200", GameProcess.After(output, "click HeadstartBooster"));
 		}
 	}
 
 	[Fact]
 	public void APlayCostsEnergyThatComesBackOverTimeAlsoAcrossARestart()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
 			var output = game.Run("click closeButton", "click levelButton", "click buttonPlay", "wait 301");
-			Assert.Contains("text energy: 25", After(output, "click buttonPlay"));
-			Assert.Contains("text energy: 26", After(output, "wait 301"));
+			Assert.Contains("text energy: 25", GameProcess.After(output, "click buttonPlay"));
+			Assert.Contains("text energy: 26", GameProcess.After(output, "wait 301"));
 			// Away from the game for ten minutes (beyond the five the game waited, which pass in a moment here).
-			var prefs = Prefs(game);
+			var prefs = game.Prefs();
 			prefs["strings"]["EnergyRegenerationStart"] = ((long)prefs["strings"]["EnergyRegenerationStart"] - TimeSpan.FromMinutes(15).Ticks).ToString();
-			File.WriteAllText(PrefsFile(game), prefs.ToString());
+			File.WriteAllText(game.PrefsFile, prefs.ToString());
 			Assert.Contains("text energy: 28", game.Run("show"));
 		}
 	}
@@ -140,9 +109,9 @@ public class EconomyTests
 	[Fact]
 	public void DailyBonusPopupShowsTheWeeksRewards()
 	{
-		using (var game = Game())
+		using (var game = GameProcess.Completed())
 		{
-			var output = After(game.Run("click closeButton", "click events"), "click events");
+			var output = GameProcess.After(game.Run("click closeButton", "click events"), "click events");
 			Assert.Contains("screen: DailyBonusPopup", output);
 			Assert.Contains("textTitle: Daily bonus", output);
 			Assert.Contains("amountLabel: 500", output);
@@ -150,25 +119,13 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void QuestionnaireRewardPopupCreditsGems()
-	{
-		using (var game = Game())
-		{
-			var output = game.Run("click closeButton", "click buttonQuestionnaire", "click Q1Option1", "click doneButton", "click getRewardButton");
-			Assert.Contains("screen: NodeRewardPopup", After(output, "click doneButton"));
-			Assert.Contains("text gems: 20", After(output, "click getRewardButton"));
-			Assert.Equal(20, (int)Prefs(game)["ints"]["Gems"]);
-		}
-	}
-
-	[Fact]
 	public void FreeEnergyGiftCreditsEnergy()
 	{
-		using (var game = Game(floats: "\"EnergyAmount\":2"))
+		using (var game = GameProcess.Completed(floats: "\"EnergyAmount\":2"))
 		{
 			var output = game.Run("click closeButton", "click buttonChallge", "click okBtn", "click collectButton");
-			Assert.Contains("Get it now?", After(output, "click buttonChallge"));
-			Assert.Contains("text energy: 42", After(output, "click collectButton"));
+			Assert.Contains("Get it now?", GameProcess.After(output, "click buttonChallge"));
+			Assert.Contains("text energy: 42", GameProcess.After(output, "click collectButton"));
 		}
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,6 +12,38 @@ using Xunit;
 public sealed class GameProcess : IDisposable
 {
 	public readonly string DataDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	/// <summary>
+	/// The sign-in service's friends of the player ("id:name,..."), for the runs that follow.
+	/// </summary>
+	public string Friends;
+
+	/// <summary>
+	/// The players the game server already knows (GAME_SERVER_SEED's JSON), for the runs that follow.
+	/// </summary>
+	public string Server;
+
+	/// <summary>
+	/// A game whose first launch and tutorial are done (it opens on the map under the server's notice), with the given
+	/// prefs on top: "ints" and "strings" members each after a comma, "floats" members.
+	/// </summary>
+	public static GameProcess Completed(string ints = "", string strings = "", string floats = "")
+	{
+		var game = new GameProcess();
+		Directory.CreateDirectory(game.DataDirectory);
+		File.WriteAllText(game.PrefsFile, "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\"" + strings + "}}");
+		return game;
+	}
+
+	public string PrefsFile
+	{
+		get { return Path.Combine(DataDirectory, "PlayerPrefs.json"); }
+	}
+
+	public JObject Prefs()
+	{
+		return JObject.Parse(File.ReadAllText(PrefsFile));
+	}
 
 	public string Run(params string[] commands)
 	{
@@ -23,6 +56,17 @@ public sealed class GameProcess : IDisposable
 			WorkingDirectory = AppContext.BaseDirectory,
 		};
 		start.Environment["GAME_DATA_DIR"] = DataDirectory;
+		if (Friends != null)
+		{
+			start.Environment["GAME_LOCAL_USER_FRIENDS"] = Friends;
+		}
+		if (Server != null)
+		{
+			var seed = Path.Combine(DataDirectory, "server.json");
+			Directory.CreateDirectory(DataDirectory);
+			File.WriteAllText(seed, Server);
+			start.Environment["GAME_SERVER_SEED"] = seed;
+		}
 		using (var process = Process.Start(start))
 		{
 			var error = process.StandardError.ReadToEndAsync();
@@ -37,11 +81,24 @@ public sealed class GameProcess : IDisposable
 		}
 	}
 
-	public void Dispose()
+	/// <summary>
+	/// What the game printed for the first (or the last) command that starts with the given text, up to the next command.
+	/// </summary>
+	public static string Step(string output, string command, bool last = false)
 	{
-		if (Directory.Exists(DataDirectory))
-		{
-			Directory.Delete(DataDirectory, true);
-		}
+		int start = last ? output.LastIndexOf("> " + command, StringComparison.Ordinal) : output.IndexOf("> " + command, StringComparison.Ordinal);
+		Assert.True(start >= 0, output);
+		int end = output.IndexOf("\n> ", start + 2, StringComparison.Ordinal);
+		return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+	}
+
+	/// <summary>
+	/// What the game printed from the first command that starts with the given text to the end.
+	/// </summary>
+	public static string After(string output, string command)
+	{
+		int start = output.IndexOf("> " + command, StringComparison.Ordinal);
+		Assert.True(start >= 0, output);
+		return output.Substring(start);
 	}
 }

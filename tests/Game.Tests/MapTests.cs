@@ -15,35 +15,7 @@ public class MapTests
 	/// </summary>
 	private static GameProcess Game(string ints, string stars, string strings = "", string floats = "")
 	{
-		var game = new GameProcess();
-		Directory.CreateDirectory(game.DataDirectory);
-		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1" + ints + "},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\",\"NodeKeys\":" + Quoted(stars) + strings + "}}");
-		return game;
-	}
-
-	private static string Quoted(string value)
-	{
-		return new JValue(value).ToString(Newtonsoft.Json.Formatting.None);
-	}
-
-	private static string PrefsFile(GameProcess game)
-	{
-		return Path.Combine(game.DataDirectory, "PlayerPrefs.json");
-	}
-
-	private static JObject Prefs(GameProcess game)
-	{
-		return JObject.Parse(File.ReadAllText(PrefsFile(game)));
-	}
-
-	/// <summary>
-	/// What the game printed after the command that starts with the given text.
-	/// </summary>
-	private static string After(string output, string command)
-	{
-		int i = output.IndexOf("> " + command, StringComparison.Ordinal);
-		Assert.True(i >= 0, output);
-		return output.Substring(i);
+		return GameProcess.Completed(ints, ",\"NodeKeys\":" + new JValue(stars).ToString(Newtonsoft.Json.Formatting.None) + strings, floats);
 	}
 
 	/// <summary>
@@ -57,12 +29,12 @@ public class MapTests
 		using (var game = Game(",\"AvailableNodeKey\":2", "{\"1\":2}"))
 		{
 			var output = game.Run("click closeButton", "click Node2/levelButton", "wait 2");
-			Assert.Contains("currentKeysCount: 2", After(output, "click closeButton"));
-			var lobby = After(output, "wait 2");
+			Assert.Contains("currentKeysCount: 2", GameProcess.After(output, "click closeButton"));
+			var lobby = GameProcess.After(output, "wait 2");
 			Assert.Contains("screen: GameStarUI", lobby);
 			Assert.Contains("Level 2 mission: Collect <color=\"#FFFF00FF\">25</color> coins in one run", lobby);
 			Assert.Contains("target3: 75", lobby);
-			Assert.Equal(2, (int)Prefs(game)["ints"]["NodeKey"]);
+			Assert.Equal(2, (int)game.Prefs()["ints"]["NodeKey"]);
 		}
 	}
 
@@ -72,20 +44,20 @@ public class MapTests
 		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8,\"Gems\":30", FirstZoneStars + "}"))
 		{
 			var output = game.Run("click keysButton", "click payToUnlockButton");
-			var popup = After(output, "click keysButton");
+			var popup = GameProcess.After(output, "click keysButton");
 			Assert.Contains("screen: UnlockAreaPopup", popup);
 			Assert.Contains("<color=\"#666666FF\">8</color><color=\"#BBBBBBFF\"> / 12</color>", popup);
 			Assert.Contains("unlockForGems: 20", popup);
 			Assert.Contains("Collect more keys: 4 keys.", popup);
-			Assert.Contains("text gems: 10", After(output, "click payToUnlockButton"));
-			var ints = Prefs(game)["ints"];
+			Assert.Contains("text gems: 10", GameProcess.After(output, "click payToUnlockButton"));
+			var ints = game.Prefs()["ints"];
 			Assert.Equal(2, (int)ints["AvailableZoneKey"]);
 			Assert.Equal(9, (int)ints["AvailableNodeKey"]);
 		}
 		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8", FirstZoneStars.Replace("\"1\":1,\"2\":1,\"3\":1,\"4\":1", "\"1\":2,\"2\":2,\"3\":2,\"4\":2") + "}"))
 		{
 			game.Run();
-			var ints = Prefs(game)["ints"];
+			var ints = game.Prefs()["ints"];
 			Assert.Equal(2, (int)ints["AvailableZoneKey"]);
 			Assert.Equal(9, (int)ints["AvailableNodeKey"]);
 		}
@@ -99,9 +71,9 @@ public class MapTests
 			var output = game.Run("click getRewardButton");
 			Assert.Contains("popUpTitle: Level 1 reward", output);
 			Assert.Contains("priceLabel: + 110", output);
-			Assert.Contains("text coins: 610", After(output, "click getRewardButton"));
+			Assert.Contains("text coins: 610", GameProcess.After(output, "click getRewardButton"));
 			Assert.DoesNotContain("NodeRewardPopup", game.Run());
-			Assert.Equal(610, (int)Prefs(game)["ints"]["Coins"]);
+			Assert.Equal(610, (int)game.Prefs()["ints"]["Coins"]);
 		}
 	}
 
@@ -124,15 +96,15 @@ public class MapTests
 		using (var game = Game("", "{}", floats: "\"AchievementProgress_collect_points\":49800"))
 		{
 			var output = game.Run(PlayLevel1.Concat(new[] { "click homeButton", "click achievementBtn" }).ToArray());
-			var run = After(output, "click buttonPlay");
+			var run = GameProcess.After(output, "click buttonPlay");
 			Assert.Contains("text message: SCORE 50000 POINTS", run);
 			Assert.Contains("text priceLabel: Reward: 5", run);
-			int stars = (int)JObject.Parse((string)Prefs(game)["strings"]["NodeKeys"])["1"];
+			int stars = (int)JObject.Parse((string)game.Prefs()["strings"]["NodeKeys"])["1"];
 			Assert.True(stars > 0, output);
-			var map = After(output, "click homeButton");
+			var map = GameProcess.After(output, "click homeButton");
 			Assert.Contains("currentKeysCount: " + stars, map);
 			Assert.Contains("text gems: 15", map);
-			var popup = After(output, "click achievementBtn");
+			var popup = GameProcess.After(output, "click achievementBtn");
 			Assert.Contains("Score 50000 points: 50000/50000, Collected", popup);
 			Assert.Matches("Fire 500 bullets: [1-9][0-9]*/500", popup);
 		}
@@ -144,14 +116,14 @@ public class MapTests
 		using (var game = Game(",\"TopScore\":100,\"LastTopScore\":100", "{}"))
 		{
 			var output = game.Run(PlayLevel1.Concat(new[] { "click nextButton", "wait 2" }).ToArray());
-			var results = After(output, "wait 3");
+			var results = GameProcess.After(output, "wait 3");
 			Assert.Contains("text title: Results", results);
 			Assert.Contains("textCenter: Next", results);
 			Assert.Contains("stateLabel: New high score!", results);
 			int score = Number(results, "scoreText");
 			Assert.True(score > 100, results);
-			Assert.Equal(score, (int)Prefs(game)["ints"]["TopScore"]);
-			Assert.Contains("Level 2 mission", After(output, "click nextButton"));
+			Assert.Equal(score, (int)game.Prefs()["ints"]["TopScore"]);
+			Assert.Contains("Level 2 mission", GameProcess.After(output, "click nextButton"));
 		}
 	}
 
@@ -160,20 +132,10 @@ public class MapTests
 	{
 		using (var game = Game("", "{}"))
 		{
-			var seed = Path.Combine(game.DataDirectory, "server.json");
-			File.WriteAllText(seed, "{\"200\":{\"fbId\":\"f1\",\"topScore\":\"900\"},\"201\":{\"fbId\":\"f2\",\"topScore\":\"50\"}}");
-			Environment.SetEnvironmentVariable("GAME_LOCAL_USER_FRIENDS", "f1:Ann,f2:Bob");
-			Environment.SetEnvironmentVariable("GAME_SERVER_SEED", seed);
-			try
-			{
-				var output = game.Run(new[] { "click closeButton", "click loginBtn", "click getRewardButton" }.Concat(PlayLevel1.Skip(1)).ToArray());
-				Assert.Contains("listText: 2. Bob 50 3. Player 0", After(output, "wait 3"));
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("GAME_LOCAL_USER_FRIENDS", null);
-				Environment.SetEnvironmentVariable("GAME_SERVER_SEED", null);
-			}
+			game.Friends = "f1:Ann,f2:Bob";
+			game.Server = "{\"200\":{\"fbId\":\"f1\",\"topScore\":\"900\"},\"201\":{\"fbId\":\"f2\",\"topScore\":\"50\"}}";
+			var output = game.Run(new[] { "click closeButton", "click loginBtn", "click getRewardButton" }.Concat(PlayLevel1.Skip(1)).ToArray());
+			Assert.Contains("listText: 2. Bob 50 3. Player 0", GameProcess.After(output, "wait 3"));
 		}
 	}
 
@@ -186,9 +148,9 @@ public class MapTests
 			var output = game.Run(commands.ToArray());
 			int jump = output.IndexOf("text text: Swipe up to jump"), shoot = output.IndexOf("text text: Touch with two fingers to shoot");
 			Assert.True(jump > 0 && shoot > jump && output.IndexOf("text text: Collect coins for upgrades") > shoot, output);
-			Assert.Contains("text title: Results", After(output, "wait 10"));
-			Assert.Contains("text title: Map", After(output, "click nextButton"));
-			var prefs = Prefs(game);
+			Assert.Contains("text title: Results", GameProcess.After(output, "wait 10"));
+			Assert.Contains("text title: Map", GameProcess.After(output, "click nextButton"));
+			var prefs = game.Prefs();
 			Assert.Equal(1, (int)prefs["ints"]["TutorialCompleted"]);
 			Assert.Equal("FullyComplete", (string)prefs["strings"]["FirstLaunch"]);
 		}
@@ -203,11 +165,11 @@ public class MapTests
 		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8", FirstZoneStars.Replace("\"1\":1,\"2\":1", "\"1\":3,\"2\":2") + "}"))
 		{
 			var output = game.Run("click keysButton", "click payToUnlockButton");
-			Assert.Contains("Collect more keys: 1 keys.", After(output, "click keysButton"));
-			var paid = After(output, "click payToUnlockButton");
+			Assert.Contains("Collect more keys: 1 keys.", GameProcess.After(output, "click keysButton"));
+			var paid = GameProcess.After(output, "click payToUnlockButton");
 			Assert.Contains("Not enough gems!", paid);
 			Assert.Contains("text gems: 10", paid);
-			var ints = Prefs(game)["ints"];
+			var ints = game.Prefs()["ints"];
 			Assert.Equal(1, (int)ints["AvailableZoneKey"]);
 			Assert.Equal(8, (int)ints["AvailableNodeKey"]);
 		}

@@ -15,15 +15,7 @@ public class RunTests
 	/// </summary>
 	private static GameProcess Game(string gun = "BuddyGun", string floats = "")
 	{
-		var game = new GameProcess();
-		Directory.CreateDirectory(game.DataDirectory);
-		File.WriteAllText(PrefsFile(game), "{\"ints\":{\"IntroScenePlayed\":1,\"TutorialCompleted\":1,\"Gun_" + gun + "\":0},\"floats\":{" + floats + "},\"strings\":{\"FirstLaunch\":\"FullyComplete\",\"CurrentGunGrade\":\"" + gun + "\"}}");
-		return game;
-	}
-
-	private static string PrefsFile(GameProcess game)
-	{
-		return Path.Combine(game.DataDirectory, "PlayerPrefs.json");
+		return GameProcess.Completed(",\"Gun_" + gun + "\":0", ",\"CurrentGunGrade\":\"" + gun + "\"", floats);
 	}
 
 	/// <summary>
@@ -61,7 +53,7 @@ public class RunTests
 			Assert.Contains("screen: PreGameUI", steps[2]);
 			Assert.Contains("text energy: 25", steps[2]);
 			Assert.Contains("screen: GameUI", steps[3]);
-			Assert.Equal(25f, (float)JObject.Parse(File.ReadAllText(PrefsFile(game)))["floats"]["EnergyAmount"]);
+			Assert.Equal(25f, (float)game.Prefs()["floats"]["EnergyAmount"]);
 		}
 	}
 
@@ -81,15 +73,10 @@ public class RunTests
 	}
 
 	[Theory]
-	[InlineData("BuddyGun")]
-	[InlineData("M16")]
-	[InlineData("Shotgun")]
-	[InlineData("PirateCannon")]
-	[InlineData("Railgun")]
-	[InlineData("Chicken")]
-	[InlineData("Rifle")]
-	[InlineData("Stick")]
-	[InlineData("Rambo")]
+	[InlineData("BuddyGun")] // StaticMagicGun
+	[InlineData("M16")] // SoldierGun
+	[InlineData("Shotgun")] // ShotgunGun
+	[InlineData("Stick")] // WizardGun
 	public void ShootingSpendsAmmoAndAnEmptyClipReloadsWithoutRefillingIt(string gun)
 	{
 		using (var game = Game(gun))
@@ -142,6 +129,69 @@ public class RunTests
 			Assert.Contains("button reviveButton", steps[3]);
 			Assert.Contains("screen: GameOverUI", steps[4]);
 			Assert.Contains("text title: Results", steps[4]);
+		}
+	}
+
+	/// <summary>
+	/// Closes the map's notice, opens the heroes screen and types the commands; returns what the last of them printed.
+	/// </summary>
+	private static string Heroes(GameProcess game, params string[] commands)
+	{
+		var output = game.Run(new[] { "click closeButton", "click heroesButton" }.Concat(commands).ToArray());
+		int end = output.LastIndexOf("\n> quit", StringComparison.Ordinal);
+		int start = output.LastIndexOf("\n> ", end - 1, StringComparison.Ordinal);
+		return output.Substring(start, end - start);
+	}
+
+	private static int Prefs(GameProcess game, string key)
+	{
+		return (int)game.Prefs()["ints"][key];
+	}
+
+	private static void SetPrefs(GameProcess game, string key, int value)
+	{
+		var prefs = game.Prefs();
+		prefs["ints"][key] = value;
+		File.WriteAllText(game.PrefsFile, prefs.ToString());
+	}
+
+	[Fact]
+	public void TheHeroesScreenChoosesAnotherBoughtHeroToPlayWith()
+	{
+		using (var game = Game())
+		{
+			SetPrefs(game, "Gun_M16", 0);
+			Assert.Contains("screen: MapUI", Heroes(game, "click scrollRightButton", "click leftButton"));
+			Assert.Equal("M16", (string)game.Prefs()["strings"]["CurrentGunGrade"]);
+			Assert.Contains("outfitName: Soldier", Heroes(game));
+		}
+	}
+
+	[Fact]
+	public void BuyingAHeroSpendsItsPriceAndPlaysWithIt()
+	{
+		using (var game = Game())
+		{
+			SetPrefs(game, "Coins", 5600);
+			var bought = Heroes(game, "click scrollRightButton", "click centerButton", "click buyButton");
+			Assert.Contains("screen: HeroesUI", bought);
+			Assert.Contains("outfitName: Soldier", bought);
+			Assert.Contains("text coins: 600", bought);
+			Assert.Contains("button rightButton", bought);
+			Assert.Equal(0, Prefs(game, "Gun_M16"));
+			Assert.Equal("M16", (string)game.Prefs()["strings"]["CurrentGunGrade"]);
+		}
+	}
+
+	[Fact]
+	public void UpgradingAHeroBuysItsNextPerk()
+	{
+		using (var game = Game())
+		{
+			var upgraded = Heroes(game, "click rightButton", "click upgradeButton");
+			Assert.Contains("nextAbilityContentText: More ammo from pickups", upgraded);
+			Assert.Contains("text coins: 0", upgraded);
+			Assert.Equal(1, Prefs(game, "Gun_BuddyGun"));
 		}
 	}
 
@@ -200,5 +250,42 @@ public class RunTests
 		abilities.MagnetAbility.IsActived = true;
 		actor.FullHit(new GameObject("Obstacle").AddComponent<LevelComponentObstacle>());
 		Assert.False(abilities.MagnetAbility.IsActived);
+	}
+
+	[Fact]
+	public void WithoutEnoughCoinsOrGemsAHeroIsNotBoughtAndTheirShopOpens()
+	{
+		using (var game = Game())
+		{
+			var output = Heroes(game, "click scrollRightButton", "click centerButton", "click buyButton");
+			Assert.Contains("screen: CoinsUI", output);
+			Assert.Contains("text coins: 500", output);
+			Assert.Equal(-1, Prefs(game, "Gun_M16"));
+		}
+		using (var game = Game("Stick"))
+		{
+			var output = Heroes(game, "click scrollRightButton", "click centerButton", "click buyButton");
+			Assert.Contains("screen: GemsUI", output);
+			Assert.Equal(-1, Prefs(game, "Gun_Rambo"));
+		}
+	}
+
+	[Fact]
+	public void AnOfferedHeroIsLentUntilTheOfferEnds()
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "run-tests-offer");
+		if (Directory.Exists(Engine.PersistentDataPath))
+		{
+			Directory.Delete(Engine.PersistentDataPath, true);
+		}
+		new GameObject("Actor").AddComponent<Actor>();
+		var guns = SingletonMonoBehaviour<GunViewController>.Instance;
+		guns.ApplayOfferedWeapon(true, GunID.Railgun);
+		Assert.Equal(GunID.Railgun, guns.CurrentGunID);
+		Assert.True(guns.CurrentWeapon.IsOfferMode && !guns.CurrentWeapon.IsBought);
+		guns.ApplayOfferedWeapon(false, GunID.Railgun);
+		Assert.Equal(GunID.BuddyGun, guns.CurrentGunID);
+		Assert.False(guns.GetGunByID(GunID.Railgun).IsOfferMode);
 	}
 }

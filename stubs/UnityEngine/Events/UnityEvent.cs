@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	// Listeners added while an Invoke runs are called from the next Invoke on.
 	[Serializable]
@@ -17,9 +16,6 @@ namespace UnityEngine.Events
 		internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
 		internal void Remove(Delegate d) { int i = m_Calls.FindLastIndex(x => Equals(x, d)); if (i >= 0) m_Calls.RemoveAt(i); }
 		internal Delegate[] Calls { get { return m_Calls.ToArray(); } }
-
-		public void RemoveAllListeners() { m_Calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 	}
 
 	[Serializable]
@@ -33,16 +29,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls) c(arg0); }
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls) c(arg0, arg1); }
 	}
 }

@@ -22,10 +22,9 @@ namespace UnityEngine.UI
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
 		public virtual bool IsInteractable() { return interactable; }
-		public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
-	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Button : Selectable
 	{
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -40,10 +39,9 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
-		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
 	}
 
-	public class InputField : Selectable, ISubmitHandler
+	public class InputField : Selectable
 	{
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -56,8 +54,6 @@ namespace UnityEngine.UI
 
 		public int characterLimit { get; set; }
 		public bool isFocused { get; private set; }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		// A prefab's input field has a "Text" label and a "Placeholder" label as children.
 		public Text textComponent { get { if (m_TextComponent == null) m_TextComponent = Child("Text"); return m_TextComponent; } set { m_TextComponent = value; } }
@@ -90,7 +86,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void ActivateInputField() { isFocused = true; }
 		public void DeactivateInputField() { if (!isFocused) return; isFocused = false; m_OnEndEdit.Invoke(m_Text); }
 		public virtual void OnSubmit(BaseEventData eventData) { isFocused = true; DeactivateInputField(); }
 	}
@@ -105,13 +100,7 @@ namespace UnityEngine.UI
 		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public bool wholeNumbers { get; set; }
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
 		public float value { get { return wholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
-		public float normalizedValue { get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); } set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); } }
-
-		public void SetValueWithoutNotify(float input) { Set(input, false); }
 
 		private void Set(float input, bool sendCallback)
 		{
@@ -125,20 +114,8 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		[Serializable] public class ScrollEvent : UnityEvent<float> { }
-
-		[SerializeField] private float m_Value;
 		[SerializeField] private float m_Size = 0.2f;
-		[SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-		public int numberOfSteps { get; set; }
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-
-		public float value
-		{
-			get { return m_Value; }
-			set { float v = Mathf.Clamp01(value); if (m_Value == v) return; m_Value = v; m_OnValueChanged.Invoke(v); }
-		}
 	}
 }
