@@ -133,7 +133,7 @@ public class GameHost
 			var field = go.GetComponent<InputField>();
 			if (field != null)
 			{
-				Handle(() => { field.text = text; field.OnSubmit(null); });
+				Handle(() => { field.text = text; });
 				return true;
 			}
 		}

@@ -56,14 +56,14 @@ public static class Prefabs
 		{
 			var cell = Part(quick.transform, boosters[i] + "Booster", typeof(PreGameBooster), typeof(PreGameBoosterPrice));
 			var buy = Part(cell.transform, "buy", typeof(BuyPropsButton)).GetComponent<BuyPropsButton>();
-			Wire(boosterViews[i] = cell.GetComponent<PreGameBooster>(), "boosterType", boosters[i]);
-			Wire(boosterViews[i], "button", buy);
-			Wire(priceViews[i] = cell.GetComponent<PreGameBoosterPrice>(), "boosterType", boosters[i]);
-			Wire(priceViews[i], "targetButton", buy);
+			Scenes.Set(boosterViews[i] = cell.GetComponent<PreGameBooster>(), "boosterType", boosters[i]);
+			Scenes.Set(boosterViews[i], "button", buy);
+			Scenes.Set(priceViews[i] = cell.GetComponent<PreGameBoosterPrice>(), "boosterType", boosters[i]);
+			Scenes.Set(priceViews[i], "targetButton", buy);
 			Engine.FillSerializedReferences(cell);
 		}
-		Wire(quick, "boosterViews", boosterViews);
-		Wire(quick, "boosterPriceViews", priceViews);
+		Scenes.Set(quick, "boosterViews", boosterViews);
+		Scenes.Set(quick, "boosterPriceViews", priceViews);
 		// The results screen's row of buttons, as NewOfferButton indexes them.
 		Children("Prefabs/UI/Screens/GameOverUI", typeof(NewOfferButton), "functionButtons", "nextButton", "homeButton", "shareButton", "heroButton", "videoButton", "offerButton", "button6", "button7", "replayButton");
 		// Its weapon offer slots show their offer on a button, its labels as texts.
@@ -76,7 +76,7 @@ public static class Prefabs
 			item.offerIcon = Part(offer.transform, "offerIcon", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
 			foreach (var label in new[] { "FreeIcon", "TimeText", "LoginButton", "ReceivedText" })
 			{
-				Wire(item, label, Part(offer.transform, label, typeof(UnityEngine.UI.Text)));
+				Scenes.Set(item, label, Part(offer.transform, label, typeof(UnityEngine.UI.Text)));
 			}
 			Engine.FillSerializedReferences(offer);
 		}
@@ -97,9 +97,9 @@ public static class Prefabs
 		// The map's log-in button waits for the log-in's answer, then shows its first-time or usual look again.
 		var map = Resources.Load<GameObject>("Prefabs/UI/Screens/MapUI").transform;
 		var loading = map.Find("loginBtn").gameObject.AddComponent<FacebookLoading>();
-		Wire(loading, "FirstLogin", map.Find("firstLogin").gameObject);
-		Wire(loading, "GeneralLogin", map.Find("normalLogin").gameObject);
-		Wire(loading, "LoadingObj", Part(loading.transform, "LoadingObj"));
+		Scenes.Set(loading, "FirstLogin", map.Find("firstLogin").gameObject);
+		Scenes.Set(loading, "GeneralLogin", map.Find("normalLogin").gameObject);
+		Scenes.Set(loading, "LoadingObj", Part(loading.transform, "LoadingObj"));
 		// The heroes screen's carousel switches the hero with the screen's own scroll buttons and scroll snap; its Rambo
 		// page leaves the carousel where the settings hide that hero.
 		var heroes = Resources.Load<GameObject>("Prefabs/UI/Screens/HeroesUI").GetComponent<HeroesUI>();
@@ -107,13 +107,13 @@ public static class Prefabs
 		carousel.scrollOrder = new System.Collections.Generic.List<GunID>((GunID[])System.Enum.GetValues(typeof(GunID)));
 		foreach (var field in new[] { "heroesUI", "MParnt" })
 		{
-			Wire(carousel, field, heroes);
+			Scenes.Set(carousel, field, heroes);
 		}
 		foreach (var field in new[] { "scrollLeftButton", "scrollRightButton" })
 		{
-			Wire(carousel, field, heroes.transform.Find(field).gameObject.AddComponent<UnityEngine.UI.Button>());
+			Scenes.Set(carousel, field, heroes.transform.Find(field).gameObject.AddComponent<UnityEngine.UI.Button>());
 		}
-		Wire(carousel, "horizontalScrollSnap", heroes.GetComponentInChildren<UnityEngine.UI.Extensions.HorizontalScrollSnap>(true));
+		Scenes.Set(carousel, "horizontalScrollSnap", heroes.GetComponentInChildren<UnityEngine.UI.Extensions.HorizontalScrollSnap>(true));
 		var rambo = heroes.gameObject.AddComponent<SetRambo>();
 		rambo.mainMenuWeaponSwitchControl = carousel;
 		rambo.ramboImage = Part(heroes.transform, "ramboImage", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
@@ -139,8 +139,10 @@ public static class Prefabs
 		{
 			view.gameObject.SetActive(false);
 		}
+		// The gate's unlock popup shows a picture of each zone.
+		Scenes.Set(Resources.Load<GameObject>("Prefabs/UI/Popups/UnlockAreaPopup").GetComponent<UnlockAreaPopup>(), "areaSpriteNames", new System.Collections.Generic.List<string> { "Area1", "Area2", "Area3", "Area4", "Area5" });
 		// The first launch's tutorial messages stay on for two seconds each.
-		typeof(TutorialHudManager).GetField("timeToShowText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Resources.Load<GameObject>("Prefabs/UI/Screens/FirstLaunchUI").GetComponentInChildren<TutorialHudManager>(true), 2f);
+		Scenes.Set(Resources.Load<GameObject>("Prefabs/UI/Screens/FirstLaunchUI").GetComponentInChildren<TutorialHudManager>(true), "timeToShowText", 2f);
 		// The reward popup's camera prefab carries a camera.
 		Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardPopup").transform.Find("cameraPrefab").gameObject.AddComponent<Camera>();
 		// So does the invite gift popup's, whose hero model is the gift's Rambo.
@@ -208,7 +210,7 @@ public static class Prefabs
 			Engine.RegisterPrefab("Guns/Bullets/" + gun + "/Bullet", typeof(Bullet), typeof(Rigidbody), typeof(BoxCollider));
 		}
 		// The start chunk is long enough for the pre-game countdown to end on it.
-		Wire(Resources.Load<Chunk>("Chunks/Start/Start01/Chunk"), "chunkSize", 100f);
+		Scenes.Set(Resources.Load<Chunk>("Chunks/Start/Start01/Chunk"), "chunkSize", 100f);
 		foreach (var data in new[] { "Final", "Tutorial" })
 		{
 			foreach (var entry in Newtonsoft.Json.Linq.JArray.Parse(Resources.Load<TextAsset>("CSVData/ChunksData/" + data).text))
@@ -217,7 +219,7 @@ public static class Prefabs
 				if (data == "Final")
 				{
 					var obstacle = Trigger(chunk, typeof(LevelComponentObstacle), new Vector3(0f, 1f, 10f), new Vector3(2f, 2f, 2f));
-					Wire(obstacle, "componentType", System.Enum.Parse(typeof(LevelComponentType), (string)entry["components"][0]));
+					Scenes.Set(obstacle, "componentType", System.Enum.Parse(typeof(LevelComponentType), (string)entry["components"][0]));
 				}
 				for (int z = -15; z <= 0; z += 5)
 				{
@@ -250,13 +252,13 @@ public static class Prefabs
 		foreach (var name in new[] { "score", "coins", "gems" })
 		{
 			var control = Part(hud.transform, name + "Control", typeof(UIScreenPosition));
-			Wire(manager, name == "score" ? "scoresControl" : name + "Control", control);
+			Scenes.Set(manager, name == "score" ? "scoresControl" : name + "Control", control);
 			var counter = Part(control.transform, name, typeof(DynamicCounter)).GetComponent<DynamicCounter>();
-			Wire(counter, "counterLabel", Part(counter.transform, name + "Label", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
-			Wire(counters, name + "Counter", counter);
+			Scenes.Set(counter, "counterLabel", Part(counter.transform, name + "Label", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Scenes.Set(counters, name + "Counter", counter);
 		}
-		Wire(manager, "ammoControl", Part(hud.transform, "ammoControl", typeof(UIScreenPosition), typeof(GUIAmmoCounter)));
-		Wire(manager, "mayhemControl", Part(hud.transform, "mayhemControl", typeof(UIScreenPosition), typeof(MayhemControl)));
+		Scenes.Set(manager, "ammoControl", Part(hud.transform, "ammoControl", typeof(UIScreenPosition), typeof(GUIAmmoCounter)));
+		Scenes.Set(manager, "mayhemControl", Part(hud.transform, "mayhemControl", typeof(UIScreenPosition), typeof(MayhemControl)));
 		var timers = Part(hud.transform, "abilityTimers", typeof(AbilityTimersControl)).transform;
 		foreach (var type in new[] { AbilityType.Dash, AbilityType.Magnet, AbilityType.GoldenRain, AbilityType.AirStrike })
 		{
@@ -274,10 +276,5 @@ public static class Prefabs
 			child.AddComponent(type);
 		}
 		return child;
-	}
-
-	private static void Wire(Component owner, string field, object value)
-	{
-		owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(owner, value);
 	}
 }

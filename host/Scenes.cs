@@ -56,9 +56,17 @@ public static class Scenes
 		Get<GameObject>(ui, "ShieldUIPopus").SetActive(false);
 		uiObject.SetActive(true);
 
-		// The map controller with its node prefabs: opened, closed, first opened.
+		// The map controller with its node prefabs (opened, closed, first opened), the zones' types in map order and, beside
+		// it, its shaders, keys and rewards controls.
 		var map = Create<GUIMapLevelsControllerNew>("GUIMapLevelsControllerNew");
 		Set(map, "nodePrefabLinks", new List<GameObject> { Resources.Load<GameObject>(Prefabs.OpenedNode), Resources.Load<GameObject>(Prefabs.ClosedNode), Resources.Load<GameObject>(Prefabs.FirstOpenedNode) });
+		var zoneTypes = new List<NodeTypes> { NodeTypes.Racks, NodeTypes.Forest, NodeTypes.City, NodeTypes.Desert, NodeTypes.Snow };
+		Set(map, "nodeTypes", zoneTypes);
+		Set(map, "zonesType", new List<NodeTypes>(zoneTypes));
+		map.gameObject.AddComponent<MapShadersControl>();
+		map.gameObject.AddComponent<GUIMapKeysController>();
+		map.gameObject.AddComponent<MapNodeRewardControl>();
+		Engine.FillSerializedReferences(map.gameObject);
 
 		// The run: its level (spawners and chunk blocks), the game camera's rig with its Animator, and the epic titles with
 		// the countdown that resumes a paused run.
@@ -107,7 +115,7 @@ public static class Scenes
 		return component;
 	}
 
-	private static T Set<T>(T target, string field, object value) where T : Component
+	internal static T Set<T>(T target, string field, object value) where T : Component
 	{
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		return target;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-[RequireComponent(typeof(MapShadersControl), typeof(GUIMapKeysController), typeof(MapNodeRewardControl))]
 public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsControllerNew>
 {
     //------------------------------------------------------
@@ -61,7 +60,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
     private bool isDebug;
 
     [SerializeField]
-    private List<NodeTypes> nodeTypes = new List<NodeTypes> { global::NodeTypes.Racks, global::NodeTypes.Forest, global::NodeTypes.City, global::NodeTypes.Desert, global::NodeTypes.Snow };
+    private List<NodeTypes> nodeTypes;
 
     [SerializeField]
     private List<GameObject> nodePrefabLinks;
@@ -70,7 +69,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
     private MapNodeAnimatedChange nodeAnimatedPrefabLinks;
 
     [SerializeField]
-    private List<NodeTypes> zonesType = new List<NodeTypes> { global::NodeTypes.Racks, global::NodeTypes.Forest, global::NodeTypes.City, global::NodeTypes.Desert, global::NodeTypes.Snow };
+    private List<NodeTypes> zonesType;
 
     private List<bool> collectedRewards;
 

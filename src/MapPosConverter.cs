@@ -65,10 +65,10 @@ public class MapPosConverter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The element sits left of its point for the first side value and right of it otherwise.
+	/// The element sits left of its point for the left side and right of it otherwise.
 	/// </summary>
 	protected Vector3 OffsetForSide(InfoPosition side, Vector2 distance)
 	{
-		return new Vector3((int)side == 0 ? -distance.x : distance.x, distance.y, 0f);
+		return new Vector3(side == InfoPosition.Left ? -distance.x : distance.x, distance.y, 0f);
 	}
 }

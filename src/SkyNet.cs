@@ -1,14 +1,11 @@
 // Plain stand-in for the SkyNet SDK (the publisher's payment, share, log-in and questionnaire SDK): it logs in the
 // local user named by UserId, gives this build's version and channel, has no store prices, no questionnaire and no
-// screen recorder, and finds neither QQ nor WeChat installed. Calls are recorded in memory (Calls).
+// screen recorder, and finds neither QQ nor WeChat installed; shares, invites and its own screens do nothing here.
 using System;
-using System.Collections.Generic;
 
 public static class SkyNet
 {
 	public static string UserId = "100001";
-
-	public static readonly List<string> Calls = new List<string>();
 
 	public static string GetVersionCode()
 	{
@@ -30,12 +27,10 @@ public static class SkyNet
 	/// </summary>
 	public static void GetProductInfoAll()
 	{
-		Calls.Add("GetProductInfoAll");
 	}
 
 	public static void GetQuestionaireState(Action<bool> callback)
 	{
-		Calls.Add("GetQuestionaireState");
 		callback(false);
 	}
 
@@ -51,22 +46,18 @@ public static class SkyNet
 
 	public static void OnQQShare()
 	{
-		Calls.Add("OnQQShare");
 	}
 
 	public static void OnWeChatInvite()
 	{
-		Calls.Add("OnWeChatInvite");
 	}
 
 	public static void showBBS()
 	{
-		Calls.Add("showBBS");
 	}
 
 	public static void ShowExit()
 	{
-		Calls.Add("ShowExit");
 	}
 
 	public static bool isScreenRecordSupported()
@@ -79,12 +70,10 @@ public static class SkyNet
 	/// </summary>
 	public static void InitScreenRecord()
 	{
-		Calls.Add("InitScreenRecord");
 		SkyNetSDKController.Instance.ScreenRecordState(isScreenRecordSupported());
 	}
 
 	public static void PlayScreenRecord()
 	{
-		Calls.Add("PlayScreenRecord");
 	}
 }

@@ -14,12 +14,6 @@ public class TweenMaterialTransparency : UITween
 
 	public float Delay { get; set; }
 
-	public void SetBeginStateImmediately()
-	{
-		enabled = false;
-		OnUpdate(0f);
-	}
-
 	/// <summary>
 	/// Plays towards the end state after Delay and the given extra delay.
 	/// </summary>
@@ -30,7 +24,7 @@ public class TweenMaterialTransparency : UITween
 		PlayForward();
 	}
 
-	protected override void OnUpdate(float factor)
+	protected override void Sample(float factor)
 	{
 		if (material == null)
 		{

@@ -11,7 +11,7 @@ public class UITweenColor : UITween
 
 	private Graphic graphic;
 
-	protected override void OnUpdate(float factor)
+	protected override void Sample(float factor)
 	{
 		if (graphic == null)
 		{

@@ -5,7 +5,7 @@ public class UITweenScale : UITween
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	protected override void OnUpdate(float factor)
+	protected override void Sample(float factor)
 	{
 		transform.localScale = Vector3.Lerp(from, to, factor);
 	}

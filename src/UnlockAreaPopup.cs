@@ -44,7 +44,7 @@ public class UnlockAreaPopup : BaseUI
     [SerializeField] private Transform readyRoot;
     [SerializeField] private Transform notReadyRoot;
     [SerializeField] private Transform closeButtonTransform;
-    [SerializeField] private List<string> areaSpriteNames = new List<string> { "Area1", "Area2", "Area3", "Area4", "Area5" };
+    [SerializeField] private List<string> areaSpriteNames;
 
     /// <summary>
     /// Zone number as passed to SetUnclockConfig; it is 1-based, so every lookup into

@@ -18,8 +18,6 @@ public class VoiceoverManager : SingletonMonoBehaviour<VoiceoverManager>
 
 	private float playTimeLeft;
 
-	public string CurrentVoice { get; private set; }
-
 	public void Play(string eventKey, bool interrupt = true)
 	{
 		if (IsVoicePlaying && !interrupt)
@@ -32,7 +30,6 @@ public class VoiceoverManager : SingletonMonoBehaviour<VoiceoverManager>
 			return;
 		}
 
-		CurrentVoice = eventKey;
 		IsVoicePlaying = true;
 		playTimeLeft = lineDuration;
 	}
@@ -58,7 +55,6 @@ public class VoiceoverManager : SingletonMonoBehaviour<VoiceoverManager>
 			if (playTimeLeft <= 0f)
 			{
 				IsVoicePlaying = false;
-				CurrentVoice = null;
 			}
 		}
 	}

@@ -29,7 +29,6 @@ namespace UnityEngine
 			set { persistentDataPath = value; PlayerPrefs.Unload(); }
 		}
 
-
 		private static Dictionary<string, string> ParseHosts(string s)
 		{
 			var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -57,8 +56,9 @@ namespace UnityEngine
 		internal static bool buildingTemplate;
 		private static int deferDepth;
 		private static float fixedAccumulator;
+		private const float FixedDeltaTime = 0.02f;
 
-		internal static float time, realtime, timeScale = 1f, fixedDeltaTime = 0.02f;
+		internal static float time, realtime, timeScale = 1f;
 		internal static int frameCount;
 		internal static string sceneName = "";
 
@@ -87,7 +87,7 @@ namespace UnityEngine
 			sceneObjects.Clear(); live.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
 			destroyQueue.Clear(); delayedDestroys.Clear(); pendingLoads.Clear(); deferred.Clear();
 			deferDepth = 0; buildingTemplate = false; fixedAccumulator = 0f;
-			time = realtime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
+			time = realtime = 0f; timeScale = 1f; frameCount = 0;
 			sceneName = "";
 			Resources.Forget(null);
 			PlayerPrefs.Unload();
@@ -105,9 +105,9 @@ namespace UnityEngine
 			time += dt; realtime += FrameDelta;
 			RunStarts();
 			fixedAccumulator += dt;
-			for (int n = 0; fixedDeltaTime > 0f && fixedAccumulator >= fixedDeltaTime && n < 10; n++)
+			for (int n = 0; fixedAccumulator >= FixedDeltaTime && n < 10; n++)
 			{
-				fixedAccumulator -= fixedDeltaTime;
+				fixedAccumulator -= FixedDeltaTime;
 				CallAll("FixedUpdate");
 				Physics.Simulate();
 			}

@@ -66,8 +66,7 @@ namespace UnityEngine
 				return m_transform;
 			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (rt != null && GetComponent(rt) == null && !rt.IsAbstract) AddComponent(rt);
+				if (GetComponent(rc.m_Type0) == null && !rc.m_Type0.IsAbstract) AddComponent(rc.m_Type0);
 			var c = (Component)Engine.Create(type);
 			c.m_gameObject = this;
 			components.Add(c);

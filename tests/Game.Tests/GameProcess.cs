@@ -81,6 +81,14 @@ public sealed class GameProcess : IDisposable
 		}
 	}
 
+	public void Dispose()
+	{
+		if (Directory.Exists(DataDirectory))
+		{
+			Directory.Delete(DataDirectory, true);
+		}
+	}
+
 	/// <summary>
 	/// What the game printed for the first (or the last) command that starts with the given text, up to the next command.
 	/// </summary>

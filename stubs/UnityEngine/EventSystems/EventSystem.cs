@@ -24,20 +24,11 @@ namespace UnityEngine.EventSystems
 		protected override void OnDisable() { s_Systems.Remove(this); }
 	}
 
-	public abstract class AbstractEventData
-	{
-	}
-
-	public class BaseEventData : AbstractEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
 		public enum InputButton { Left = 0 }
 
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 
 		public InputButton button { get; set; }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI.Graphic, MaskableGraphic, Text, Image, RawImage): UI graphics that keep their state; nothing is drawn.
+// Stand-in for the Unity engine (UnityEngine.UI.Graphic, Text, Image, RawImage): UI graphics that keep their state; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -33,11 +33,7 @@ namespace UnityEngine.UI
 		protected override void OnEnable() { SetVerticesDirty(); }
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[SerializeField] private string m_Text = "";
 		[SerializeField] private Font m_Font;
@@ -67,7 +63,7 @@ namespace UnityEngine.UI
 		public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; SetVerticesDirty(); } }
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		[SerializeField] private Sprite m_Sprite = Sprite.Blank;
 		[SerializeField] private float m_FillAmount = 1f;
@@ -77,7 +73,7 @@ namespace UnityEngine.UI
 		public float fillAmount { get { return m_FillAmount; } set { value = Mathf.Clamp01(value); if (m_FillAmount == value) return; m_FillAmount = value; SetVerticesDirty(); } }
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		[SerializeField] private Texture m_Texture;
 

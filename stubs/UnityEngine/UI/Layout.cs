@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI.ScrollRect and the layout groups): they keep their settings; nothing is laid out or scrolled by input.
-using System;
-using UnityEngine.Events;
+// Stand-in for the Unity engine (UnityEngine.UI.ScrollRect, HorizontalLayoutGroup, GridLayoutGroup): nothing is laid out or scrolled by input.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -12,17 +10,8 @@ namespace UnityEngine.UI
 	}
 
 	[RequireComponent(typeof(RectTransform))]
-	public abstract class LayoutGroup : UIBehaviour
-	{
-	}
+	public class HorizontalLayoutGroup : UIBehaviour { }
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-	{
-	}
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class GridLayoutGroup : LayoutGroup
-	{
-	}
+	[RequireComponent(typeof(RectTransform))]
+	public class GridLayoutGroup : UIBehaviour { }
 }
