@@ -1061,12 +1061,12 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	/// <summary>
 	/// If the highest unlocked node below 53 already has stars, the next node is unlocked with its
 	/// stars and score reset to 0. For example, node 10 with stars opens node 11 with 0 stars.
-	/// Nodes 8, 17, 30 and 38 stop here until zone 2, 3, 4 or 5 respectively is available.
+	/// Nodes 17, 30 and 38 stop here until zone 3, 4 or 5 respectively is available.
 	/// </summary>
 	public void RevampData()
 	{
 		if (AvailableNode < 53 && mapData.GetNodeCompletedStarsForNode(AvailableNode) > 0) {
-			if ((AvailableNode == 8 && AvailableZone != 2) || (AvailableNode == 17 && AvailableZone != 3) || (AvailableNode == 30 && AvailableZone != 4) || (AvailableNode ==38 && AvailableZone != 5)) {
+			if ((AvailableNode == 17 && AvailableZone != 3) || (AvailableNode == 30 && AvailableZone != 4) || (AvailableNode ==38 && AvailableZone != 5)) {
 				return;
 			}
 			AvailableNode++;

@@ -19,9 +19,10 @@ public class MapTests
 	}
 
 	/// <summary>
-	/// The first zone's eight levels with a star each; its gate asks for twelve keys (stars) or twenty gems.
+	/// The first zone's seven levels with a star each; its gate asks for twelve keys (stars) or twenty gems. A start on
+	/// its last level opens level 8 (Profile.RevampData) but not the gate.
 	/// </summary>
-	private const string FirstZoneStars = "{\"1\":1,\"2\":1,\"3\":1,\"4\":1,\"5\":1,\"6\":1,\"7\":1,\"8\":1";
+	private const string FirstZoneStars = "{\"1\":1,\"2\":1,\"3\":1,\"4\":1,\"5\":1,\"6\":1,\"7\":1";
 
 	[Fact]
 	public void PickingALevelOnTheMapShowsItsMissionAndTheStarsEarned()
@@ -41,25 +42,25 @@ public class MapTests
 	[Fact]
 	public void KeysOpenTheGateAndTheUnlockPopupOpensItForGems()
 	{
-		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8,\"Gems\":30", FirstZoneStars + "}"))
+		using (var game = Game(",\"AvailableNodeKey\":7,\"NodeKey\":7,\"Gems\":30", FirstZoneStars + "}"))
 		{
 			var output = game.Run("click keysButton", "click payToUnlockButton");
 			var popup = GameProcess.After(output, "click keysButton");
 			Assert.Contains("screen: UnlockAreaPopup", popup);
-			Assert.Contains("<color=\"#666666FF\">8</color><color=\"#BBBBBBFF\"> / 12</color>", popup);
+			Assert.Contains("<color=\"#666666FF\">7</color><color=\"#BBBBBBFF\"> / 12</color>", popup);
 			Assert.Contains("unlockForGems: 20", popup);
-			Assert.Contains("Collect more keys: 4 keys.", popup);
+			Assert.Contains("Collect more keys: 5 keys.", popup);
 			Assert.Contains("text gems: 10", GameProcess.After(output, "click payToUnlockButton"));
 			var ints = game.Prefs()["ints"];
 			Assert.Equal(2, (int)ints["AvailableZoneKey"]);
-			Assert.Equal(9, (int)ints["AvailableNodeKey"]);
+			Assert.Equal(8, (int)ints["AvailableNodeKey"]);
 		}
-		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8", FirstZoneStars.Replace("\"1\":1,\"2\":1,\"3\":1,\"4\":1", "\"1\":2,\"2\":2,\"3\":2,\"4\":2") + "}"))
+		using (var game = Game(",\"AvailableNodeKey\":7,\"NodeKey\":7", FirstZoneStars.Replace("\"1\":1,\"2\":1,\"3\":1", "\"1\":3,\"2\":3,\"3\":2") + "}"))
 		{
 			game.Run();
 			var ints = game.Prefs()["ints"];
 			Assert.Equal(2, (int)ints["AvailableZoneKey"]);
-			Assert.Equal(9, (int)ints["AvailableNodeKey"]);
+			Assert.Equal(8, (int)ints["AvailableNodeKey"]);
 		}
 	}
 
@@ -161,17 +162,16 @@ public class MapTests
 	[Fact]
 	public void TheGateNeedsAllItsKeysOrItsGems()
 	{
-		// Eleven keys: the gate stays shut and the next zone's first level stays locked; ten gems do not pay for it.
-		using (var game = Game(",\"AvailableNodeKey\":8,\"NodeKey\":8", FirstZoneStars.Replace("\"1\":1,\"2\":1", "\"1\":3,\"2\":2") + "}"))
+		// Eleven keys: the gate stays shut and the next zone stays locked; ten gems do not pay for it, the bank opens.
+		using (var game = Game(",\"AvailableNodeKey\":7,\"NodeKey\":7", FirstZoneStars.Replace("\"1\":1,\"2\":1", "\"1\":3,\"2\":3") + "}"))
 		{
 			var output = game.Run("click keysButton", "click payToUnlockButton");
 			Assert.Contains("Collect more keys: 1 keys.", GameProcess.After(output, "click keysButton"));
 			var paid = GameProcess.After(output, "click payToUnlockButton");
+			Assert.Contains("screen: MiniBankDoublePopup", paid);
 			Assert.Contains("Not enough gems!", paid);
 			Assert.Contains("text gems: 10", paid);
-			var ints = game.Prefs()["ints"];
-			Assert.Equal(1, (int)ints["AvailableZoneKey"]);
-			Assert.Equal(8, (int)ints["AvailableNodeKey"]);
+			Assert.Equal(1, (int)game.Prefs()["ints"]["AvailableZoneKey"]);
 		}
 	}
 
