@@ -89,6 +89,8 @@ public static class Scenes
 		var body = runner.AddComponent<BoxCollider>();
 		body.center = Vector3.up;
 		body.size = new Vector3(1f, 2f, 1f);
+		// The run's score multiplier hears the lobby's multiplier booster.
+		Create<MultiplierManager>("MultiplierManager");
 		var touch = Get<GameObject>(ui, "touchButton");
 		Set(touch.AddComponent<TouchButton>(), "touchButton", touch);
 	}

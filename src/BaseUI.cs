@@ -24,6 +24,7 @@ public abstract class BaseUI : MonoBehaviour
 	public Action<BaseUI> OnClose;
 
 	private bool isClosing;
+	private BaseUI closedPreWindow;
 
 	public bool IsShow
 	{
@@ -63,6 +64,7 @@ public abstract class BaseUI : MonoBehaviour
 	/// </summary>
 	public virtual void Open(bool isClosePreScreen = false)
 	{
+		closedPreWindow = isClosePreScreen ? UIManager.Instance.CurrentScreen : null;
 		isClosing = false;
 		gameObject.SetActive(true);
 		UpdateUI();
@@ -81,7 +83,7 @@ public abstract class BaseUI : MonoBehaviour
 	/// <summary>
 	/// Hides this window at the end of the frame, so that what a screen's own close does after this (HeroesUI scrolls its
 	/// carousel back) still reaches its parts; with isSetCurrent the window under it becomes current again without being
-	/// reopened.
+	/// reopened, and shown again when this one's opening had closed it.
 	/// </summary>
 	public virtual void CloseAndNoOpenPreWind(bool isSetCurrent = true)
 	{
@@ -90,7 +92,13 @@ public abstract class BaseUI : MonoBehaviour
 		UIManager.Remove(this);
 		if (isSetCurrent)
 		{
-			UIManager.Instance.CurrentScreen = UIManager.Instance.GetPreWindow();
+			BaseUI preWindow = UIManager.Instance.GetPreWindow();
+			UIManager.Instance.CurrentScreen = preWindow;
+			if (preWindow != null && preWindow == closedPreWindow && preWindow != this)
+			{
+				preWindow.isClosing = false;
+				preWindow.gameObject.SetActive(true);
+			}
 		}
 		if (OnClose != null)
 		{

@@ -42,6 +42,7 @@ public class FirstLaunch : BaseUI
 		GameModeManager.Instance.gameMode = GameModeManager.GameMode.mark;
 		SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = !profile.IsTutorialCompleted;
 		FirstLaunchSpawner.StartFirstLaunch();
+		SingletonMonoBehaviour<Actor>.Instance.ResetToStart();
 		SingletonMonoBehaviour<GameStateMachine>.Instance.Restart();
 		UIManager.Get(UIScreens.GameUI).Open(false);
 	}

@@ -59,7 +59,8 @@ public class GameStateMachine : SingletonMonoBehaviour<GameStateMachine>
 			GameResetEvent();
 		}
 
-		SingletonMonoBehaviour<Actor>.Instance.ResetToStart();
+		// The callers reset the level before (home, replay, first launch); its reset would drop a bought ammo booster.
+		SingletonMonoBehaviour<Actor>.Instance.ResetToStart(false);
 		CurrentState = GameState.IsRunning;
 		SingletonMonoBehaviour<Actor>.Instance.StartRun();
 	}

@@ -111,12 +111,22 @@ public class GunViewController : SingletonMonoBehaviour<GunViewController>
 	}
 
 	/// <summary>
-	/// Selects the gun to play with and takes it in hand.
+	/// Selects the gun to play with and takes it in hand; choosing the gun in hand again takes it anew, so a level
+	/// bought since applies its perks, and tells the listeners.
 	/// </summary>
 	public void ChooseGun(GunID id)
 	{
 		SingletonMonoBehaviour<Profile>.Instance.SetCurrentGunID(id);
+		ShootingGun previous = CurrentWeapon;
 		CurrentGunID = id;
+		if (previous != null && previous == CurrentWeapon)
+		{
+			previous.Take();
+			if (OnWeaponChanged != null)
+			{
+				OnWeaponChanged(previous);
+			}
+		}
 	}
 
 	/// <summary>

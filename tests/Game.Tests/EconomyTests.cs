@@ -60,7 +60,7 @@ public class EconomyTests
 			Assert.Contains("levelLabel: 1", bought);
 			Assert.Contains("text coins: 0", bought);
 			Assert.Equal(1, (int)game.Prefs()["ints"]["BoosterLevel_Headstart"]);
-			Assert.Equal(0, (int)game.Prefs()["ints"]["Coins"]);
+			Assert.Contains("text coins: 0", game.Run());
 		}
 	}
 

@@ -47,4 +47,15 @@ public class ScreensTests
 			Assert.Contains("screen: MapUI", GameProcess.Step(output, "click closeButton", true));
 		}
 	}
+
+	[Fact]
+	public void APopupThatReplacedTheOneUnderItShowsThatOneAgainWhenItCloses()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "wait 4", "click pauseDone", "click quitButton", "click closeButton", "click buttonDone");
+			Assert.Contains("button buttonDone", GameProcess.Step(output, "click closeButton", true));
+			Assert.Contains("screen: GameUI", GameProcess.Step(output, "click buttonDone"));
+		}
+	}
 }
