@@ -84,9 +84,10 @@ public class EconomyTests
 	{
 		using (var game = GameProcess.Completed())
 		{
-			var output = game.Run("click closeButton", "click levelButton", "click HeadstartBooster/buy/buttonClick");
-			Assert.Contains("price: 300", GameProcess.After(output, "click levelButton"));
-			Assert.Contains("text coins: 200", GameProcess.After(output, "click HeadstartBooster"));
+			var output = game.Run("click closeButton", "click levelButton", "click AmmoBonusBooster/buy/buttonClick", "click buttonPlay", "wait 4");
+			Assert.Contains("price: 200", GameProcess.After(output, "click levelButton"));
+			Assert.Contains("text coins: 300", GameProcess.After(output, "click AmmoBonusBooster"));
+			Assert.Contains("ammoText: 70", GameProcess.After(output, "wait 4"));
 		}
 	}
 

@@ -188,8 +188,9 @@ public class RunTests
 	{
 		using (var game = Game())
 		{
-			var upgraded = Heroes(game, "click rightButton", "click upgradeButton");
-			Assert.Contains("nextAbilityContentText: More ammo from pickups", upgraded);
+			var upgraded = Heroes(game, "click rightButton", "click upgradeButton", "click closeButton");
+			Assert.Contains("screen: HeroesUI", upgraded);
+			Assert.Contains("nextUpgradeDescription: More ammo from pickups", upgraded);
 			Assert.Contains("text coins: 0", upgraded);
 			Assert.Equal(1, Prefs(game, "Gun_BuddyGun"));
 		}
