@@ -220,6 +220,8 @@ public static class Prefabs
 				{
 					var obstacle = Trigger(chunk, typeof(LevelComponentObstacle), new Vector3(0f, 1f, 10f), new Vector3(2f, 2f, 2f));
 					Scenes.Set(obstacle, "componentType", System.Enum.Parse(typeof(LevelComponentType), (string)entry["components"][0]));
+					// And a letter of the daily word.
+					Trigger(chunk, typeof(LetterBonus), new Vector3(0f, 1f, 5f), Vector3.one);
 				}
 				for (int z = -15; z <= 0; z += 5)
 				{

@@ -10,6 +10,11 @@ public class LetterBonus : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
+		if (other.GetComponentInParent<Actor>() == null)
+		{
+			return;
+		}
+
 		DailyBonusManager manager = SingletonMonoBehaviour<DailyBonusManager>.Instance;
 		string word = manager.CurrentWord;
 		string collected = manager.CollectedWord;

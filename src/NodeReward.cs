@@ -44,7 +44,11 @@ public abstract class NodeReward
 		Amount = data.amount;
 	}
 
+	/// <summary>
+	/// The kinds credit themselves; a collected reward ends the map's wait for it.
+	/// </summary>
 	public virtual void CollectReward()
 	{
+		SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.IsTimeToCollectReward = false;
 	}
 }

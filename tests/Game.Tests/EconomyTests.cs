@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -117,6 +118,26 @@ public class EconomyTests
 			Assert.Contains("textTitle: Daily bonus", output);
 			Assert.Contains("amountLabel: 500", output);
 		}
+	}
+
+	[Fact]
+	public void TheDailyWordCollectedInARunCreditsTheDaysRewardOnce()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var play = new[] { "click closeButton", "click Node1/levelButton", "click buttonPlay" }.Concat(Enumerable.Repeat("click touchButton", 30)).Concat(new[] { "wait 13" }).ToArray();
+			var output = game.Run(play.Concat(new[] { "click getRewardButton", "click homeButton", "click events" }).ToArray());
+			var results = GameProcess.Step(output, "wait 13");
+			Assert.Contains("popUpTitle: Your reward", results);
+			Assert.Equal(Coins(results) + 100, Coins(GameProcess.Step(output, "click getRewardButton")));
+			Assert.Contains("timerLabel: Next word in", GameProcess.Step(output, "click events"));
+			Assert.DoesNotContain("popUpTitle: Your reward", GameProcess.Step(game.Run(play), "wait 13"));
+		}
+	}
+
+	private static int Coins(string output)
+	{
+		return int.Parse(System.Text.RegularExpressions.Regex.Match(output, "text coins: (\\d+)").Groups[1].Value);
 	}
 
 	[Fact]

@@ -116,7 +116,7 @@ public class MapTests
 	{
 		using (var game = Game(",\"TopScore\":100,\"LastTopScore\":100", "{}"))
 		{
-			var output = game.Run(PlayLevel1.Concat(new[] { "click nextButton", "wait 2" }).ToArray());
+			var output = game.Run(PlayLevel1.Concat(new[] { "click getRewardButton", "click nextButton", "wait 2" }).ToArray());
 			var results = GameProcess.After(output, "wait 3");
 			Assert.Contains("text title: Results", results);
 			Assert.Contains("textCenter: Next", results);
