@@ -100,9 +100,10 @@ public class EconomyTests
 			var output = game.Run("click closeButton", "click levelButton", "click buttonPlay", "wait 301");
 			Assert.Contains("text energy: 25", GameProcess.After(output, "click buttonPlay"));
 			Assert.Contains("text energy: 26", GameProcess.After(output, "wait 301"));
-			// Away from the game for ten minutes (beyond the five the game waited, which pass in a moment here).
+			// The countdown's start moved back 17 minutes, of which the game had counted five (passed in a moment here):
+			// twelve minutes away from the game bring two units, well clear of either edge.
 			var prefs = game.Prefs();
-			prefs["strings"]["EnergyRegenerationStart"] = ((long)prefs["strings"]["EnergyRegenerationStart"] - TimeSpan.FromMinutes(15).Ticks).ToString();
+			prefs["strings"]["EnergyRegenerationStart"] = ((long)prefs["strings"]["EnergyRegenerationStart"] - TimeSpan.FromMinutes(17).Ticks).ToString();
 			File.WriteAllText(game.PrefsFile, prefs.ToString());
 			Assert.Contains("text energy: 28", game.Run("show"));
 		}
