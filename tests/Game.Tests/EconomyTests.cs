@@ -159,13 +159,7 @@ public class EconomyTests
 	/// </summary>
 	private static void FreshEngine()
 	{
-		Engine.Reset();
-		var directory = Path.Combine(Path.GetTempPath(), "economy-tests");
-		if (Directory.Exists(directory))
-		{
-			Directory.Delete(directory, true);
-		}
-		Engine.PersistentDataPath = directory;
+		GameProcess.FreshEngine("economy-tests");
 		new GameObject("UIManager").AddComponent<UIManager>();
 	}
 

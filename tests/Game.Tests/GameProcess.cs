@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -103,6 +104,20 @@ public sealed class GameProcess : IDisposable
 	/// <summary>
 	/// What the game printed from the first command that starts with the given text to the end.
 	/// </summary>
+	/// <summary>
+	/// For in-process rule tests: an empty engine whose prefs start afresh in their own folder.
+	/// </summary>
+	public static void FreshEngine(string folder)
+	{
+		Engine.Reset();
+		var directory = Path.Combine(Path.GetTempPath(), folder);
+		if (Directory.Exists(directory))
+		{
+			Directory.Delete(directory, true);
+		}
+		Engine.PersistentDataPath = directory;
+	}
+
 	public static string After(string output, string command)
 	{
 		int start = output.IndexOf("> " + command, StringComparison.Ordinal);

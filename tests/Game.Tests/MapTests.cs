@@ -190,13 +190,7 @@ public class MapTests
 	/// </summary>
 	private static Profile FreshProfile()
 	{
-		Engine.Reset();
-		var directory = Path.Combine(Path.GetTempPath(), "map-tests");
-		if (Directory.Exists(directory))
-		{
-			Directory.Delete(directory, true);
-		}
-		Engine.PersistentDataPath = directory;
+		GameProcess.FreshEngine("map-tests");
 		new GameObject("UIManager").AddComponent<UIManager>();
 		var profile = SingletonMonoBehaviour<Profile>.Instance;
 		profile.MapData.CurrentNode = 1;

@@ -226,12 +226,7 @@ public class RunTests
 	[Fact]
 	public void AbilityTimersRunOnlyWhileTheRunGoesOnAndAFullHitStopsThem()
 	{
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "run-tests");
-		if (Directory.Exists(Engine.PersistentDataPath))
-		{
-			Directory.Delete(Engine.PersistentDataPath, true);
-		}
+		GameProcess.FreshEngine("run-tests");
 		var actor = new GameObject("Actor").AddComponent<Actor>();
 		var state = SingletonMonoBehaviour<GameStateMachine>.Instance;
 		var abilities = SingletonMonoBehaviour<AbilityManager>.Instance;
@@ -274,12 +269,7 @@ public class RunTests
 	[Fact]
 	public void AnOfferedHeroIsLentUntilTheOfferEnds()
 	{
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "run-tests-offer");
-		if (Directory.Exists(Engine.PersistentDataPath))
-		{
-			Directory.Delete(Engine.PersistentDataPath, true);
-		}
+		GameProcess.FreshEngine("run-tests-offer");
 		new GameObject("Actor").AddComponent<Actor>();
 		var guns = SingletonMonoBehaviour<GunViewController>.Instance;
 		guns.ApplayOfferedWeapon(true, GunID.Railgun);

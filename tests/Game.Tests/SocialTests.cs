@@ -215,8 +215,7 @@ public class SocialTests
 	[Fact]
 	public void OfflineTheLogInOnlySaysThereIsNoConnection()
 	{
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "social-tests");
+		GameProcess.FreshEngine("social-tests");
 		var ui = new GameObject("UIManager", typeof(RectTransform));
 		ui.SetActive(false);
 		ui.AddComponent<UIManager>();
