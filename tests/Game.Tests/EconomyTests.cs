@@ -130,15 +130,12 @@ public class EconomyTests
 			var output = game.Run(play.Concat(new[] { "click getRewardButton", "click homeButton", "click events" }).ToArray());
 			var results = GameProcess.Step(output, "wait 13");
 			Assert.Contains("popUpTitle: Your reward", results);
-			Assert.Equal(Coins(results) + 100, Coins(GameProcess.Step(output, "click getRewardButton")));
+			int coins = GameProcess.Number(results, "coins");
+			Assert.True(coins >= 0, results);
+			Assert.Equal(coins + 100, GameProcess.Number(GameProcess.Step(output, "click getRewardButton"), "coins"));
 			Assert.Contains("timerLabel: Next word in", GameProcess.Step(output, "click events"));
 			Assert.DoesNotContain("popUpTitle: Your reward", GameProcess.Step(game.Run(play), "wait 13"));
 		}
-	}
-
-	private static int Coins(string output)
-	{
-		return int.Parse(System.Text.RegularExpressions.Regex.Match(output, "text coins: (\\d+)").Groups[1].Value);
 	}
 
 	[Fact]

@@ -105,6 +105,15 @@ public sealed class GameProcess : IDisposable
 	/// What the game printed from the first command that starts with the given text to the end.
 	/// </summary>
 	/// <summary>
+	/// The number a shown text holds ("text NAME: 12", a timer's ":05" too), or -1 where no such text shows.
+	/// </summary>
+	public static int Number(string output, string text)
+	{
+		var match = System.Text.RegularExpressions.Regex.Match(output, "text " + text + ": :?(\\d+)");
+		return match.Success ? int.Parse(match.Groups[1].Value) : -1;
+	}
+
+	/// <summary>
 	/// For in-process rule tests: an empty engine whose prefs start afresh in their own folder.
 	/// </summary>
 	public static void FreshEngine(string folder)

@@ -84,13 +84,6 @@ public class MapTests
 	private static readonly string[] PlayLevel1 = new[] { "click closeButton", "click Node1/levelButton", "click buttonPlay" }
 		.Concat(Enumerable.Repeat("click touchButton", 30)).Concat(new[] { "wait 10", "wait 3" }).ToArray();
 
-	private static int Number(string output, string text)
-	{
-		var match = System.Text.RegularExpressions.Regex.Match(output, "text " + text + ": (\\d+)");
-		Assert.True(match.Success, output);
-		return int.Parse(match.Groups[1].Value);
-	}
-
 	[Fact]
 	public void ARunCountsTowardsTheLevelsMissionAndTheAchievements()
 	{
@@ -121,7 +114,7 @@ public class MapTests
 			Assert.Contains("text title: Results", results);
 			Assert.Contains("textCenter: Next", results);
 			Assert.Contains("stateLabel: New high score!", results);
-			int score = Number(results, "scoreText");
+			int score = GameProcess.Number(results, "scoreText");
 			Assert.True(score > 100, results);
 			Assert.Equal(score, (int)game.Prefs()["ints"]["TopScore"]);
 			Assert.Contains("Level 2 mission", GameProcess.After(output, "click nextButton"));

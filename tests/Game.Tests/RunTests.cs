@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,12 +35,6 @@ public class RunTests
 	/// <summary>
 	/// The number a text shows (-1 when it is not shown).
 	/// </summary>
-	private static int Value(string step, string text)
-	{
-		var match = Regex.Match(step, "text " + text + ": :?(\\d+)");
-		return match.Success ? int.Parse(match.Groups[1].Value) : -1;
-	}
-
 	[Fact]
 	public void ARunStartsFromTheLevelsLobbyAndCostsEnergy()
 	{
@@ -64,11 +57,11 @@ public class RunTests
 		{
 			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(20)).ToArray()).Skip(3).Take(21).ToArray();
 			Assert.All(steps, step => Assert.Contains("screen: GameUI", step));
-			var scores = steps.Select(step => Value(step, "scoreLabel")).ToArray();
+			var scores = steps.Select(step => GameProcess.Number(step, "scoreLabel")).ToArray();
 			Assert.True(scores.Zip(scores.Skip(1), (a, b) => a < b).All(up => up), string.Join(" ", scores));
 			// The chunks first placed reach 80 ahead (5 s); coins still come in the last ten seconds.
-			Assert.True(Value(steps[20], "coinsLabel") > Value(steps[10], "coinsLabel"), steps[20]);
-			Assert.True(Value(steps[10], "coinsLabel") > 0, steps[10]);
+			Assert.True(GameProcess.Number(steps[20], "coinsLabel") > GameProcess.Number(steps[10], "coinsLabel"), steps[20]);
+			Assert.True(GameProcess.Number(steps[10], "coinsLabel") > 0, steps[10]);
 		}
 	}
 
@@ -82,7 +75,7 @@ public class RunTests
 		using (var game = Game(gun))
 		{
 			var steps = PlayRun(game, new[] { "wait 6" }.Concat(Taps(13)).ToArray());
-			var shots = steps.Skip(3).Take(14).Select(step => Value(step, "ammoText")).ToArray();
+			var shots = steps.Skip(3).Take(14).Select(step => GameProcess.Number(step, "ammoText")).ToArray();
 			var text = string.Join(" ", shots);
 			Assert.True(shots[1] == shots[0] - 1, text);
 			// While the clip reloads a tap fires nothing; then the shots go on from what was left.
@@ -97,11 +90,11 @@ public class RunTests
 		using (var game = Game())
 		{
 			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(34)).ToArray());
-			int start = Array.FindIndex(steps, step => Value(step, "timerLbl") >= 0);
+			int start = Array.FindIndex(steps, step => GameProcess.Number(step, "timerLbl") >= 0);
 			Assert.True(start > 0, string.Join("", steps));
-			Assert.Equal(5, Value(steps[start], "timerLbl"));
-			Assert.Equal(4, Value(steps[start + 1], "timerLbl"));
-			Assert.Equal(-1, Value(steps[start + 5], "timerLbl"));
+			Assert.Equal(5, GameProcess.Number(steps[start], "timerLbl"));
+			Assert.Equal(4, GameProcess.Number(steps[start + 1], "timerLbl"));
+			Assert.Equal(-1, GameProcess.Number(steps[start + 5], "timerLbl"));
 			Assert.Contains("screen: GameUI", steps[start + 5]);
 		}
 	}
@@ -113,9 +106,9 @@ public class RunTests
 		{
 			var steps = PlayRun(game, "wait 5", "click pauseDone", "wait 3", "click buttonDone", "wait 1");
 			Assert.Contains("PausePopup", steps[4]);
-			Assert.Equal(Value(steps[4], "scoreLabel"), Value(steps[5], "scoreLabel"));
+			Assert.Equal(GameProcess.Number(steps[4], "scoreLabel"), GameProcess.Number(steps[5], "scoreLabel"));
 			Assert.Contains("screen: GameUI", steps[6]);
-			Assert.True(Value(steps[7], "scoreLabel") > Value(steps[5], "scoreLabel"), steps[7]);
+			Assert.True(GameProcess.Number(steps[7], "scoreLabel") > GameProcess.Number(steps[5], "scoreLabel"), steps[7]);
 		}
 	}
 
@@ -217,9 +210,9 @@ public class RunTests
 		{
 			var steps = PlayRun(game, new[] { "wait 10", "click reviveButton" }.Concat(Taps(3)).ToArray());
 			Assert.Contains("screen: GameUI", steps[4]);
-			Assert.Equal(9, Value(steps[4], "gemsLabel"));
+			Assert.Equal(9, GameProcess.Number(steps[4], "gemsLabel"));
 			Assert.Contains("screen: GameUI", steps[7]);
-			Assert.True(Value(steps[7], "scoreLabel") > Value(steps[4], "scoreLabel"), steps[7]);
+			Assert.True(GameProcess.Number(steps[7], "scoreLabel") > GameProcess.Number(steps[4], "scoreLabel"), steps[7]);
 		}
 	}
 
