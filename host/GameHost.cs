@@ -27,9 +27,13 @@ public class GameHost
 		Engine.PersistentDataPath = dataDirectory;
 		Directory.CreateDirectory(dataDirectory);
 		var port = GameServerStandIn.GameServer.Start();
+		// The user's GAME_HOSTS (already in Engine.Hosts) goes over the start's own mappings, a bare host over its host:port.
 		foreach (var pair in GameServerStandIn.GameServer.HostsSetting(port))
 		{
-			Engine.Hosts[pair.Key] = pair.Value;
+			if (!Engine.Hosts.ContainsKey(pair.Key) && !Engine.Hosts.ContainsKey(pair.Key.Split(':')[0]))
+			{
+				Engine.Hosts[pair.Key] = pair.Value;
+			}
 		}
 		Scenes.Register();
 		Prefabs.Register();
@@ -78,6 +82,11 @@ public class GameHost
 				}
 				Engine.RunFor(1f);
 				break;
+			case "back":
+				// The phone's back key: down for one frame.
+				Engine.PressKey(KeyCode.Escape);
+				Engine.RunFor(1f);
+				break;
 			case "type":
 				if (parts.Length < 2 || !Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty))
 				{
@@ -86,7 +95,7 @@ public class GameHost
 				Engine.RunFor(0.5f);
 				break;
 			default:
-				output.WriteLine("commands: click NAME, type NAME TEXT, wait SECONDS, show, quit");
+				output.WriteLine("commands: click NAME, type NAME TEXT, back, wait SECONDS, show, quit");
 				return true;
 		}
 		output.Write(Describe());

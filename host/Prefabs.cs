@@ -37,7 +37,7 @@ public static class Prefabs
 			}
 		}
 		// The shop screens' and the daily bonus's prefabs hold their cells (after the registrations above).
-		Cells("Prefabs/UI/Screens/CoinsUI", typeof(GUIGemsShopItem), 1, "shopItemS");
+		Cells("Prefabs/UI/Screens/CoinsUI", typeof(GUIGemsShopItem), 6, "shopItemS");
 		Cells("Prefabs/UI/Screens/GemsUI", typeof(GUIGemsShopItem), 6, "shopItemS");
 		Cells("Prefabs/UI/Screens/EnergyUI", typeof(GUIShopItem), 3, null);
 		Cells("Prefabs/UI/Screens/BonusesUI", typeof(GUIUpgradableShopItem), 8, null);
@@ -154,6 +154,26 @@ public static class Prefabs
 		var challenge = Resources.Load<GameObject>("Prefabs/UI/Screens/SendChallengeUI").transform;
 		Part(Part(challenge, "ChallengeInfo").transform, "SendButton");
 		Part(Part(challenge, "ChallengeTitle").transform, "ReturnBtn");
+		BannerLobbyAndShopParts();
+	}
+
+	/// <summary>
+	/// The map's banner button, the lobby's four player slots and the coins shop's double-coins cell.
+	/// </summary>
+	private static void BannerLobbyAndShopParts()
+	{
+		Part(Resources.Load<GameObject>("Prefabs/UI/Screens/MapUI").transform, "bannerButton", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(MapBannerInteract));
+		Children(GameStarUI, typeof(GameStarUI), "playerData", "player1", "player2", "player3", "player4");
+		// The double-coins cell: its buy button in the node that hides once bought, the bought text hidden until then.
+		var cell = Part(Resources.Load<GameObject>("Prefabs/UI/Screens/CoinsUI").transform, "doubleCoins", typeof(GUIDoubleCoinsShopItem));
+		var item = cell.GetComponent<GUIDoubleCoinsShopItem>();
+		var node = Part(cell.transform, "buyButtonNode");
+		Scenes.Set(item, "buyButtonNode", node);
+		Scenes.Set(item, "buyButton", Part(node.transform, "buyButton", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>());
+		var bought = Part(cell.transform, "boughtText", typeof(UnityEngine.UI.Text));
+		bought.SetActive(false);
+		Scenes.Set(item, "boughtText", bought);
+		Engine.FillSerializedReferences(cell);
 	}
 
 	/// <summary>

@@ -52,6 +52,8 @@ public static class Scenes
 		new GameObject("GUINodeInfo").transform.SetParent(uiCamera.transform, false);
 		Set(ui, "uiCamera", uiCamera.GetComponent<Camera>());
 		Engine.FillSerializedReferences(uiObject);
+		// The phone's back key is heard on the UI's own object, which lasts as long as the main scene.
+		uiObject.AddComponent<BackBtnBehaviourAndroid>();
 		ui.lockPlanel.SetActive(false);
 		Get<GameObject>(ui, "ShieldUIPopus").SetActive(false);
 		uiObject.SetActive(true);

@@ -87,13 +87,16 @@ namespace UnityEngine
 			sceneObjects.Clear(); live.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
 			destroyQueue.Clear(); delayedDestroys.Clear(); pendingLoads.Clear(); deferred.Clear();
 			deferDepth = 0; buildingTemplate = false; fixedAccumulator = 0f;
-			time = realtime = 0f; timeScale = 1f; frameCount = 0;
+			time = realtime = 0f; timeScale = 1f; frameCount = 0; Input.keyDownFrame = -1;
 			sceneName = "";
 			Resources.Forget(null);
 			PlayerPrefs.Unload();
 		}
 
 		public static void Step(int frames) { for (int i = 0; i < frames; i++) Step(); }
+
+		/// <summary>The key is down for the next frame only.</summary>
+		public static void PressKey(KeyCode key) { Input.keyDown = key; Input.keyDownFrame = frameCount + 1; }
 
 		public static void RunFor(float seconds) { Step(Math.Max(1, (int)Math.Ceiling(seconds / FrameDelta - 1e-4))); }
 

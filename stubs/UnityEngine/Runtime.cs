@@ -57,7 +57,9 @@ namespace UnityEngine
 	{
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		internal static KeyCode keyDown;
+		internal static int keyDownFrame = -1;
+		public static bool GetKeyDown(KeyCode key) { return key == keyDown && keyDownFrame == Engine.frameCount; }
 	}
 
 	public struct Touch
