@@ -149,6 +149,32 @@ public class EconomyTests
 		}
 	}
 
+	[Fact]
+	public void TheDoubleCoinsCellShowsItsPriceAndItsPurchaseStaysUnpaid()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click addCoins", "click buyButtonNode/buyButton");
+			var shop = GameProcess.Step(output, "click addCoins");
+			Assert.Contains("priceLabel: $2.99", shop);
+			Assert.Contains("descriptionLabel: Double all the coins you collect", shop);
+			Assert.Contains("priceLabel: $2.99", GameProcess.Step(output, "click buyButtonNode/buyButton"));
+			Assert.Null(game.Prefs()["ints"]["doubleCoins"]);
+		}
+	}
+
+	[Fact]
+	public void TheThirdCoinPackIsBoughtByItsCellsNameAndStaysUnpaid()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var bought = GameProcess.Step(game.Run("click closeButton", "click addCoins", "click item3/buyButton"), "click item3/buyButton");
+			Assert.DoesNotContain("no such button", bought);
+			Assert.Contains("text coins: 500", bought);
+			Assert.Equal(500, (int)game.Prefs()["ints"]["Coins"]);
+		}
+	}
+
 	// ---------- rules ----------
 
 	/// <summary>

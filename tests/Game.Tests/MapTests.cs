@@ -150,6 +150,17 @@ public class MapTests
 		}
 	}
 
+	[Fact]
+	public void TheMapsBannerFetchesItsLinkAndATapOpensItsPage()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click bannerButton");
+			Assert.Contains("[url] https://community.example/game-community", GameProcess.Step(output, "click bannerButton"));
+			Assert.Equal("https://apps.example/runner/phone", (string)game.Prefs()["strings"]["appLinkKey"]);
+		}
+	}
+
 	// ---------- rules ----------
 
 	[Fact]

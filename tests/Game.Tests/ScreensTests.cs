@@ -58,4 +58,15 @@ public class ScreensTests
 			Assert.Contains("screen: GameUI", GameProcess.Step(output, "click buttonDone"));
 		}
 	}
+
+	[Fact]
+	public void ThePhonesBackKeyClosesAPopupAndPausesARun()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click settingsButton", "back", "click Node1/levelButton", "click buttonPlay", "wait 4", "back");
+			Assert.Contains("screen: MapUI", GameProcess.Step(output, "back"));
+			Assert.Contains("PausePopup", GameProcess.Step(output, "back", true));
+		}
+	}
 }

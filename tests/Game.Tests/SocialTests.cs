@@ -210,6 +210,20 @@ public class SocialTests
 		}
 	}
 
+	[Fact]
+	public void TheLevelsLobbyShowsTheServersPlayersAtThatLevel()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var server = "{\"200\":{\"fbId\":\"f1\",\"nick\":\"Ann\",\"topScore\":\"500\",\"availableNode\":\"1\"},\"201\":{\"fbId\":\"f2\",\"nick\":\"Bob\",\"topScore\":\"900\",\"availableNode\":\"3\"}}";
+			var lobby = GameProcess.Step(Run(game, null, server, "click closeButton", "click Node1/levelButton"), "click Node1/levelButton");
+			Assert.Contains("screen: GameStarUI", lobby);
+			Assert.Contains("nameText: Ann", lobby);
+			Assert.Contains("scoreText: 500", lobby);
+			Assert.DoesNotContain("Bob", lobby);
+		}
+	}
+
 	// ---------- rules ----------
 
 	[Fact]
