@@ -14,13 +14,15 @@ public class EconomyTests
 	{
 		using (var game = GameProcess.Completed())
 		{
-			var output = game.Run("click closeButton", "click addCoins", "click item1/buyButton");
+			// The third pack's cell, by its own name.
+			var output = game.Run("click closeButton", "click addCoins", "click item3/buyButton");
 			var shop = GameProcess.After(output, "click addCoins");
 			Assert.Contains("screen: CoinsUI", shop);
 			Assert.Contains("titleLabel: Pile of coins", shop);
 			Assert.Contains("priceLabel: $0.99", shop);
 			Assert.Contains("amountLabel: 37500", shop);
-			Assert.Contains("text coins: 500", GameProcess.After(output, "click item1/buyButton"));
+			Assert.DoesNotContain("no such button", GameProcess.After(output, "click item3/buyButton"));
+			Assert.Contains("text coins: 500", GameProcess.After(output, "click item3/buyButton"));
 			Assert.Equal(500, (int)game.Prefs()["ints"]["Coins"]);
 		}
 	}
@@ -160,18 +162,6 @@ public class EconomyTests
 			Assert.Contains("descriptionLabel: Double all the coins you collect", shop);
 			Assert.Contains("priceLabel: $2.99", GameProcess.Step(output, "click buyButtonNode/buyButton"));
 			Assert.Null(game.Prefs()["ints"]["doubleCoins"]);
-		}
-	}
-
-	[Fact]
-	public void TheThirdCoinPackIsBoughtByItsCellsNameAndStaysUnpaid()
-	{
-		using (var game = GameProcess.Completed())
-		{
-			var bought = GameProcess.Step(game.Run("click closeButton", "click addCoins", "click item3/buyButton"), "click item3/buyButton");
-			Assert.DoesNotContain("no such button", bought);
-			Assert.Contains("text coins: 500", bought);
-			Assert.Equal(500, (int)game.Prefs()["ints"]["Coins"]);
 		}
 	}
 
