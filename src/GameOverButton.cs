@@ -20,8 +20,20 @@ public class GameOverButton : MonoBehaviour
 		UIEventListener.Get(gameObject).onClick += OnClick;
 	}
 
+	/// <summary>
+	/// The video slot chooses the advertisement offer (its video plays), the share slot shares the run's result.
+	/// </summary>
 	private void OnClick(GameObject button)
 	{
+		if (buttoType == GameOverButtoType.EVENT_VIDEO)
+		{
+			CurrentOffer = SingletonMonoBehaviour<OfferManager>.Instance.GetOfferByType(OfferType.Advertisement);
+			CurrentOffer.ChooseOffer();
+		}
+		else if (buttoType == GameOverButtoType.EVENT_SHARE)
+		{
+			SingletonMonoBehaviour<ShareResultManager>.Instance.ShareResult();
+		}
 		if (eventCallBack != null)
 		{
 			eventCallBack(this);

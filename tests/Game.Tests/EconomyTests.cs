@@ -149,6 +149,20 @@ public class EconomyTests
 		}
 	}
 
+	[Fact]
+	public void TheResultsVideoButtonPlaysAVideoThatPaysOneGemOnce()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "wait 4", "click touchButton", "wait 13", "click videoButton", "click getRewardButton", "click videoButton");
+			Assert.Contains("button videoButton", GameProcess.Step(output, "wait 13"));
+			Assert.Contains("priceLabel: + 1", GameProcess.Step(output, "click videoButton"));
+			Assert.Contains("text gems: 11", GameProcess.Step(output, "click getRewardButton"));
+			Assert.Contains("text gems: 11", GameProcess.Step(output, "click videoButton", true));
+			Assert.DoesNotContain("NodeRewardPopup", GameProcess.Step(output, "click videoButton", true));
+		}
+	}
+
 	// ---------- rules ----------
 
 	/// <summary>

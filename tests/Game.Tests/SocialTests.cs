@@ -245,4 +245,18 @@ public class SocialTests
 			Assert.Equal(40, (int)game.Prefs()["ints"]["Gems"]);
 		}
 	}
+
+	[Fact]
+	public void TheResultsShareButtonSharesTheRunsResult()
+	{
+		// The start's ad stand-in always has a video, so the results show the video slot rather than this one.
+		GameProcess.FreshEngine("social-tests");
+		var share = new GameObject("shareButton").AddComponent<GameOverButton>();
+		Engine.FillSerializedReferences(share.gameObject);
+		share.buttoType = GameOverButtoType.EVENT_SHARE;
+		Engine.Step();
+		UIEventListener.Get(share.gameObject).onClick(share.gameObject);
+		Engine.Step();
+		Assert.True(SingletonMonoBehaviour<ShareResultManager>.Instance.IsShareMessage);
+	}
 }
