@@ -83,14 +83,20 @@ public abstract class BaseUI : MonoBehaviour
 	/// <summary>
 	/// Hides this window at the end of the frame, so that what a screen's own close does after this (HeroesUI scrolls its
 	/// carousel back) still reaches its parts; with isSetCurrent the window under it becomes current again without being
-	/// reopened, and shown again when this one's opening had closed it.
+	/// reopened, and shown again when this one's opening had closed it. Closed behind the current window (a dialog whose
+	/// answer opened another), it only leaves the back-stack and the current window stays.
 	/// </summary>
 	public virtual void CloseAndNoOpenPreWind(bool isSetCurrent = true)
 	{
 		isClosing = true;
 		UIManager.Instance.StartCoroutine(HideAtEndOfFrame());
 		UIManager.Remove(this);
-		if (isSetCurrent)
+		if (isSetCurrent && UIManager.Instance.CurrentScreen != this)
+		{
+			UIManager.mPreWindowStack.Remove(this);
+			UIManager.Instance.screens.Remove(ID);
+		}
+		else if (isSetCurrent)
 		{
 			BaseUI preWindow = UIManager.Instance.GetPreWindow();
 			UIManager.Instance.CurrentScreen = preWindow;

@@ -163,6 +163,22 @@ public class EconomyTests
 		}
 	}
 
+	[Fact]
+	public void TheLobbysFreeEnergyIsGivenAndTheRunStarts()
+	{
+		using (var game = GameProcess.Completed(floats: "\"EnergyAmount\":2"))
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "click okBtn", "click collectButton", "click buttonPlay");
+			Assert.Contains("screen: GiftRewardScreenUI", GameProcess.Step(output, "click okBtn"));
+			var lobby = GameProcess.Step(output, "click collectButton");
+			Assert.Contains("screen: GameStarUI", lobby);
+			Assert.Contains("text energy: 42", lobby);
+			var run = GameProcess.Step(output, "click buttonPlay", true);
+			Assert.Contains("screen: PreGameUI", run);
+			Assert.Contains("text energy: 37", run);
+		}
+	}
+
 	// ---------- rules ----------
 
 	/// <summary>
