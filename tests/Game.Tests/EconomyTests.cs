@@ -165,6 +165,36 @@ public class EconomyTests
 		}
 	}
 
+	[Fact]
+	public void TheResultsVideoButtonPlaysAVideoThatPaysOneGemOnce()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "wait 4", "click touchButton", "wait 13", "click videoButton", "click getRewardButton", "click videoButton");
+			Assert.Contains("button videoButton", GameProcess.Step(output, "wait 13"));
+			Assert.Contains("priceLabel: + 1", GameProcess.Step(output, "click videoButton"));
+			Assert.Contains("text gems: 11", GameProcess.Step(output, "click getRewardButton"));
+			Assert.Contains("text gems: 11", GameProcess.Step(output, "click videoButton", true));
+			Assert.DoesNotContain("NodeRewardPopup", GameProcess.Step(output, "click videoButton", true));
+		}
+	}
+
+	[Fact]
+	public void TheLobbysFreeEnergyIsGivenAndTheRunStarts()
+	{
+		using (var game = GameProcess.Completed(floats: "\"EnergyAmount\":2"))
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "click okBtn", "click collectButton", "click buttonPlay");
+			Assert.Contains("screen: GiftRewardScreenUI", GameProcess.Step(output, "click okBtn"));
+			var lobby = GameProcess.Step(output, "click collectButton");
+			Assert.Contains("screen: GameStarUI", lobby);
+			Assert.Contains("text energy: 42", lobby);
+			var run = GameProcess.Step(output, "click buttonPlay", true);
+			Assert.Contains("screen: PreGameUI", run);
+			Assert.Contains("text energy: 37", run);
+		}
+	}
+
 	// ---------- rules ----------
 
 	/// <summary>
