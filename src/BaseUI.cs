@@ -23,6 +23,8 @@ public abstract class BaseUI : MonoBehaviour
 	public Action<BaseUI> OnOpen;
 	public Action<BaseUI> OnClose;
 
+	private static BaseUI updating;
+
 	private bool isClosing;
 	private BaseUI closedPreWindow;
 
@@ -64,15 +66,35 @@ public abstract class BaseUI : MonoBehaviour
 	/// </summary>
 	public virtual void Open(bool isClosePreScreen = false)
 	{
+		if (updating != null)
+		{
+			// Opened by another window's update (the map's held-over notice): it opens over that window once it is open.
+			UIManager.Instance.StartCoroutine(OpenNextFrame(isClosePreScreen));
+			return;
+		}
 		closedPreWindow = isClosePreScreen ? UIManager.Instance.CurrentScreen : null;
 		isClosing = false;
 		gameObject.SetActive(true);
-		UpdateUI();
+		updating = this;
+		try
+		{
+			UpdateUI();
+		}
+		finally
+		{
+			updating = null;
+		}
 		UIManager.Instance.MoveFront(this, isClosePreScreen);
 		if (OnOpen != null)
 		{
 			OnOpen(this);
 		}
+	}
+
+	private IEnumerator OpenNextFrame(bool isClosePreScreen)
+	{
+		yield return null;
+		Open(isClosePreScreen);
 	}
 
 	public virtual void Close()

@@ -1,5 +1,6 @@
 // Plain stand-in for the Fyber video ad service: no ad is shown; a video asked for is reported as watched to the
-// end on the next frame, so the reward path runs.
+// end on the next frame, so the reward path runs. The setting GAME_VIDEO_ADS=none stands for an ad network that has no
+// video to give.
 using System;
 using System.Collections;
 
@@ -16,7 +17,7 @@ public class FyberManager : SingletonMonoBehaviour<FyberManager>
 
 	public void RequestVideoAd()
 	{
-		videoLoaded = true;
+		videoLoaded = Environment.GetEnvironmentVariable("GAME_VIDEO_ADS") != "none";
 	}
 
 	public bool IsVideoAvailable(VideoRequestFrom from)

@@ -752,6 +752,11 @@ public class MapUI : BaseUI
                     UIManager.Get(UIScreens.FriendInvitGiftPopup).Open(false);
                 }
             }
+            // The server's user data says the day's award is due.
+            if (isRuler && LLParseManagerOURS.Instance.IsDayAward)
+            {
+                UIManager.Get(UIScreens.EveryAwardPopup).Open(false);
+            }
             if (uBI != null)
             {
                 // The closing popup passed in stops calling back here, so the check runs once per

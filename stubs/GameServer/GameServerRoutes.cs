@@ -16,7 +16,6 @@ namespace GameServerStandIn
 		private readonly object gate = new object();
 		private readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
 		private readonly Dictionary<string, string> platformUsers = new Dictionary<string, string>();
-		private readonly Dictionary<string, string> dayAwards = new Dictionary<string, string>();
 		private readonly Dictionary<string, List<JObject>> inboxes = new Dictionary<string, List<JObject>>();
 		private readonly HashSet<string> resetRequests = new HashSet<string>();
 		private readonly HashSet<string> claimed = new HashSet<string>();
@@ -56,14 +55,18 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The players the server already knows (the friends' accounts, or the player's own from another device), from the
-		/// JSON of env GAME_SERVER_SEED: {"userId": {"fbId": "...", "topScore": "500", "availableNode": "3", ...}}.
+		/// JSON of env GAME_SERVER_SEED: {"userId": {"fbId": "...", "topScore": "500", "availableNode": "3", ...}}; "dayAward"
+		/// is the day (yyyyMMdd) that user last claimed the day's award.
 		/// </summary>
 		public void Seed(string json)
 		{
 			foreach (JProperty user in JObject.Parse(json).Properties())
 			{
 				users[user.Name] = (JObject)user.Value;
-				platformUsers[(string)user.Value["fbId"]] = user.Name;
+				if (user.Value["fbId"] != null)
+				{
+					platformUsers[(string)user.Value["fbId"]] = user.Name;
+				}
 			}
 		}
 
@@ -111,14 +114,14 @@ namespace GameServerStandIn
 					return Result(200, "success", new JObject
 					{
 						{ "newAward", user["newAward"] ?? "0" },
-						{ "dayAward", DayAwardTaken(userId) ? "0" : "1" },
+						{ "dayAward", DayAwardTaken(userId) ? "1" : "0" },
 					});
 				case "updateDayAward":
 					if (DayAwardTaken(userId))
 					{
 						return Result(201, "the award of today was received");
 					}
-					dayAwards[userId] = DateTime.Now.ToString("yyyyMMdd");
+					User(userId)["dayAward"] = DateTime.Now.ToString("yyyyMMdd");
 					return Result(200, "success");
 				case "updateNewAward":
 					User(userId)["newAward"] = "1";
@@ -200,8 +203,7 @@ namespace GameServerStandIn
 
 		private bool DayAwardTaken(string userId)
 		{
-			string day;
-			return dayAwards.TryGetValue(userId, out day) && day == DateTime.Now.ToString("yyyyMMdd");
+			return (string)User(userId)["dayAward"] == DateTime.Now.ToString("yyyyMMdd");
 		}
 
 		private JObject User(string userId)

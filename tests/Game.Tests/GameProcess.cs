@@ -25,6 +25,17 @@ public sealed class GameProcess : IDisposable
 	public string Server;
 
 	/// <summary>
+	/// Whether the game server's day award is still due to the player today; otherwise it counts as claimed, so that the
+	/// map opens without its popup.
+	/// </summary>
+	public bool DayAwardDue;
+
+	/// <summary>
+	/// Whether the ad network has no video to give (GAME_VIDEO_ADS=none).
+	/// </summary>
+	public bool NoVideoAds;
+
+	/// <summary>
 	/// A game whose first launch and tutorial are done (it opens on the map under the server's notice), with the given
 	/// prefs on top: "ints" and "strings" members each after a comma, "floats" members.
 	/// </summary>
@@ -61,13 +72,20 @@ public sealed class GameProcess : IDisposable
 		{
 			start.Environment["GAME_LOCAL_USER_FRIENDS"] = Friends;
 		}
-		if (Server != null)
+		if (NoVideoAds)
 		{
-			var seed = Path.Combine(DataDirectory, "server.json");
-			Directory.CreateDirectory(DataDirectory);
-			File.WriteAllText(seed, Server);
-			start.Environment["GAME_SERVER_SEED"] = seed;
+			start.Environment["GAME_VIDEO_ADS"] = "none";
 		}
+		var players = JObject.Parse(Server ?? "{}");
+		if (!DayAwardDue)
+		{
+			players[SkyNet.UserId] = players[SkyNet.UserId] ?? new JObject();
+			players[SkyNet.UserId]["dayAward"] = DateTime.Now.ToString("yyyyMMdd");
+		}
+		var seed = Path.Combine(DataDirectory, "server.json");
+		Directory.CreateDirectory(DataDirectory);
+		File.WriteAllText(seed, players.ToString());
+		start.Environment["GAME_SERVER_SEED"] = seed;
 		using (var process = Process.Start(start))
 		{
 			var error = process.StandardError.ReadToEndAsync();

@@ -224,6 +224,34 @@ public class SocialTests
 		}
 	}
 
+	[Fact]
+	public void WithNoVideoToGiveTheResultsShareButtonSharesTheRunsResult()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			game.NoVideoAds = true;
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "wait 10", "wait 8", "click shareButton");
+			Assert.DoesNotContain("button videoButton", GameProcess.Step(output, "wait 8"));
+			Assert.Contains("RawResult:{\"postId\":\"local-user_1\"}", GameProcess.Step(output, "click shareButton"));
+		}
+	}
+
+	[Fact]
+	public void TheDayAwardOpensOnTheMapPaysOneGemAndIsNotOfferedOnceClaimed()
+	{
+		using (var game = GameProcess.Completed())
+		{
+			game.DayAwardDue = true;
+			var output = game.Run("click GetItButton", "click Node1/levelButton", "click upBackButton");
+			Assert.Contains("screen: EveryAwardPopup", output.Substring(0, output.IndexOf("> click GetItButton", StringComparison.Ordinal)));
+			Assert.Contains("text gems: 11", GameProcess.Step(output, "click GetItButton"));
+			Assert.DoesNotContain("GetItButton", GameProcess.Step(output, "click upBackButton"));
+			// The server's answer once it is claimed today.
+			game.DayAwardDue = false;
+			Assert.DoesNotContain("EveryAwardPopup", game.Run());
+		}
+	}
+
 	// ---------- rules ----------
 
 	[Fact]
@@ -258,19 +286,5 @@ public class SocialTests
 			Assert.Contains("button haveGetButton", output);
 			Assert.Equal(40, (int)game.Prefs()["ints"]["Gems"]);
 		}
-	}
-
-	[Fact]
-	public void TheResultsShareButtonSharesTheRunsResult()
-	{
-		// The start's ad stand-in always has a video, so the results show the video slot rather than this one.
-		GameProcess.FreshEngine("social-tests");
-		var share = new GameObject("shareButton").AddComponent<GameOverButton>();
-		Engine.FillSerializedReferences(share.gameObject);
-		share.buttoType = GameOverButtoType.EVENT_SHARE;
-		Engine.Step();
-		UIEventListener.Get(share.gameObject).onClick(share.gameObject);
-		Engine.Step();
-		Assert.True(SingletonMonoBehaviour<ShareResultManager>.Instance.IsShareMessage);
 	}
 }
