@@ -87,6 +87,7 @@ public class SpawnerAfterFirstLaunch : ChunkBlockSpawner
     public override List<ChunkSpawnInfo> GetChunksToSpawn()
     {
         IsSubscribedForEvents = false;
+        canSpawnChunks = false;
         return chunkInfoToSpawn;
     }
 
