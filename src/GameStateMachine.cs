@@ -59,8 +59,10 @@ public class GameStateMachine : SingletonMonoBehaviour<GameStateMachine>
 			GameResetEvent();
 		}
 
-		// The callers reset the level before (home, replay, first launch); its reset would drop a bought ammo booster.
+		// The callers reset the level before (home, replay, first launch); its reset would drop a bought ammo booster, so the
+		// run's gun is refilled here, with the booster's shots.
 		SingletonMonoBehaviour<Actor>.Instance.ResetToStart(false);
+		SingletonMonoBehaviour<GunViewController>.Instance.CurrentWeapon.ResetAmmo();
 		CurrentState = GameState.IsRunning;
 		SingletonMonoBehaviour<Actor>.Instance.StartRun();
 	}
