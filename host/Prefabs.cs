@@ -154,6 +154,68 @@ public static class Prefabs
 		var challenge = Resources.Load<GameObject>("Prefabs/UI/Screens/SendChallengeUI").transform;
 		Part(Part(challenge, "ChallengeInfo").transform, "SendButton");
 		Part(Part(challenge, "ChallengeTitle").transform, "ReturnBtn");
+		RunParts();
+	}
+
+	/// <summary>
+	/// The run's parts: on the run screen the combo view's labels sit in its root, hidden until a combo, and the combo
+	/// titles show their messages (a message prefab whose title grows in, holds and fades) once the combo reaches 2;
+	/// the headstart's coin chunks, the second chances' skip and revive bonuses, the daily bonus message and the gun sight.
+	/// </summary>
+	private static void RunParts()
+	{
+		var gameUI = Resources.Load<GameObject>("Prefabs/UI/Screens/GameUI").transform;
+		var comboView = gameUI.GetComponentInChildren<GUIComboView>(true);
+		var comboRoot = comboView.transform.Find("comboViewRoot");
+		comboView.transform.Find("comboLabel").SetParent(comboRoot, false);
+		comboView.transform.Find("titleLabel").SetParent(comboRoot, false);
+		comboRoot.gameObject.SetActive(false);
+		var message = Resources.Load<GUIComboMessage>("Prefabs/UI/GUIComboMessage");
+		Scenes.Set(message, "messageDefaultColor", Color.white);
+		Scenes.Set(message, "shadowDefaultColor", new Color(0f, 0f, 0f, 1f));
+		Scenes.Set(message, "scaleTransformCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+		var titles = Part(gameUI, "comboTitles", typeof(GUIComboTitles)).GetComponent<GUIComboTitles>();
+		Scenes.Set(titles, "comboView", comboView);
+		Scenes.Set(titles, "messagePrefab", message.gameObject);
+		Scenes.Set(titles, "delayBetweenMessages", 1f);
+		Engine.FillSerializedReferences(titles.gameObject);
+		// The headstart's coin run: each of its chunks holds a row of coins along the middle track.
+		var coinChunk = Resources.Load<GameObject>("Chunks/Coins/Coins01/Chunk").transform;
+		for (int z = -20; z < 20; z += 5)
+		{
+			Trigger(coinChunk, typeof(Coin), new Vector3(0f, 1f, z), Vector3.one);
+		}
+		// Both second chances skip a second a tap and may offer a revive bonus: coins, or an ammo or multiplier booster.
+		foreach (var path in new[] { "Prefabs/UI/Popups/SecondChancePopup", "Prefabs/UI/Popups/SecondChanceVideoPopup" })
+		{
+			var popup = Resources.Load<GameObject>(path).GetComponent<SecondChancePopup>();
+			Scenes.Set(popup, "skipSeconds", 1f);
+			Scenes.Set(popup, "maxCloseTimes", 8);
+			Scenes.Set(popup, "availableBonusTypes", new System.Collections.Generic.List<SaveMeBonusType> { SaveMeBonusType.Ammo, SaveMeBonusType.Multiplier });
+			var bonuses = new System.Collections.Generic.List<SaveMeBonusBase>();
+			foreach (var bonus in new[] { typeof(SaveMeBonusCoins), typeof(SaveMeBonusBooster) })
+			{
+				var part = Part(popup.transform, bonus.Name, bonus);
+				Engine.FillSerializedReferences(part);
+				bonuses.Add((SaveMeBonusBase)part.GetComponent(bonus));
+			}
+			Scenes.Set(popup, "saveMeBonuses", bonuses);
+		}
+		// The run screen's message area also shows the daily word's letters as they are collected; the gun sight shows
+		// the reload's progress and the no-ammo warning, each control holding its parts.
+		var messages = gameUI.GetComponentInChildren<InGameMessageController>(true).gameObject.AddComponent<DailyBonusMessage>();
+		Scenes.Set(messages, "normalColor", Color.white);
+		Scenes.Set(messages, "collectedColor", new Color(1f, 0.85f, 0f, 1f));
+		var sight = Part(gameUI, "gunSight", typeof(GUIGunSightControl));
+		Engine.FillSerializedReferences(sight);
+		foreach (var part in new[] { "reloadProgress", "reloadingBounce" })
+		{
+			sight.transform.Find(part).SetParent(sight.transform.Find("reloadAmmoControl"), false);
+		}
+		foreach (var part in new[] { "noAmmo", "noAmmoBounce" })
+		{
+			sight.transform.Find(part).SetParent(sight.transform.Find("noAmmoControl"), false);
+		}
 	}
 
 	/// <summary>

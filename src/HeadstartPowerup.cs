@@ -2,7 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A bought headstart starts with the next running state and lasts BoostValue seconds.
+/// A bought headstart starts with the next running state and lasts BoostValue seconds: the level runs
+/// its coin chunks instead of the floor's obstacles meanwhile, and the floor comes back after the
+/// headstart's end chunk. A reset of the runner stops it.
 /// </summary>
 public class HeadstartPowerup : SingletonMonoBehaviour<HeadstartPowerup>
 {
@@ -16,6 +18,16 @@ public class HeadstartPowerup : SingletonMonoBehaviour<HeadstartPowerup>
 
 	public bool IsBought { get; set; }
 
+	private void OnEnable()
+	{
+		Actor.ResetToStartEvent += Actor_ResetToStartEvent;
+	}
+
+	private void OnDisable()
+	{
+		Actor.ResetToStartEvent -= Actor_ResetToStartEvent;
+	}
+
 	private void Update()
 	{
 		if (isActive)
@@ -24,6 +36,7 @@ public class HeadstartPowerup : SingletonMonoBehaviour<HeadstartPowerup>
 			if (timeLeft <= 0f)
 			{
 				isActive = false;
+				SingletonMonoBehaviour<GameLayerController>.Instance.StopSpawnCoins();
 				if (HeadStartEnd != null)
 				{
 					HeadStartEnd();
@@ -35,10 +48,20 @@ public class HeadstartPowerup : SingletonMonoBehaviour<HeadstartPowerup>
 			IsBought = false;
 			isActive = true;
 			timeLeft = BoostValue;
+			SingletonMonoBehaviour<GameLayerController>.Instance.StartSpawnCoins();
 			if (HeadStartStart != null)
 			{
 				HeadStartStart();
 			}
+		}
+	}
+
+	private void Actor_ResetToStartEvent()
+	{
+		if (isActive)
+		{
+			isActive = false;
+			SingletonMonoBehaviour<GameLayerController>.Instance.HeadstartStoped();
 		}
 	}
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// An obstacle on the track. Running into it is a full hit, unless a dash smashes it, a slide kicks
-/// it or a jump headbutts it where it allows that; a bullet breaks it. Each break adds mayhem.
+/// it or a jump headbutts it where it allows that; a bullet breaks it. Each break adds mayhem and
+/// raises the combo.
 /// </summary>
 public class LevelComponentObstacle : MonoBehaviour
 {
@@ -73,6 +74,7 @@ public class LevelComponentObstacle : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 		SingletonMonoBehaviour<MayhemMeterManager>.Instance.AddMayhemPoints(mayhemPoints);
+		SingletonMonoBehaviour<MultiplierManager>.Instance.IncreaseCombo();
 	}
 
 	private static void Fire(Action handler)

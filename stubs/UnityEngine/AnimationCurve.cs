@@ -21,6 +21,15 @@ namespace UnityEngine
 
 		public AnimationCurve() { }
 
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
+			var curve = new AnimationCurve();
+			curve.m_Keys.Add(new Keyframe { time = timeStart, value = valueStart, outTangent = tangent });
+			curve.m_Keys.Add(new Keyframe { time = timeEnd, value = valueEnd, inTangent = tangent });
+			return curve;
+		}
+
 		// Times outside the keys clamp to the first or last key.
 		public float Evaluate(float time)
 		{
