@@ -189,6 +189,104 @@ public class RunTests
 		}
 	}
 
+	[Fact]
+	public void BrokenObstaclesRaiseTheComboThatFallsBackWhenNothingBreaks()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, new[] { "wait 4" }.Concat(Taps(6)).Concat(new[] { "wait 7" }).ToArray());
+			Assert.Contains("playerCombo: X1", steps[3]);
+			Assert.Contains("playerCombo: X3", steps[9]);
+			Assert.Contains("comboLabel: X2", steps[9]);
+			// The runner has crashed meanwhile; under the second chance the combo has drained.
+			Assert.Contains("screen: SecondChance", steps[10]);
+			Assert.Contains("playerCombo: X1", steps[10]);
+			Assert.DoesNotContain("comboLabel", steps[10]);
+		}
+	}
+
+	[Fact]
+	public void AHeadStartRunsTheCoinRunBeforeTheObstacles()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click levelButton", "click HeadstartBooster/buy/buttonClick", "click buttonPlay", "wait 4", "wait 6");
+			Assert.Contains("text coins: 200", GameProcess.Step(output, "click HeadstartBooster"));
+			// Its coins are collected during the countdown, and the runner meets no obstacle where a plain run has crashed.
+			Assert.True(GameProcess.Number(GameProcess.Step(output, "wait 4"), "coinsLabel") > 0, output);
+			Assert.Contains("screen: GameUI", GameProcess.Step(output, "wait 6"));
+		}
+	}
+
+	[Fact]
+	public void AnUpgradedHeroStartsTheNextRunWithItsLargerMagazine()
+	{
+		using (var game = Game())
+		{
+			var output = game.Run("click closeButton", "click heroesButton", "click rightButton", "click upgradeButton", "click closeButton", "click upBackButton", "click levelButton", "click buttonPlay", "wait 4");
+			Assert.Contains("text ammoText: 65", GameProcess.Step(output, "wait 4"));
+		}
+	}
+
+	[Fact]
+	public void TheSecondChancesSkipShortensItsCountdown()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, "wait 4", "wait 8.3", "click skipTimeButton");
+			Assert.Contains("screen: SecondChance", steps[4]);
+			// The countdown would still run for about a second.
+			Assert.Contains("screen: GameOverUI", steps[5]);
+		}
+	}
+
+	[Fact]
+	public void TheTutorialRunLeftThroughThePausePlaysAgain()
+	{
+		using (var game = new GameProcess())
+		{
+			var output = game.Run("click playButton", "click pauseDone", "click quitButton", "click exitButton", "click playButton", "wait 3");
+			Assert.Contains("screen: FirstLaunchUI", GameProcess.Step(output, "click exitButton"));
+			var replay = GameProcess.Step(output, "click playButton", true);
+			Assert.Contains("screen: GameUI", replay);
+			Assert.True(GameProcess.Number(GameProcess.Step(output, "wait 3"), "scoreLabel") > GameProcess.Number(replay, "scoreLabel"), output);
+		}
+	}
+
+	[Fact]
+	public void LeavingARunThroughThePauseAndExitPopupsShowsTheResultsThenTheMap()
+	{
+		using (var game = Game())
+		{
+			var steps = PlayRun(game, "wait 4", "click pauseDone", "click quitButton", "click exitButton", "click homeButton");
+			Assert.Contains("screen: ExitToMapPopup", steps[5]);
+			Assert.Contains("screen: GameOverUI", steps[6]);
+			Assert.Contains("text title: Results", steps[6]);
+			Assert.Contains("screen: MapUI", steps[7]);
+		}
+	}
+
+	[Fact]
+	public void TheInRunAmmoPurchaseTakesItsPriceAndRefillsOrOpensTheMiniBank()
+	{
+		// A gun of 30 shots is low after 23 taps, where the buy button offers ammo for 50 coins.
+		var buy = new[] { "wait 4" }.Concat(Taps(23)).Concat(new[] { "click buyAmmoButton/buyButton", "wait 5" }).ToArray();
+		using (var game = Game("Railgun"))
+		{
+			var steps = PlayRun(game, buy);
+			Assert.Contains("priceLabel: 50", steps[26]);
+			Assert.Equal(30, GameProcess.Number(steps[28], "ammoText"));
+			Assert.Equal(450, Prefs(game, "Coins"));
+		}
+		using (var game = Game("Railgun"))
+		{
+			SetPrefs(game, "Coins", 0);
+			var steps = PlayRun(game, buy);
+			Assert.Contains("screen: MiniBankDoublePopup", steps[27]);
+			Assert.Equal(0, Prefs(game, "Coins"));
+		}
+	}
+
 	// ---------- rules ----------
 
 	[Fact]
