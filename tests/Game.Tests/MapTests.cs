@@ -109,7 +109,8 @@ public class MapTests
 	{
 		using (var game = Game(",\"TopScore\":100,\"LastTopScore\":100", "{}"))
 		{
-			var output = game.Run(PlayLevel1.Concat(new[] { "click getRewardButton", "click nextButton", "wait 2" }).ToArray());
+			// The combo's score earns the level's three stars: the map gives the level's reward before the next lobby.
+			var output = game.Run(PlayLevel1.Concat(new[] { "click getRewardButton", "click nextButton", "click getRewardButton", "wait 2" }).ToArray());
 			var results = GameProcess.After(output, "wait 3");
 			Assert.Contains("text title: Results", results);
 			Assert.Contains("textCenter: Next", results);
