@@ -137,6 +137,11 @@ public class ChunkSpawner : MonoBehaviour
         GameManager.OnPlaceNewChunks -= PlaceChunkIfNeeded;
 	}
 
+	protected virtual void OnDestroy()
+	{
+        Chunk.OnRemoveChunk -= ChunkRemoved;
+	}
+
 	protected virtual void Update()
 	{
 		if(CurrentChunk != null)
@@ -243,17 +248,18 @@ public class ChunkSpawner : MonoBehaviour
             currentPosition = chunk.EndPosition + Vector3.up * chunk.HeightCorrection;
 
             tmBatchObject[] batchObjs = chunk.GetComponentsInChildren<tmBatchObject>();
+            List<tmBatchedInstance> chunkInsts = new List<tmBatchedInstance>();
             foreach (var item in batchObjs)
             {
                 if (item.BatchInstance != null && batchedInstSet.Contains(item.BatchInstance) == false)
                 {
                     batchedInstSet.Add(item.BatchInstance);
+                    chunkInsts.Add(item.BatchInstance);
                 }
             }
 
-            // The set keeps instances from earlier chunks, so those get shifted again for every
-            // later chunk.
-            foreach (var item in batchedInstSet)
+            // Only instances first found in this chunk are shifted, each one once.
+            foreach (var item in chunkInsts)
             {
                 item.CachedTransform.position += Vector3.up * (chunk.CachedTransform.position.y - oldHeight);
             }
