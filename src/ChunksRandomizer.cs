@@ -45,12 +45,14 @@ public class ChunksRandomizer
             }
         }
 
-        // When no remaining chunk is allowed, the pool is refilled and used without the lock
-        // check, so a locked chunk can be returned.
+        // When no remaining chunk is allowed, the pool is refilled and filtered by the lock
+        // check again; only if every chunk is locked is the whole pool used.
         if (canBeSpawnedChunks.Count == 0) // if chunks list is empty
         {
             availableChunks = new List<ChunkResourceLink>(originalChunks);
-            canBeSpawnedChunks = availableChunks;
+            canBeSpawnedChunks = availableChunks.FindAll(link => LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned(link));
+            if (canBeSpawnedChunks.Count == 0)
+                canBeSpawnedChunks = availableChunks;
         }
 
         // RandomObject runs on a list that is empty when originalChunks is empty.
