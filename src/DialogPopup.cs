@@ -45,11 +45,12 @@ public class DialogPopup : BaseUI
     /// OK reports true, the same as Yes.
     /// </summary>
     void OnokBtnClick(GameObject go) {
-        if (mOnClickDelegate != null) {
-            mOnClickDelegate(true);
-            mOnClickDelegate = null;
-        }
+        Action<bool> callback = mOnClickDelegate;
+        mOnClickDelegate = null;
         Close();
+        if (callback != null) {
+            callback(true);
+        }
     }
     Sprite TitleSprite(DialogType type) {
         switch (type) {
@@ -60,22 +61,24 @@ public class DialogPopup : BaseUI
     }
 
     public void OnClickYesBtn(GameObject go) {
-        if (mOnClickDelegate != null) {
-            mOnClickDelegate(true);
-            mOnClickDelegate = null;
-        }
+        Action<bool> callback = mOnClickDelegate;
+        mOnClickDelegate = null;
         Close();
+        if (callback != null) {
+            callback(true);
+        }
     }
     public override void Close()
     {
         CloseAndNoOpenPreWind();
     }
     public void OnClickNoBtn(GameObject go) {
-        if (mOnClickDelegate != null) {
-            mOnClickDelegate(false);
-            mOnClickDelegate = null;
-        }
+        Action<bool> callback = mOnClickDelegate;
+        mOnClickDelegate = null;
         Close();
+        if (callback != null) {
+            callback(false);
+        }
     }
 
     /// <summary>
