@@ -77,7 +77,10 @@ public class FacebookLoading : MonoBehaviour
 
     public void HideLoading()
     {
-        LoadingObj.gameObject.SetActive(false);
+        if (LoadingObj)
+        {
+            LoadingObj.gameObject.SetActive(false);
+        }
     }
 
     void OnEnable()
