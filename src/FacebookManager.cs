@@ -356,7 +356,7 @@ public class FacebookManager : MonoBehaviour
 					FacebookUser fUser = InvitedFriends.Find(t => t.userName.Equals(user.userName));
 					if (fUser != null)
 					{
-						InvitedFriends.Remove(fUser);
+						RemoveInviteFrend(fUser.userName);
 					}
 				}
 			}
@@ -750,7 +750,7 @@ public class FacebookManager : MonoBehaviour
 						testName.Add (user.userName);
 						if (fUser != null)
 						{
-							InvitedFriends.Remove(fUser);
+							RemoveInviteFrend(fUser.userName);
 						}
 					}
 				}
