@@ -65,8 +65,7 @@ public class FeedbackPopup : BaseUI
 
     private void FeedImproperString()
     {
-        // An improper-string result reopens sending; note a FeedBackError result leaves IsSend
-        // set.
+        // An improper-string result reopens sending, as a FeedBackError result does.
         IsSend = false;
     }
     private void SendContackMes(GameObject obj)
@@ -117,6 +116,7 @@ public class FeedbackPopup : BaseUI
 
     void FeedBackError()
     {
+        IsSend = false;
         DialogObj.Show(1);
     }
     public override void UpdateUI()
