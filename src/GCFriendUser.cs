@@ -171,9 +171,9 @@ public class GCFriendUser : User
 
 	public override int GetZoneStarsCount(int zone, bool updateData = false)
 	{
-        // Only updateData recomputes the sum; a zone that was never computed this way makes the
-        // read below throw KeyNotFoundException.
-        if (updateData)
+        // The sum is recomputed when updateData is set or when the zone has not been computed
+        // yet.
+        if (updateData || !cachedZoneKeys.ContainsKey(zone))
         {
             if (cachedZoneKeys.ContainsKey(zone))
             {
