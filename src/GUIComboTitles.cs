@@ -58,12 +58,12 @@ public class GUIComboTitles : MonoBehaviour
 
     void Update()
     {
-        if (currentDelayBetweenMessages > 0)
+        if (currentDelayBetweenMessages >= 0)
         {
             currentDelayBetweenMessages -= Time.deltaTime;
             // When the delay runs out, the next queued title is shown or the state returns to
             // idle.
-            if (currentDelayBetweenMessages < 0)
+            if (currentDelayBetweenMessages <= 0)
             {
                 if (messagesQueue.Count > 0)
                 {
