@@ -29,12 +29,15 @@ public class GUILeaderboardControl : GUIControl, IScrollViewData
 		var usersToShow = GetUsersToShow(leaderboardType);
 		int lockedCellIndex = -1;
 
-		foreach (var user in usersToShow)
+		if (usersToShow != null)
 		{
-			lockedCellIndex++;
-			if (user.UserType == UserType.Player)
+			foreach (var user in usersToShow)
 			{
-				break;
+				lockedCellIndex++;
+				if (user.UserType == UserType.Player)
+				{
+					break;
+				}
 			}
 		}
 
