@@ -49,6 +49,10 @@ public class GUILeaderboardEntry : MonoBehaviour
 	/// -1 means no gate; stored on the friend when an invite succeeds.
 	/// </summary>
 	private int zoneUnlockGateID = -1;
+	private bool inviteDefaultsStored;
+	private Color inviteBgdDefaultColor;
+	private Color inviteLabelDefaultColor;
+	private string inviteLabelDefaultText;
 	
 
 	private void Start()
@@ -123,11 +127,11 @@ public class GUILeaderboardEntry : MonoBehaviour
             avatar.SetDefaultAvatar();
         }
 
-        // Callback may arrive after the cell is reused, so a late texture can land on a different
-        // user's row.
+        // Callback may arrive after the cell is reused, so a late texture is applied only if the
+        // row still shows the same user.
         userObj.LoadAvatar((texture) =>
 		{
-			if (avatar != null)
+			if (avatar != null && userObj == user)
 			{
 				if (texture != null)
 				{
@@ -204,13 +208,27 @@ public class GUILeaderboardEntry : MonoBehaviour
 		
 		invitableUser = facebookUser;
 		attachedUser = null;
-		// Matched by user name, so two friends with the same name both show Sent; the label is not
-		// reset otherwise, relying on a fresh state.
+		userObj = null;
+		if (!inviteDefaultsStored)
+		{
+			inviteBgdDefaultColor = inviteButtonBgd.color;
+			inviteLabelDefaultColor = inviteButtonLabel.color;
+			inviteLabelDefaultText = inviteButtonLabel.text;
+			inviteDefaultsStored = true;
+		}
+		// Matched by user name, so two friends with the same name both show Sent; otherwise the
+		// button is restored to its initial state.
 		if (FacebookManager.InvitedFriends.Exists(t => t.userName.Equals(facebookUser.userName)))
 		{
 			inviteButtonBgd.color = disabledBgdColor;
 			inviteButtonLabel.color = disabledTextColor;
 			inviteButtonLabel.text = "Sent";
+		}
+		else
+		{
+			inviteButtonBgd.color = inviteBgdDefaultColor;
+			inviteButtonLabel.color = inviteLabelDefaultColor;
+			inviteButtonLabel.text = inviteLabelDefaultText;
 		}
 
 	}
