@@ -1505,16 +1505,21 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
             // these handlers link entry i - 1 to entry i.
             if (i > 0)
             {
+                levelEntries[i - 1].RoadController.RoadCompleteEvent -= curEntry.CreateAnimatedNodeWithType;
                 levelEntries[i - 1].RoadController.RoadCompleteEvent += curEntry.CreateAnimatedNodeWithType;
 
+                levelEntries[i - 1].RoadController.RewardSpawnEvent -= curEntry.DisplayReward;
                 levelEntries[i - 1].RoadController.RewardSpawnEvent += curEntry.DisplayReward;
 
+                levelEntries[i - 1].RoadController.NodeOpenedEvent -= curEntry.ChangeNodeToActiveWithAnimation;
                 levelEntries[i - 1].RoadController.NodeOpenedEvent += curEntry.ChangeNodeToActiveWithAnimation;
+                levelEntries[i - 1].RoadController.NodeOpenedEvent -= curEntry.CreateKeys;
                 levelEntries[i - 1].RoadController.NodeOpenedEvent += curEntry.CreateKeys;
             }
 
             if (i == 0)
             {
+                levelEntries[i].RoadController.NodeOpenedEvent -= curEntry.CheckFirstOpenedNode;
                 levelEntries[i].RoadController.NodeOpenedEvent += curEntry.CheckFirstOpenedNode;
             }
 
@@ -1526,6 +1531,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
                 curEntry.CreateKeys();
             }
 
+            curEntry.onLevelSelected -= LevelSelected;
             curEntry.onLevelSelected += LevelSelected;
         }
 
