@@ -418,7 +418,7 @@ public class GameLayerController : SingletonMonoBehaviour <GameLayerController> 
 		decorChunkSpawner.DecorChunksBlock.enabled = true;
 		decorChunkSpawner.PlaceChunk(decorChunkSpawner.EndPositionLastSpawnChunk);
 		decorChunkSpawner.EnqueueChunk(decorChunkSpawner.mainChunkType);
-		floorChunkSpawner.IsSpawning = true;
+		decorChunkSpawner.IsSpawning = true;
 		
 		// add jointChunk if one needed
 		emptyJointChunk.HeightCorrection = -2.0f * Mathf.Abs(decorChunkSpawner.DecorChunksBlock.LocationsCrossJoint.HeightCorrection);
