@@ -48,6 +48,7 @@ public class GameOverUI : BaseUI
 
     private const float START_ANIMATION_DELAY = 0f;
     private int PreviousTopScore;
+    private bool isGameOverShowed;
     #endregion
 
 
@@ -66,8 +67,15 @@ public class GameOverUI : BaseUI
 
     void Awake()
     {
-        // Every open of this screen reruns the whole result setup through InitGameOverUI.
+        // Every open of this screen reruns the result setup through InitGameOverUI; GameOver
+        // counts a run once.
         OnOpen += ShowThisScreen;
+        GameStateMachine.GameResetEvent += ResetGameOverShowed;
+    }
+
+    void ResetGameOverShowed()
+    {
+        isGameOverShowed = false;
     }
 
     void ShowThisScreen(BaseUI ui)
@@ -81,6 +89,7 @@ public class GameOverUI : BaseUI
         {
             OnOpen -= ShowThisScreen;
         }
+        GameStateMachine.GameResetEvent -= ResetGameOverShowed;
     }
 
     #region Replay Fight Cancel Button Fields
@@ -144,6 +153,14 @@ public class GameOverUI : BaseUI
 
     public void GameOver(ResultSceneType rsType)
     {
+        // Opened again for the same run (the free energy reward returns to it), the results
+        // stay as shown and nothing is awarded or counted twice.
+        if (isGameOverShowed)
+        {
+            UpdateReplayOrFightBackButtonView();
+            return;
+        }
+        isGameOverShowed = true;
         // The top score is stored before the rest of GameOver runs. UpdateImproveScore later
         // compares against the value from before this run.
         PreviousTopScore = Profile.Instance.TopScore;

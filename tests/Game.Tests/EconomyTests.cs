@@ -195,6 +195,21 @@ public class EconomyTests
 		}
 	}
 
+	[Fact]
+	public void TheResultsFreeEnergyReturnsToTheResultsWithoutPayingTheRunAgain()
+	{
+		using (var game = GameProcess.Completed(floats: "\"EnergyAmount\":9"))
+		{
+			var output = game.Run("click closeButton", "click Node1/levelButton", "click buttonPlay", "wait 4", "click touchButton", "wait 13", "click okBtn", "click collectButton");
+			int paid = GameProcess.Number(GameProcess.Step(output, "wait 13"), "coins");
+			Assert.True(paid > 500, output);
+			var results = GameProcess.Step(output, "click collectButton");
+			Assert.Contains("screen: GameOverUI", results);
+			Assert.Contains("text energy: 44", results);
+			Assert.Equal(paid, GameProcess.Number(results, "coins"));
+		}
+	}
+
 	// ---------- rules ----------
 
 	/// <summary>
