@@ -57,7 +57,7 @@ public class GiftRewardScreenUI : BaseUI
             {
                 if (freeEnergy && ledScene[i] == UIScreens.BuyRolePopup)
                 {
-                    return;
+                    continue;
                 }
                 UIManager.Get(ledScene[i]).Open();
             }
