@@ -113,9 +113,11 @@ public class LLParseFriendManager : MonoBehaviour {
 		nr.WWWformData.Add("availableNode", _availableNode.ToString());
 		nr.url = "http://friends.game.example:8080/game/recommondNodeFriends";
 		nr.printResult = true;
-		nodeFriendCallBack += action;
-		friendNode = _availableNode;
-		GenericNetworkManager.Instance.GenericAPICall(nr, CallBackRecommendNodeFriend);
+		GenericNetworkManager.Instance.GenericAPICall(nr, result => {
+			nodeFriendCallBack = action;
+			friendNode = _availableNode;
+			CallBackRecommendNodeFriend(result);
+		});
 	}
 
 	private void CallBackRecommendNodeFriend(GenericNetworkManager.NetworkResult nr)
