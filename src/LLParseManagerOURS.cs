@@ -126,7 +126,7 @@ public class LLParseManagerOURS
 
     private void CallbackWeChatLogin(GenericNetworkManager.NetworkResult nr)
     {
-        LoginSuccess = true;
+        LoginSuccess = nr.resultCode == 0;
 
         string weChatIconStr = WeChatManager.CurrentWeChatUserIconUrl;
         LLParseFriendManager.Instance.LoadPlayerIcon(weChatIconStr);
@@ -204,7 +204,7 @@ public class LLParseManagerOURS
 
     private void CallbackFacebookLogin(GenericNetworkManager.NetworkResult nr)
     {
-        LoginSuccess = true;
+        LoginSuccess = nr.resultCode == 0;
         string faceBookIconStr = FacebookManager.ProfilePhotoURLForUser(PlatformId);
         LLParseFriendManager.Instance.LoadPlayerIcon(faceBookIconStr);
         if (nr.resultCode == 0)
