@@ -149,7 +149,7 @@ public class ListScrollView : MonoBehaviour
 			}else{
 				if(PlayerInfoList.Count - ItemNum > 0)
 				{
-					transView.localPosition = new Vector3(transView.localPosition.x,transView.localPosition.y + 100 * (PlayerInfoList.Count - 9),transView.localPosition.z);
+					transView.localPosition = FirstPosView + new Vector3(0,100 * (PlayerInfoList.Count - ItemNum),0);
 					trans.localPosition = new Vector3(303,-40 + -100 * (PlayerInfoList.Count - ItemNum + i),0) ; 
 				}else{
 					trans.localPosition = new Vector3(303,-40 + -100 * (i),0) ; 
@@ -194,7 +194,7 @@ public class ListScrollView : MonoBehaviour
 
 	/// <summary>
 	/// First visible entry: 0 when _start is below 5, end-aligned (Count - ItemNum, floored at 0)
-	/// when _start is within 3 of the end, and otherwise 3 rows above _start so the player's row is
+	/// when _start is within 3 of the end or past it, and otherwise 3 rows above _start so the player's row is
 	/// not at the very top.
 	/// </summary>
 	public int GetStartIndex(int _start)
@@ -203,7 +203,7 @@ public class ListScrollView : MonoBehaviour
 		if (_start < 5) 
 		{
 			index = 0;
-		}else if(PlayerInfoList.Count - _start > 0   && PlayerInfoList.Count - _start <= 3) 
+		}else if(PlayerInfoList.Count - _start <= 3) 
 		{
 			index = PlayerInfoList.Count - ItemNum;
 			if(index <= 0)
