@@ -142,7 +142,10 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 			
 		foreach(string name in listToAdd)
 		{
-			temp.Add((GunID)Enum.Parse(typeof(GunID), name));
+			if (Enum.IsDefined(typeof(GunID), name))
+			{
+				temp.Add((GunID)Enum.Parse(typeof(GunID), name));
+			}
 		}
 
 		foreach (GunID name in scrollOrder)
@@ -168,8 +171,8 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 	}
 
 	/// <summary>
-	/// The index and SwitchWeapon call sit inside the loop, so a switch is started on every pass
-	/// with whatever indices were found so far.
+	/// Both indices are found in the loop first, then a single switch is started by their signed
+	/// difference.
 	/// </summary>
 	void ScrollToLastSelectedWeapon()
 	{
@@ -188,13 +191,13 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
                 {
                     lastSelectedGunNum = i;
                 }
-
-                // Signed step count; for example current at 2 and target at 5 gives 3.
-                gunGradeAddition = lastSelectedGunNum - gunNum;
-                // The 0.01 multiplier makes the tween nearly instant and also tells the finish
-                // handler to skip moving the scroll snap.
-                SwitchWeapon(true, -1, 0.01f);
             }
+
+            // Signed step count; for example current at 2 and target at 5 gives 3.
+            gunGradeAddition = lastSelectedGunNum - gunNum;
+            // The 0.01 multiplier makes the tween nearly instant and also tells the finish
+            // handler to skip moving the scroll snap.
+            SwitchWeapon(true, -1, 0.01f);
         }
 	}
 
@@ -227,10 +230,10 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 			{
 				lastSelectedGunNum = i;
 			}
-
-			gunGradeAddition = lastSelectedGunNum - gunNum;
-			SwitchWeapon(true, -1, 0.01f);
 		}
+
+		gunGradeAddition = lastSelectedGunNum - gunNum;
+		SwitchWeapon(true, -1, 0.01f);
 	}
 
 	public void ScrollRight(GameObject obj)
