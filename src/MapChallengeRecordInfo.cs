@@ -111,6 +111,7 @@ public class MapChallengeRecordInfo : MonoBehaviour
 	private void ShowChallengeLobby()
 	{
 		SingletonMonoBehaviour<GameLayerController>.Instance.Reset();
+		CloseAfterAccept(null);
  	}
 
 	private void CloseAfterAccept(GUIControl control)
