@@ -98,6 +98,7 @@ public class MapRoadSlicer : MonoBehaviour
 
     public void OnValidate()
     {
+        isDirty = true;
         OnSlice();
     }
 
