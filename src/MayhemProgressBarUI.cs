@@ -27,6 +27,8 @@ public class MayhemProgressBarUI : MonoBehaviour
     [SerializeField]
     private float mayhemPointsAnimDelay = .5f;
 
+    Coroutine mayhemAnimationRoutine;
+
     float progress;
 
     /// <summary>
@@ -126,11 +128,22 @@ public class MayhemProgressBarUI : MonoBehaviour
 
     void HandleOnMayhemPointsIncreased()
     {
-        StartCoroutine(MayhemAnimation());
+        if(mayhemAnimationRoutine != null)
+        {
+            StopCoroutine(mayhemAnimationRoutine);
+        }
+        mayhemAnimationRoutine = StartCoroutine(MayhemAnimation());
     }
 
     void UpdateProgress()
     {
+        if(mayhemAnimationRoutine != null)
+        {
+            StopCoroutine(mayhemAnimationRoutine);
+            mayhemAnimationRoutine = null;
+            overlayProgressBar.color = progressBar.color;
+            overlayProgressBar.gameObject.SetActive(isShown);
+        }
         float nextYDimension                        = barDimensions.y * Progress;
         var   overlayBarDimension                   = overlayProgressBar.rectTransform;
         // Height is barDimensions.y * Progress, but never below minYDimension, so a small nonzero
@@ -169,6 +182,7 @@ public class MayhemProgressBarUI : MonoBehaviour
         if(Progress > float.Epsilon)
         {
             progressBar.gameObject.SetActive(true);
+            isShown = true;
         }
         
         yield return null;
