@@ -98,7 +98,7 @@ public class MiniBankShopItemInfo
 		List<float> colorParas = new List<float>();
 		foreach(string item in backColorArray)
 		{
-			colorParas.Add (float.Parse(item));
+			colorParas.Add (float.Parse(item, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		// With fewer than three parts the button keeps its current color.
