@@ -46,6 +46,10 @@ public class NeighboursPopup : BaseUI
         {
             ScrollTransform.GetComponent<ScrollRect>().enabled = false;
         }
+        else
+        {
+            ScrollTransform.GetComponent<ScrollRect>().enabled = true;
+        }
 
         Title.text = LocalisationManager.Instance.GetTextByKey("gui.navigationbar.title.levelnumber") + _Node;
     }
