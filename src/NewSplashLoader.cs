@@ -85,9 +85,8 @@ public class NewSplashLoader : MonoBehaviour {
         var showIntro = CustomPlayerPrefs.GetInt(PrefsNames.IntroScenePlayed) < NUMBER_TO_SHOW_INTRO_SCENE;
         var nextSceneId = showIntro ? SceneLoadingManager.Instance.IntroSceneId : SceneLoadingManager.Instance.BufferSceneId;
 
-        // The second call overwrites this one, so the flag always ends up true.
+        // The flag records whether the intro is shown on this launch.
         CustomPlayerPrefs.SetBool(PrefsNames.IntroSceneWasPlayedNow, showIntro);        
-        CustomPlayerPrefs.SetBool(PrefsNames.IntroSceneWasPlayedNow, true);
 
         yield return null;
         SceneLoadingManager.Instance.LoadSceneById(nextSceneId);
