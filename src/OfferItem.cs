@@ -51,6 +51,7 @@ public class OfferItem : MonoBehaviour
         // These two extras are hidden first, so only the FacebookInvite case turns one back on.
         FirstLoginRole.gameObject.SetActive(false);
         SentInviteButton.gameObject.SetActive(false);
+        GetComponent<Button>().enabled = true;
         switch (_offer.OfferType)
         {
             case OfferType.Gift:
