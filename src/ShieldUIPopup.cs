@@ -12,9 +12,8 @@ public class ShieldUIPopup : MonoBehaviour
         {
             if (null == instance)
             {
-                // A MonoBehaviour made with new is not attached to a GameObject, so gameObject is
-                // not usable on this fallback instance.
-                instance = new ShieldUIPopup();
+                // Look up the popup in the loaded scenes, including an inactive (hidden) one.
+                instance = FindObjectOfType<ShieldUIPopup>(true);
             }
             return instance;
         }

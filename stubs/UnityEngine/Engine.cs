@@ -150,11 +150,11 @@ namespace UnityEngine
 			for (int i = 0; i < sceneObjects.Count; i++) if (!sceneObjects[i].destroyed) yield return sceneObjects[i];
 		}
 
-		internal static IEnumerable<Object> FindLive(Type type)
+		internal static IEnumerable<Object> FindLive(Type type, bool includeInactive = false)
 		{
 			foreach (var go in SceneObjects().ToArray())
 			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) { yield return go; continue; }
 				foreach (var c in go.components) if (GameObject.Is(c, type)) yield return c;
 			}

@@ -56,6 +56,11 @@ namespace UnityEngine
 
 		// Find
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+		{
+			foreach (var o in Engine.FindLive(typeof(T), includeInactive)) return (T)o;
+			return null;
+		}
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (var o in Engine.FindLive(type)) return o;
