@@ -62,7 +62,7 @@ public class ShowTaskControl : MonoBehaviour
     
     /// <summary>
     /// Blocks UI input, pops a star copy from zero to full scale, then waits before returning;
-    /// input is not re-enabled here.
+    /// input is re-enabled after the wait.
     /// </summary>
     private IEnumerator SkipCoroutine()
     {
@@ -79,6 +79,8 @@ public class ShowTaskControl : MonoBehaviour
         TweenScale.SetScale(spriteCopy.gameObject, Vector3.one, SHOW_STAR_TIME);
 
         yield return new WaitForSeconds(REDIRECT_TO_MAP_DELAY);
+
+        tk2dUIManager.Instance.InputEnabled = true;
     }
 
     private void UpdateMissionInfo()
