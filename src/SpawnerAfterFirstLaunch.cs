@@ -17,7 +17,7 @@ public class SpawnerAfterFirstLaunch : ChunkBlockSpawner
     private bool isSubscribedForEvents;
 
     /// <summary>
-    /// Every real change of subscription also closes the spawn window, so after the first-launch
+    /// Dropping the subscription also closes the spawn window, so after the first-launch
     /// flow ends no further chunks are offered until the start event reopens it.
     /// </summary>
     private bool IsSubscribedForEvents
@@ -28,7 +28,7 @@ public class SpawnerAfterFirstLaunch : ChunkBlockSpawner
             if (isSubscribedForEvents != value)
             {
                 isSubscribedForEvents = value;
-                canSpawnChunks = false;
+                canSpawnChunks = canSpawnChunks && value;
 
                 if (value == true)
                 {
