@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Reads remotely tuned settings by resource and attribute key. Each getter returns the caller's
@@ -91,9 +92,9 @@ public static class SwrveCustomResourceManager
         { return defaultValue; }
         
         float result;
-        // float.TryParse uses the current culture, so a decimal separator that differs from the
-        // device's fails. Missing and unparseable values both give defaultValue.
-        if (float.TryParse(str, out result))
+        // float.TryParse uses the invariant culture, so the decimal separator is always a dot.
+        // Missing and unparseable values both give defaultValue.
+        if (float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
         { return result; }
         
         return defaultValue;
@@ -106,7 +107,7 @@ public static class SwrveCustomResourceManager
         { return defaultValue; } 
         
         float result;
-        if (float.TryParse(str, out result))
+        if (float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
         { return result; }
 
         return defaultValue;
@@ -158,7 +159,7 @@ public static class SwrveCustomResourceManager
     public static bool TryToGetProbabilitiesForRank(int rank, int interval, out float[] probabilitiesData)
     {
         // The key joins rank and interval, so rank 3 with interval 2 reads "3r2i".
-        // Convert.ChangeType uses the current culture and throws on a malformed entry instead of
+        // Convert.ChangeType uses the invariant culture and throws on a malformed entry instead of
         // returning false.
         string str = LLResourceManager.GetResourceAttribute(SwrveCustomResourceManager.RANK_DATA_KEY, rank + "r" + interval + "i", SwrveCustomResourceManager.DEFAULT_VALUE);
         if (str.Equals(SwrveCustomResourceManager.DEFAULT_VALUE))
@@ -259,9 +260,9 @@ public static class SwrveCustomResourceManager
 
         foreach (string str in splitedLine)
         {
-            // Convert.ChangeType uses the current culture and throws on a field that does not
+            // Convert.ChangeType uses the invariant culture and throws on a field that does not
             // convert to T. Nothing is caught, so the whole call fails.
-            list.Add((T)Convert.ChangeType(str, typeof(T)));
+            list.Add((T)Convert.ChangeType(str, typeof(T), CultureInfo.InvariantCulture));
         }
         
         return list;
@@ -488,7 +489,7 @@ public static class SwrveCustomResourceManager
         List<T> lStr = new List<T>();
         for (int index = 0; index < splitedLine.Length; ++index)
         {
-            lStr.Add( (T)Convert.ChangeType(splitedLine[index], typeof(T)));            
+            lStr.Add( (T)Convert.ChangeType(splitedLine[index], typeof(T), CultureInfo.InvariantCulture));
         }
         return lStr.ToArray();
     }
@@ -499,7 +500,7 @@ public static class SwrveCustomResourceManager
         List<T> lStr = new List<T>();
         for (int index = 0; index < splitedLine.Length; ++index)
         {
-            lStr.Add((T)Convert.ChangeType(splitedLine[index], typeof(T)));
+            lStr.Add((T)Convert.ChangeType(splitedLine[index], typeof(T), CultureInfo.InvariantCulture));
         }
         return lStr;
     }
@@ -518,7 +519,7 @@ public static class SwrveCustomResourceManager
         // int.Parse throw.
         if (index + 2 < offerRewardsString.Length)
         {
-            float firstValue = float.Parse(offerRewardsString[index + 1]);
+            float firstValue = float.Parse(offerRewardsString[index + 1], CultureInfo.InvariantCulture);
             int publicPriceInBux = int.Parse(offerRewardsString[index + 2]);
             offerRewardCurrency = new OfferRewardCurrency(firstValue, currencyType, publicPriceInBux);
             index = index + 3;
@@ -531,7 +532,7 @@ public static class SwrveCustomResourceManager
         OfferRewardBooster offerRewardBooster = null;
         if (index + 2 < offerRewardsString.Length)
         {
-            float firstValue = float.Parse(offerRewardsString[index + 1]);
+            float firstValue = float.Parse(offerRewardsString[index + 1], CultureInfo.InvariantCulture);
             int publicPrice = int.Parse(offerRewardsString[index + 2]);
             offerRewardBooster = new OfferRewardBooster(firstValue, boosterType, publicPrice);
             index = index + 3;
