@@ -22,7 +22,7 @@ public class TestPopup : BaseUI {
 
     private void OnokBtnClick(GameObject go)
     {
-        Close();
+        OnClickYesBtn();
     }
     private void OnDialogBtnClick(GameObject go)
     {
@@ -35,13 +35,15 @@ public class TestPopup : BaseUI {
     /// </summary>
     public void OnClickYesBtn()
     {
-        if (mOnClickDelegate != null)
-        {
-            mOnClickDelegate(true);
-            // Cleared so a second click cannot run the callback again.
-            mOnClickDelegate = null;
-        }
+        // Cleared before the close so a second click cannot run the callback again, and a
+        // callback that opens this popup again keeps its new callback.
+        System.Action<bool> callback = mOnClickDelegate;
+        mOnClickDelegate = null;
         Close();
+        if (callback != null)
+        {
+            callback(true);
+        }
     }
 
     public override void Close()
@@ -54,12 +56,13 @@ public class TestPopup : BaseUI {
     /// </summary>
     public void OnClickNoBtn()
     {
-        if (mOnClickDelegate != null)
-        {
-            mOnClickDelegate(false);
-            mOnClickDelegate = null;
-        }
+        System.Action<bool> callback = mOnClickDelegate;
+        mOnClickDelegate = null;
         Close();
+        if (callback != null)
+        {
+            callback(false);
+        }
     }
 
     /// <summary>
