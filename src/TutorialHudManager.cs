@@ -270,8 +270,7 @@ public class TutorialHudManager : SingletonMonoBehaviour<TutorialHudManager>
         }
 
         float timer = 0;
-        // The message is not shown by this coroutine; the caller is expected to show it, and this
-        // only times and closes it.
+        // The message is shown by this coroutine once the delay has elapsed, then timed and closed.
         while (timer < delay)
         {
             if (SingletonMonoBehaviour<GameStateMachine>.Instance.CurrentState == GameState.IsRunning)
@@ -286,6 +285,8 @@ public class TutorialHudManager : SingletonMonoBehaviour<TutorialHudManager>
 
             yield return null;
         }
+
+        ShowMessage(message);
 
         timer = 0;
         while (timer < showTime)

@@ -44,7 +44,6 @@ public class TutorialLocomotionAction
 		};
 
 		TutorialHudManager.OnMessageShown += onShown;
-		hud.ShowMessage(messageKey);
 		hud.ShowMessageByTime(messageKey);
 		while (!isShown)
 		{
