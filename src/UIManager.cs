@@ -33,6 +33,7 @@ public class UIManager : MonoBehaviour
 	#region properties
 
 	private BaseUI currentScreen;
+	private BaseUI previousScreen;
 	[SerializeField]
 	public ExcessiveManager excessiveManager;
 	[SerializeField]
@@ -118,6 +119,7 @@ public class UIManager : MonoBehaviour
 					}
 					DlogManager.DlogCustomEvent(DlogManager.BUTTON_OCCURRENCES, "Screens", value.ID.ToString());
 				}
+				previousScreen = currentScreen;
 				currentScreen = value;
 				DlogManager.CurrentSceneName = value.ID.ToString();
 				// The check is on the object's ToString (GameObject name plus type), so a screen
@@ -255,8 +257,8 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the first matching window is destroyed; later duplicates stay. It is not removed from
-	/// opendUIMap, so a later Get of this ID returns the destroyed object.
+	/// Only the first matching window is destroyed; later duplicates stay. It is also removed from
+	/// opendUIMap, so a later Get of this ID creates a new instance.
 	/// </summary>
 	public void ClearSceneById(UIScreens id)
 	{
@@ -265,6 +267,7 @@ public class UIManager : MonoBehaviour
 				BaseUI wind = mPreWindowStack [i];
 				wind.gameObject.SetActive (false);
 				Destroy (wind.gameObject);
+				opendUIMap.Remove (id);
 				mPreWindowStack.RemoveAt (i);
 				break;
 			}
@@ -489,12 +492,12 @@ public class UIManager : MonoBehaviour
 			// only when moving into one of them from outside.
 			SingletonMonoBehaviour<ThirdPersonCameraControl>.Instance.GyroControl.IsGyroActive = false;
 		}
-		if(currentScreen!=null)
+		if(previousScreen!=null)
 		{
 			if(
-				currentScreen.ID != UIScreens.FirstLaunchUI &&
-				currentScreen.ID != UIScreens.HeroesUI &&
-				currentScreen.ID != UIScreens.GameStarUI)
+				previousScreen.ID != UIScreens.FirstLaunchUI &&
+				previousScreen.ID != UIScreens.HeroesUI &&
+				previousScreen.ID != UIScreens.GameStarUI)
 			{
 				if(screenID==UIScreens.FirstLaunchUI||
 					screenID==UIScreens.HeroesUI||
