@@ -107,6 +107,7 @@ public class UIRelationshipMaintenance
 		List<Action<BaseUI>> list = GetEventByUI (currentUI.ID, true);
 		if (list != null) {
 			AddUIEvent (targetUI.ID, list);
+			targetUI.OnClose += CloseUI;
 		}
 	}
 }
