@@ -146,6 +146,7 @@ public class UnlockAreaPopup : BaseUI
         // button opens the friend list or asks for a login.
         if (stars != 0 && FriendsLeft == 0)
         {
+            CloseAndNoOpenPreWind(true);
             CloseWithOpenGateEvent();
         }
         else
