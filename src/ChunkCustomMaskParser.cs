@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -68,8 +69,8 @@ public class ChunkCustomMaskParser
                     {
                         // A non-numeric header cell throws here and stops the parse.
                         int nodeIndex = int.Parse(splittedCsv[NODE_INDEX_ROW, columnIndex]);
-                        float ordinaryWeight = float.Parse(splittedCsv[ORDINARY_FLOW_WEIGHT_ROW, columnIndex]);
-                        float customWeight = float.Parse(splittedCsv[CUSTOM_FLOW_WEIGHT_ROW, columnIndex]);
+                        float ordinaryWeight = float.Parse(splittedCsv[ORDINARY_FLOW_WEIGHT_ROW, columnIndex], CultureInfo.InvariantCulture);
+                        float customWeight = float.Parse(splittedCsv[CUSTOM_FLOW_WEIGHT_ROW, columnIndex], CultureInfo.InvariantCulture);
 
                         long exceptedMask = 0;
                         long currentMask = 0;
@@ -98,7 +99,7 @@ public class ChunkCustomMaskParser
                                     float weightVal;
                                     // A number is the weight for the mask named most recently
                                     // above it; any other text names a new mask.
-                                    if (float.TryParse(currentRowValue, out weightVal)) //weight
+                                    if (float.TryParse(currentRowValue, NumberStyles.Float, CultureInfo.InvariantCulture, out weightVal)) //weight
 							        {
                                         if (currentMask > 0)
                                         {
