@@ -146,7 +146,7 @@ public class LettersItem : MonoBehaviour
         }
 
         GameObject dailyLetter = req.asset as GameObject;
-        objLetters = Instantiate(dailyLetter) as GameObject;
+        objLetters = Instantiate(dailyLetter);
         objLetters.transform.parent = tranLetters;
         objLetters.transform.localPosition = Vector3.zero;
         objLetters.transform.localScale = Vector3.one;

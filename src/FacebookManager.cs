@@ -645,7 +645,7 @@ public class FacebookManager : MonoBehaviour
 			Debug.LogError("resultError:" + result.Error);
 			Debug.LogError("resultRawResult:" + result.RawResult);
 
-			Dictionary<string, object> dict = (Dictionary<string, object>)(object)result.ResultDictionary;
+			Dictionary<string, object> dict = (Dictionary<string, object>)result.ResultDictionary;
 			bool isSended = false;
 			// Counts as sent only when the result carries a non-empty "to".
 			if (dict.ContainsKey("to"))

@@ -35,7 +35,7 @@ public class FullScreenFXManager : SingletonMonoBehaviour<FullScreenFXManager>
 	/// </summary>
 	public static EffectControl CreateEffectControl(string path, GameObject parent)
 	{
-		var effectObject = Object.Instantiate(Resources.Load<GameObject>(path)) as GameObject;
+		var effectObject = Object.Instantiate(Resources.Load<GameObject>(path));
 		effectObject.transform.parent = parent.transform;
 		effectObject.transform.localPosition = Vector3.zero;
 		var effect = effectObject.GetComponent<EffectControl>();

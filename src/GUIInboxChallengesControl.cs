@@ -109,7 +109,7 @@ public class GUIInboxChallengesControl : GUIControl, IScrollViewData
 
     private MapChallengeRecordInfo GetCell()
     {
-		MapChallengeRecordInfo cell = cellsPool.Count > 0 ? cellsPool.Pop() : (MapChallengeRecordInfo) Instantiate(template);
+		MapChallengeRecordInfo cell = cellsPool.Count > 0 ? cellsPool.Pop() : Instantiate(template);
 
         cell.gameObject.SetActive(true);
 

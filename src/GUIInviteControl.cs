@@ -80,7 +80,7 @@ public class GUIInviteControl : GUILeaderboardControl
 	
 	protected override GUILeaderboardEntry GetCell()
 	{
-		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : (GUILeaderboardEntry) Instantiate(template);
+		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : Instantiate(template);
 
 		cell.gameObject.SetActive(true);
 

@@ -139,7 +139,7 @@ public class GUILeaderboardControl : GUIControl, IScrollViewData
 
 	protected virtual GUILeaderboardEntry GetCell()
 	{
-		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : (GUILeaderboardEntry) Instantiate(template);
+		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : Instantiate(template);
 
 		cell.gameObject.SetActive(true);
 		cell.avatar.SetDefaultAvatar();

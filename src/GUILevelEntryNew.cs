@@ -193,7 +193,7 @@ public class GUILevelEntryNew : MonoBehaviour {
 					var isActiveMapNode = levelNumber <= SingletonMonoBehaviour<Profile>.Instance.AvailableNode - (SingletonMonoBehaviour<Profile>.Instance.MapData.IsNewNodeOpened ? 1 : 0);
 					// Unlike the pooled objects elsewhere, this is a plain Instantiate, matched by
 					// the DestroyImmediate in DeleteNode.
-					nodeObject = (GameObject)Instantiate(SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.GetNodeLinkByType(isActiveMapNode, levelNumber == 1));
+					nodeObject = Instantiate(SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.GetNodeLinkByType(isActiveMapNode, levelNumber == 1));
 					nodeAnimator = nodeObject.GetComponent<Animator>();
 
 					if(isActiveMapNode)

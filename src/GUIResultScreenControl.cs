@@ -574,7 +574,7 @@ public class GUIResultScreenControl : GUIScreenControl
     private GUIOfferRewardControl CreateOfferRewardControl()
     {
         GameObject offerRewardControlPrefab = Resources.Load(GUI_OFFER_REWARD_PATH, typeof(GameObject)) as GameObject;
-        GameObject offerCampaignGameObject = MonoBehaviour.Instantiate(offerRewardControlPrefab) as GameObject;
+        GameObject offerCampaignGameObject = MonoBehaviour.Instantiate(offerRewardControlPrefab);
         offerCampaignGameObject.transform.parent = gameObject.transform;
         // The reward popup is parented under this screen and placed at z -600.
         offerCampaignGameObject.transform.localPosition = new Vector3(0f, 0f, -600f);

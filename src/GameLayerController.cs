@@ -341,7 +341,7 @@ public class GameLayerController : SingletonMonoBehaviour <GameLayerController> 
 			AssetLink assetLink = decorChunkSpawner.DecorChunksBlock.PrevChunk;
 			if (assetLink != null)
 			{
-				decorChunkSpawner.PlaceChunk((Asset)assetLink, decorChunkSpawner.EndPositionLastSpawnChunk);
+				decorChunkSpawner.PlaceChunk(assetLink, decorChunkSpawner.EndPositionLastSpawnChunk);
 			}
 			else
 			{	

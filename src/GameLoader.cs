@@ -57,7 +57,7 @@ public class GameLoader : SingletonMonoBehaviour<GameLoader>
 				continue;
 			}
 			
-			var newManager = Instantiate(manager) as GameObject;
+			var newManager = Instantiate(manager);
 			newManager.name = manager.name;
 			
 			//to setup gameManager to use resource in GameObj, initialize on Hierachy
@@ -75,7 +75,7 @@ public class GameLoader : SingletonMonoBehaviour<GameLoader>
         // clone all Components and setup resources
 		foreach (var sceneComponent in sceneComponents)
 		{			
-			var newSceneComponent = Instantiate(sceneComponent) as GameObject;
+			var newSceneComponent = Instantiate(sceneComponent);
 			newSceneComponent.name = sceneComponent.name;
 			
 			sceneObjects.Add(newSceneComponent);

@@ -135,7 +135,7 @@ public class ListScrollView : MonoBehaviour
 			{
 				item = SubItem[i].gameObject;
 			}else{
-				item = GameObject.Instantiate(ItemObj) as GameObject;
+				item = GameObject.Instantiate(ItemObj);
 			}
 			
 			item.transform.parent = this.transform;

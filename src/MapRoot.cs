@@ -49,7 +49,7 @@ public class MapRoot : SingletonMonoBehaviour<MapRoot>
 		JArray zones = (JArray)data["zones"];
 		for (int z = 0; z < zones.Count; z++)
 		{
-			GameObject zoneObject = (GameObject)Instantiate(zonePrefab);
+			GameObject zoneObject = Instantiate(zonePrefab);
 			zoneObject.name = string.Format("Zone{0:00}", z + 1);
 			zoneObject.transform.parent = transform;
 
@@ -61,7 +61,7 @@ public class MapRoot : SingletonMonoBehaviour<MapRoot>
 			for (int n = 0; n < nodes; n++)
 			{
 				levelNumber++;
-				GameObject entry = (GameObject)Instantiate(entryPrefab);
+				GameObject entry = Instantiate(entryPrefab);
 				entry.name = "Node" + levelNumber;
 				entry.transform.parent = zoneObject.transform;
 				entry.transform.localPosition = new Vector3(0f, 0f, levelNumber * NODE_STEP);

@@ -161,7 +161,7 @@ public class MiniBankShopItemInfo
 	{
 		if(connectedShopItem is StoreKitShopItem)
 		{
-			StoreKitShopItem storeKitShopItem = connectedShopItem as StoreKitShopItem;
+			StoreKitShopItem storeKitShopItem = connectedShopItem;
 			if(storeKitShopItem.IsGemsUI == true)
 			{
 				price.IsIconHidden = true;

@@ -23,7 +23,7 @@ public static class ObjectPoolHelper
 
 		if (clone == null)
 		{
-			clone = Object.Instantiate(prefab) as GameObject;
+			clone = Object.Instantiate(prefab);
 			var info = clone.GetComponent<PoolableObjectInfo>();
 			if (info != null)
 			{

@@ -33,7 +33,7 @@ public class PlayerData : MonoBehaviour
 				info.FBUser.LoadProfilePhoto (
 					(x) => {
 						if(x != null){
-							icoRawImage.texture = (Texture2D)x;		
+							icoRawImage.texture = x;		
 						}
 					}
 				);

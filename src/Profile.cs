@@ -992,7 +992,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	/// </summary>
 	public void LoadData()
     {
-		FirstLaunchState = (FirstLaunchStates)CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
+		FirstLaunchState = CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
 
 		// Currency amounts
 
@@ -1037,7 +1037,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 
 	public void FirstLoadData()
 	{
-		FirstLaunchState = (FirstLaunchStates)CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
+		FirstLaunchState = CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
 		
 		mapData.LoadMapData();
 		

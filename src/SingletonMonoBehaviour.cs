@@ -39,7 +39,7 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 	private static T Create()
 	{
 		var prefab = Resources.Load<GameObject>(typeof(T).Name);
-		var go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+		var go = prefab != null ? Object.Instantiate(prefab) : new GameObject();
 		go.name = typeof(T).Name;
 		T component = go.GetComponent<T>();
 		return component != null ? component : go.AddComponent<T>();

@@ -382,7 +382,7 @@ public class UIManager : MonoBehaviour
 		BaseUI wnd = null;
 		if (!opendUIMap.TryGetValue(page, out wnd))
 		{
-			wnd = (BaseUI)NewInstance<T>(page);
+			wnd = NewInstance<T>(page);
 			opendUIMap.Add(page, wnd);
 		}
 

@@ -372,7 +372,7 @@ public class UIResultScreenControl : BaseUI
     private GUIOfferRewardControl CreateOfferRewardControl()
     {
         GameObject guiOfferRewardPrefab = Resources.Load(GUI_OFFER_REWARD_PATH, typeof(GameObject)) as GameObject;
-        GameObject newOfferReward = (GameObject)GameObject.Instantiate(guiOfferRewardPrefab);
+        GameObject newOfferReward = GameObject.Instantiate(guiOfferRewardPrefab);
 
         newOfferReward.transform.parent = this.gameObject.transform;
         newOfferReward.transform.localPosition = new Vector3(0.0f, 0.0f, -600.0f);

@@ -12,7 +12,7 @@ public static class Utils
 	/// </summary>
 	public static GameObject GetIns(GameObject original, Transform parent)
 	{
-		var copy = Object.Instantiate(original) as GameObject;
+		var copy = Object.Instantiate(original);
 		copy.transform.parent = parent;
 		copy.transform.localPosition = original.transform.localPosition;
 		copy.transform.localRotation = original.transform.localRotation;

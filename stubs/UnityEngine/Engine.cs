@@ -655,7 +655,7 @@ namespace UnityEngine
 			try { root = CloneTree(srcGo, map); }
 			finally { buildingTemplate = was; }
 			foreach (var kv in map.ToArray())
-				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Object)kv.Value, map);
+				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
 			root.m_name = srcGo.m_name + "(Clone)";
 			var rt = root.m_transform;
 			if ((object)parent != null) rt.SetParent(parent, false);
