@@ -253,9 +253,8 @@ public class LLParseFriendManager : MonoBehaviour {
 	{
 		yield return new WaitForEndOfFrame();
 
-        byte[] bytes2 = sss;
         WWWForm form = new WWWForm();
-        form.AddBinaryData("fileData", bytes2);
+        form.AddBinaryData("fileData", sss);
         WWW www = new WWW("http://friends.game.example:8080/game/upload", form);
 
         yield return www;

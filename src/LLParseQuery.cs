@@ -37,8 +37,7 @@ public class LLParseQuery
             {
                 requestData.Add("Requests", new List<Dictionary<string, object>>());
             }
-            var Requests = requestData["Requests"] as List<Dictionary<string, object>>;
-            return Requests;
+            return requestData["Requests"] as List<Dictionary<string, object>>;
         }
     }
 

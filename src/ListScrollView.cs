@@ -397,12 +397,9 @@ public class ListScrollView : MonoBehaviour
 	/// </summary>
 	private int GetPlayerScore(PlayerInfo p)
 	{
-		int index = 0;
 		int topscore = (p.PlayerUser == null) ? 0 : p.PlayerUser.TopScore;
 		int topnewscore =  (p.NewUser == null) ? 0 : p.NewUser.TopScore;
-		index = Mathf.Max (topscore, topnewscore);
-
-		return index;
+		return Mathf.Max (topscore, topnewscore);
 	}
 	protected virtual List<User> GetUsersToShow (LeaderboardType targetLeaderboardType) 
 	{

@@ -152,8 +152,7 @@ public class PriceWithIcon : MonoBehaviour
 	{
 		if (!onlyUpdate)
 		{
-			string newLabel = LocalisationManager.Instance.GetTextByKey(price);
-			priceLabel.text = newLabel;
+			priceLabel.text = LocalisationManager.Instance.GetTextByKey(price);
 		}
 
 		UpdatePositions();

@@ -399,8 +399,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
     {
         get
         {
-            int num = CustomPlayerPrefs.GetInt(CurrentDay, videoResurrectionNum);
-            return num;
+            return CustomPlayerPrefs.GetInt(CurrentDay, videoResurrectionNum);
         }
         set
         {

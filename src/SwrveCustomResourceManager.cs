@@ -507,8 +507,7 @@ public static class SwrveCustomResourceManager
 
     private static string[] GetStringArrayAfterSplitLine(string line)
     {
-        string[] splitedLine = CSVReader.SplitCsvLine(line);        
-        return splitedLine;
+        return CSVReader.SplitCsvLine(line);
     }
 
     private static OfferRewardCurrency CreateOfferRewardCurrency(string[] offerRewardsString, InGameCurrencyType currencyType, ref int index)
