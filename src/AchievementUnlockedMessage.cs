@@ -22,8 +22,8 @@ public class AchievementUnlockedMessage : MonoBehaviour
 	void UpdateContent(Achievement achievement, InGameMessageAchievement mes)
 	{
 		// Only the first mission target value is substituted into the description.
-		string missionTargetName = LocalisationManager.Instance.GetTextByKey(achievement.Description).Replace("%tag_target%", StringExtension.FloatToString(achievement.AttachedMission.TargetValues[0]));
-		mes.Message.text = missionTargetName.ToUpper();
+		string description = LocalisationManager.Instance.GetTextByKey(achievement.Description).Replace("%tag_target%", StringExtension.FloatToString(achievement.AttachedMission.TargetValues[0]));
+		mes.Message.text = description.ToUpper();
 
 		string rewardMessage = LocalisationManager.Instance.GetTextByKey(REWARD_MESSAGE_KEY).Replace("%tag_target%", achievement.Reward.ToString());
 		// Any currency other than coins falls back to the gems icon.

@@ -57,7 +57,7 @@ public class BuyRolePopup : BaseUI
         buyButton.onClick.AddListener(OnUpgradeRode);
         disBuyButton.onClick.AddListener(OnUpgradeRode);
         backButton.onClick.AddListener(OnBack);
-        loginFacebackButton.onClick.AddListener(OnLoginFaceback);
+        loginFacebackButton.onClick.AddListener(OnLoginFacebook);
         claimButton.onClick.AddListener(OnClaim);
         closeButton.onClick.AddListener(OnBack);
         LLParseManagerOURS.LoginCallBack += OnLoginSuccessEvent;
@@ -67,7 +67,7 @@ public class BuyRolePopup : BaseUI
         base.OnDisable();
         buyButton.onClick.RemoveListener(OnUpgradeRode);
         disBuyButton.onClick.RemoveListener(OnUpgradeRode);
-        loginFacebackButton.onClick.RemoveListener(OnLoginFaceback);
+        loginFacebackButton.onClick.RemoveListener(OnLoginFacebook);
         claimButton.onClick.RemoveListener(OnClaim);
         backButton.onClick.RemoveListener(OnBack);
         closeButton.onClick.RemoveListener(OnBack);
@@ -102,7 +102,7 @@ public class BuyRolePopup : BaseUI
         }
         return gunget;
     }
-    void OnLoginFaceback() {
+    void OnLoginFacebook() {
         FacebookManager.Login(true);
     }
 

@@ -150,13 +150,11 @@ public class FacebookLoginPopup : BaseUI {
             w_Icon.gameObject.SetActive(false);
             invite_Icon.gameObject.SetActive(true);
             wechat_Icon.gameObject.SetActive(false);
-            string titleText = LocalisationManager.Instance.GetTextByKey("gui.Hint.InviteRewardContent");
-            // The keys are crossed on purpose in effect: the "Content" key goes to the content
-            // field via titleText and vice versa.
-            string contentText = LocalisationManager.Instance.GetTextByKey("gui.Hint.InviteRewardTitle");
-            titleText = titleText.Replace("%tag_target%", "Facebook");
-            ContentText.text = titleText;
-            TitleText.text = contentText;
+            string contentText = LocalisationManager.Instance.GetTextByKey("gui.Hint.InviteRewardContent");
+            string titleText = LocalisationManager.Instance.GetTextByKey("gui.Hint.InviteRewardTitle");
+            contentText = contentText.Replace("%tag_target%", "Facebook");
+            ContentText.text = contentText;
+            TitleText.text = titleText;
         }
         else if (LLParseManagerOURS.Instance.GameVersionController())
         {
@@ -167,13 +165,13 @@ public class FacebookLoginPopup : BaseUI {
             w_Icon.gameObject.SetActive(true);
             invite_Icon.gameObject.SetActive(false);
             wechat_Icon.gameObject.SetActive(true);
-            string titleText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.message");
-            string contentText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.title");
+            string contentText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.message");
+            string titleText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.title");
             // The target name is spliced into the localised message through the %tag_target%
             // placeholder.
-            titleText = titleText.Replace("%tag_target%", "微信");
-            ContentText.text = titleText;
-            TitleText.text = contentText;
+            contentText = contentText.Replace("%tag_target%", "微信");
+            ContentText.text = contentText;
+            TitleText.text = titleText;
         }
         else
         {
@@ -182,11 +180,11 @@ public class FacebookLoginPopup : BaseUI {
             invite_Icon.gameObject.SetActive(true);
             wechat_Icon.gameObject.SetActive(false);
             LoginButton.GetComponent<Image>().color = blueColor;
-            string titleText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.message");
-            string contentText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.title");
-            titleText = titleText.Replace("%tag_target%", "Facebook");
-            ContentText.text = titleText;
-            TitleText.text = contentText;
+            string contentText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.message");
+            string titleText = LocalisationManager.Instance.GetTextByKey("gui.popup.loginfacebook.title");
+            contentText = contentText.Replace("%tag_target%", "Facebook");
+            ContentText.text = contentText;
+            TitleText.text = titleText;
         }
     }
     #endregion

@@ -559,9 +559,9 @@ public class FacebookManager : MonoBehaviour
 			}
 
 			if (result2.RawResult != null) {
-				var dict = (List<object>)Facebook.MiniJSON.Json.Deserialize(result2.RawResult);
+				var batchResults = (List<object>)Facebook.MiniJSON.Json.Deserialize(result2.RawResult);
 				List<string> requestResult = new List<string>();
-				foreach (var item in dict) {
+				foreach (var item in batchResults) {
 					// Entries without a body are dropped, so result indexes shift and no longer
 					// line up with request positions.
 					if (!(item is Dictionary<string, object>))

@@ -15,7 +15,7 @@ public class FriendInvit : MonoBehaviour
 	private RectTransform [] transform;
 	private string [] infoKey = new string[]{"gui.achievement.button.invite","gui.achievement.button.sent","gui.achievement.button.get"};
 	
-	private string sname = "+20";
+	private string rewardSuffix = "+20";
 	private byte firendState;
 	/// <summary>
 	/// State indexes infoKey (0 invite, 1 sent, 2 get). Every state except 1 shows the effect and
@@ -33,7 +33,7 @@ public class FriendInvit : MonoBehaviour
 			if(firendState != 1)
 			{
 				objEffect.SetActive (true);
-				textInfo.text = LocalisationManager.Instance.GetTextByKey(infoKey[value]) + sname;
+				textInfo.text = LocalisationManager.Instance.GetTextByKey(infoKey[value]) + rewardSuffix;
 			}else
 			{
 				objEffect.SetActive (false);

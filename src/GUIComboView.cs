@@ -101,15 +101,15 @@ public class GUIComboView : MonoBehaviour
 	private void OnEnable()
 	{
 		MultiplierManager.OnCurrentMultiplierChanged += MultiplierManager_OnCurrentMultiplierChanged;
-		GameUI.OnShown += GUIQuickPurchasesController_OnShown;
+		GameUI.OnShown += GameUI_OnShown;
 		Actor.ResetToStartEvent += Actor_ResetToStartEvent;
-		this.GUIQuickPurchasesController_OnShown();
+		this.GameUI_OnShown();
 	}
 
 	private void OnDisable()
 	{
 		MultiplierManager.OnCurrentMultiplierChanged -= MultiplierManager_OnCurrentMultiplierChanged;
-		GameUI.OnShown -= GUIQuickPurchasesController_OnShown;
+		GameUI.OnShown -= GameUI_OnShown;
 		Actor.ResetToStartEvent -= Actor_ResetToStartEvent;
 	}
 
@@ -188,7 +188,7 @@ public class GUIComboView : MonoBehaviour
 		this.IsComboControlShown = false;
 	}
 
-	private void GUIQuickPurchasesController_OnShown()
+	private void GameUI_OnShown()
 	{
 		this.updatePlayerComboText();
 	}

@@ -116,12 +116,12 @@ public class GUIEnergyCounter : GUIControl, ILayoutCellHandler
     private void UpdatePositions()
     {
         // The two labels are placed edge to edge and centred on this transform.
-        float num = this.CurrentValeLabel.CurrentMeshBounds.size.x + this.MaxValeLabel.CurrentMeshBounds.size.x;
+        float totalWidth = this.CurrentValeLabel.CurrentMeshBounds.size.x + this.MaxValeLabel.CurrentMeshBounds.size.x;
         // ControlSize is the smaller of the text width and the cell width.
-        this.ControlSize = ((this.maxLenghtForText > num) ? num : this.maxLenghtForText);
+        this.ControlSize = ((this.maxLenghtForText > totalWidth) ? totalWidth : this.maxLenghtForText);
         // Example: widths 30 and 20 give a total of 50; the current label centre moves to -10 and
         // the max label centre to +15, so the pair spans -25 to +25.
-        this.CurrentValeLabel.transform.SetLocalPositionX((this.CurrentValeLabel.CurrentMeshBounds.size.x - num) * 0.5f);
-        this.MaxValeLabel.transform.SetLocalPositionX((num - this.MaxValeLabel.CurrentMeshBounds.size.x) * 0.5f);
+        this.CurrentValeLabel.transform.SetLocalPositionX((this.CurrentValeLabel.CurrentMeshBounds.size.x - totalWidth) * 0.5f);
+        this.MaxValeLabel.transform.SetLocalPositionX((totalWidth - this.MaxValeLabel.CurrentMeshBounds.size.x) * 0.5f);
     }
 }

@@ -400,8 +400,8 @@ public class GameOverUI : BaseUI
 
     public float ShowOverStar(int _starNum)
     {
-        OverStarUI surpriseBox = StarController.GetComponent<OverStarUI>();
-        float result = surpriseBox.UpdateStarUI(_starNum);
+        OverStarUI overStarUI = StarController.GetComponent<OverStarUI>();
+        float result = overStarUI.UpdateStarUI(_starNum);
 
         SetCurrentScore(_starNum);
 
@@ -419,13 +419,13 @@ public class GameOverUI : BaseUI
 
     public void ShowLittleTitle()
     {
-        int CoinsReward = Profile.Instance.CurrentCoins;
+        int coinsEarned = Profile.Instance.CurrentCoins;
         // The bonus is 1% of the run coins per node, rounded up. For example, 120 coins at node 25
         // gives 30, so 150 is shown. Each call adds the bonus to the balance again.
-        int mul = Mathf.CeilToInt(CoinsReward * (Profile.Instance.CurrentNode * 0.01f));
-        Profile.Instance.Coins += mul;
-        CoinsRewardBlue.text = (CoinsReward + mul).ToString() + string.Empty;
-        CoinsRewardRed.text = (CoinsReward + mul).ToString() + string.Empty;
+        int coinsBonus = Mathf.CeilToInt(coinsEarned * (Profile.Instance.CurrentNode * 0.01f));
+        Profile.Instance.Coins += coinsBonus;
+        CoinsRewardBlue.text = (coinsEarned + coinsBonus).ToString() + string.Empty;
+        CoinsRewardRed.text = (coinsEarned + coinsBonus).ToString() + string.Empty;
     }
 
     public void ShowMission(Sprite _missionicon, string _missioncontent, string _price)

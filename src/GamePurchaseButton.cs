@@ -90,7 +90,7 @@ public class GamePurchaseButton : MonoBehaviour
 		SingletonMonoBehaviour<AbilityManager>.Instance.MagnetAbility.OnActivated += AbilityManager_Instance_MagnetAbility_OnActivated;
 		SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.OnActivated += AbilityManager_Instance_GoldenRainAbility_OnActivated;
 		SingletonMonoBehaviour<AbilityManager>.Instance.AirStrikeAbility.OnActivated += AbilityManager_Instance_AirStrikeAbility_OnActivated;
-		Actor.InitRunEvent += Actor_ResetToStartEvent;
+		Actor.InitRunEvent += Actor_InitRunEvent;
 		NotificationCenter.Add(string.Format("{0}_{1}", "OnActivated", AbilityType.Dash), HideBuyAmmoControl);
 		NotificationCenter.Add(string.Format("{0}_{1}", "OnStopped", AbilityType.Dash), ResetBuyButtonVisibility);
 	}
@@ -108,7 +108,7 @@ public class GamePurchaseButton : MonoBehaviour
 			SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.OnActivated -= AbilityManager_Instance_GoldenRainAbility_OnActivated;
 			SingletonMonoBehaviour<AbilityManager>.Instance.AirStrikeAbility.OnActivated -= AbilityManager_Instance_AirStrikeAbility_OnActivated;
 		}
-		Actor.InitRunEvent -= Actor_ResetToStartEvent;
+		Actor.InitRunEvent -= Actor_InitRunEvent;
 		NotificationCenter.Remove(string.Format("{0}_{1}", "OnActivated", AbilityType.Dash), HideBuyAmmoControl);
 		NotificationCenter.Remove(string.Format("{0}_{1}", "OnStopped", AbilityType.Dash), ResetBuyButtonVisibility);
 	}
@@ -189,7 +189,7 @@ public class GamePurchaseButton : MonoBehaviour
 		}
 	}
 
-	private void Actor_ResetToStartEvent()
+	private void Actor_InitRunEvent()
 	{
 		this.HideBuyAmmoControl();
 	}

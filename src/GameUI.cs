@@ -29,12 +29,12 @@ public class GameUI : BaseUI
     {
         // The next letter of CurrentWord is appended, so with three letters collected the fourth
         // is added; nothing happens once the whole word is collected.
-        var v = DailyBonusManager.Instance.CollectedWord.Length;
-        var v1 = DailyBonusManager.Instance.CurrentWord.Length;
+        var collectedLength = DailyBonusManager.Instance.CollectedWord.Length;
+        var wordLength = DailyBonusManager.Instance.CurrentWord.Length;
         var charArray = DailyBonusManager.Instance.CurrentWord.ToCharArray();
-        if (v < v1)
+        if (collectedLength < wordLength)
         {
-            DailyBonusManager.Instance.CollectedWord += charArray[v];
+            DailyBonusManager.Instance.CollectedWord += charArray[collectedLength];
 
             var messageInfo = InGameMessageController.Instance.CreateMessageWithType(InGameMessageType.DailyBonus);
 

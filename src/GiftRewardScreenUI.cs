@@ -13,7 +13,7 @@ public class GiftRewardScreenUI : BaseUI
     public bool freeEnergy { get; set; }
 
     public UIScreens oldUI;
-    private List<UIScreens> ledScene;
+    private List<UIScreens> closedScreens;
     private List<BaseUI> mPreWindowStack;
 
     public override void UpdateUI()
@@ -51,17 +51,17 @@ public class GiftRewardScreenUI : BaseUI
 
     void OpenOldUIS()
     {
-        if (ledScene != null)
+        if (closedScreens != null)
         {
-            for (int i = 0, iMax = ledScene.Count; i < iMax; i++)
+            for (int i = 0, iMax = closedScreens.Count; i < iMax; i++)
             {
-                if (freeEnergy && ledScene[i] == UIScreens.BuyRolePopup)
+                if (freeEnergy && closedScreens[i] == UIScreens.BuyRolePopup)
                 {
                     continue;
                 }
-                UIManager.Get(ledScene[i]).Open();
+                UIManager.Get(closedScreens[i]).Open();
             }
-            ledScene.Clear();
+            closedScreens.Clear();
         }
         if (mPreWindowStack != null)
         {
@@ -78,16 +78,16 @@ public class GiftRewardScreenUI : BaseUI
         
         if (UIManager.Instance.screens != null)
         {
-            ledScene = new List<UIScreens>();
+            closedScreens = new List<UIScreens>();
             for (int i = 0, iMax = UIManager.Instance.screens.Count; i < iMax; i++)
             {
                 BaseUI b = UIManager.GetByOpen(UIManager.Instance.screens[i]);
                 if (b != null && b.IsShow)
                 {
                     // A screen listed more than once is stored once, so it is reopened only once.
-                    if (!ledScene.Contains(b.ID))
+                    if (!closedScreens.Contains(b.ID))
                     {
-                        ledScene.Add(b.ID);
+                        closedScreens.Add(b.ID);
                     }
                     
                     b.CloseAndNoOpenPreWind(false);

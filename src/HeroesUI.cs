@@ -560,13 +560,13 @@ public class HeroesUI : BaseUI
 			}
 		}
 		list.Sort();
-		string empty = string.Empty;
+		string boughtGunIds = string.Empty;
 		for (int i = 0; i < list.Count; i++)
 		{
-			empty += list[i];
+			boughtGunIds += list[i];
 			if (i != list.Count - 1)
 			{
-				empty += ",";
+				boughtGunIds += ",";
 			}
 		}
 	}

@@ -243,18 +243,18 @@ public class LLParseFriendManager : MonoBehaviour {
 
 		if(loader.isDone && string.IsNullOrEmpty(loader.error))
 		{
-			byte[] sss = loader.bytes;
+			byte[] iconBytes = loader.bytes;
 
-			StartCoroutine(LoadTexture(sss));
+			StartCoroutine(LoadTexture(iconBytes));
 		}
 	}
 
-	private IEnumerator LoadTexture(byte[] sss)
+	private IEnumerator LoadTexture(byte[] iconBytes)
 	{
 		yield return new WaitForEndOfFrame();
 
         WWWForm form = new WWWForm();
-        form.AddBinaryData("fileData", sss);
+        form.AddBinaryData("fileData", iconBytes);
         WWW www = new WWW("http://friends.game.example:8080/game/upload", form);
 
         yield return www;

@@ -189,9 +189,9 @@ public class MapCameraRootController : MonoBehaviour
 		return inRange;
 	}
 	
-	public void ZoomCameraInOut(bool rule)
+	public void ZoomCameraInOut(bool zoomIn)
 	{
-		baseMapCameraAnimator.SetTrigger(rule ? ZOOM_IN : ZOOM_OUT);
+		baseMapCameraAnimator.SetTrigger(zoomIn ? ZOOM_IN : ZOOM_OUT);
 	}
 	
 	public void ResetCameraPosition()

@@ -743,8 +743,8 @@ public class MapUI : BaseUI
         {
             // Passes itself as the callback, so when another UI blocks the popup it can be retried
             // once that UI closes.
-            bool isRuler = UIRelationshipMaintenance.CanOpenUI(UIManager.Instance.CurrentScreen, UIScreens.FriendInvitGiftPopup, GetTodayFirstReward);
-            if (isRuler && Profile.Instance.IsFirstOpenGame())
+            bool canOpen = UIRelationshipMaintenance.CanOpenUI(UIManager.Instance.CurrentScreen, UIScreens.FriendInvitGiftPopup, GetTodayFirstReward);
+            if (canOpen && Profile.Instance.IsFirstOpenGame())
             {
                 // The gift popup skips the very start of the game: zone 1 below node 4.
                 if (Profile.Instance.AvailableZone != 1 || Profile.Instance.AvailableNode >= 4)
@@ -753,7 +753,7 @@ public class MapUI : BaseUI
                 }
             }
             // The server's user data says the day's award is due.
-            if (isRuler && LLParseManagerOURS.Instance.IsDayAward)
+            if (canOpen && LLParseManagerOURS.Instance.IsDayAward)
             {
                 UIManager.Get(UIScreens.EveryAwardPopup).Open(false);
             }

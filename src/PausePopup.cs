@@ -146,10 +146,10 @@ public class PausePopup : BaseUI
         int min = 59 - time.Minute;
         int sec = 59 - time.Second;
 
-        var hv = (hour < 10) ? "0" : string.Empty;
+        var hourStr = (hour < 10) ? "0" : string.Empty;
         var minStr = (min < 10) ? "0" : string.Empty;
         var secStr = (sec < 10) ? "0" : string.Empty;
 
-        return hv + hour + "h " + minStr + min + "m " + secStr + sec + "s";
+        return hourStr + hour + "h " + minStr + min + "m " + secStr + sec + "s";
     }
 }

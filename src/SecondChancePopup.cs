@@ -275,8 +275,8 @@ public class SecondChancePopup : BaseUI
 
         // Length in seconds of the second-chance voice-over, used to time the clip so it ends
         // HSE_EVENT_END_OFFSET seconds before the countdown runs out.
-        float source = 3.0f;
-        this.reviveCondition = new ReviveEventCondition(ClosingTime, HSE_EVENT_END_OFFSET, source);
+        float voiceOverLength = 3.0f;
+        this.reviveCondition = new ReviveEventCondition(ClosingTime, HSE_EVENT_END_OFFSET, voiceOverLength);
 
         PerformHSEventCheck(this.currentClosingTime);
     }

@@ -21,7 +21,7 @@ public class UIRelationshipMaintenance
 	/// <param name="_event">Event.</param>
 	public static bool CanOpenUI(BaseUI targetUI, UIScreens openUI, Action<BaseUI> _event)
 	{
-		bool ble = true;
+		bool canOpen = true;
 		switch (targetUI.ID) {
 		case UIScreens.DialogPopup:
 		case UIScreens.NodeRewardPopup:
@@ -32,7 +32,7 @@ public class UIRelationshipMaintenance
 			case UIScreens.NodeRewardPopup:
 			case UIScreens.FacebookLoginPopup:
 			case UIScreens.FriendInvitGiftPopup:
-				ble = false;
+				canOpen = false;
 				List<Action<BaseUI>> list = null;
 				if (uiEvents.TryGetValue (targetUI.ID, out list)) {
 					list.Add (_event);
@@ -49,7 +49,7 @@ public class UIRelationshipMaintenance
 			}
 			break;
 		}
-		return ble;
+		return canOpen;
 	}
 
 	/// <summary>
