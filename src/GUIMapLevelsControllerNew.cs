@@ -853,7 +853,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
         {
             // A popup opens only for a node with at least three stars whose reward is neither in
             // the collected list nor in the persisted per-node key.
-            if (SingletonMonoBehaviour<MissionManager>.Instance.GetNodeCompletedStars(SingletonMonoBehaviour<Profile>.Instance.CurrentNode) >= 3 && !GUIMapLevelsControllerNew.Instance.CollectedRewards[Mathf.Max(0, Profile.Instance.CurrentNode - 1)] && !CustomPlayerPrefs.GetBool("RewardNodePosition - " + Mathf.Max(0, Profile.Instance.CurrentNode - 1)))
+            if (SingletonMonoBehaviour<MissionManager>.Instance.GetNodeCompletedStars(SingletonMonoBehaviour<Profile>.Instance.CurrentNode) >= MissionManager.STARS_PER_NODE && !GUIMapLevelsControllerNew.Instance.CollectedRewards[Mathf.Max(0, Profile.Instance.CurrentNode - 1)] && !CustomPlayerPrefs.GetBool("RewardNodePosition - " + Mathf.Max(0, Profile.Instance.CurrentNode - 1)))
             {
                 UIManager.Get(UIScreens.NodeRewardPopup).Open(false);
             }
@@ -1189,7 +1189,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
         {
             for(int i = 0; i < collectedRewards.Count; i++)
             {
-               if(SingletonMonoBehaviour<Profile>.Instance.MapData.GetNodeCompletedStarsForNode(i + 1) >= 3)
+               if(SingletonMonoBehaviour<Profile>.Instance.MapData.GetNodeCompletedStarsForNode(i + 1) >= MissionManager.STARS_PER_NODE)
                 {
                     collectedRewards[i] = true;
                 }

@@ -102,7 +102,7 @@ public class GameOverUI : BaseUI
         // switch 3, and an open that closed the previous screen.
         if (Profile.Instance.FunctionSwitchByNode(3) && isClosePreScreen
             && DRAROLIXScreenShotManager.Instance.HasCapturePicture()
-            && MissionManager.Instance.CurrentMission.CurrentEarnStars >= 3
+            && MissionManager.Instance.CurrentMission.CurrentEarnStars >= MissionManager.STARS_PER_NODE
             && DRAROLIXScreenShotManager.Instance.IsOldLevel())
         {
             StartCoroutine(DelayShowSharePicturePopup());

@@ -582,7 +582,7 @@ public class NewOfferButton : MonoBehaviour
             // The tutorial mission always counts as 3 stars.
             if (SingletonMonoBehaviour<Profile>.Instance.FirstLaunchState == FirstLaunchStates.MissionComplete)
             {
-                starNum = 3;
+                starNum = MissionManager.STARS_PER_NODE;
             }
             else if (SingletonMonoBehaviour<Profile>.Instance.CurrentNode<SingletonMonoBehaviour<Profile>.Instance.AvailableNode && !SingletonMonoBehaviour<Profile>.Instance.LockNewNode)
             {

@@ -1064,7 +1064,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	/// </summary>
 	public void RevampData()
 	{
-		if (AvailableNode < 53 && mapData.GetNodeCompletedStarsForNode(AvailableNode) > 0) {
+		if (AvailableNode < MapData.MAX_NODE && mapData.GetNodeCompletedStarsForNode(AvailableNode) > 0) {
 			if ((AvailableNode == 17 && AvailableZone != 3) || (AvailableNode == 30 && AvailableZone != 4) || (AvailableNode ==38 && AvailableZone != 5)) {
 				return;
 			}
