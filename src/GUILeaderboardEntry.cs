@@ -115,7 +115,7 @@ public class GUILeaderboardEntry : MonoBehaviour
         score.color = scoreDefaultColor;
 		score.gameObject.SetActive(true);
 		// Right cell is 84 plus the score text width, halved on retina, so a 100-unit score gives
-		// 134, or 84 + 50 on retina.
+		// 184, or 84 + 50 = 134 on retina.
 		rightControlCell.SizeValue = 84 + (score.CurrentMeshBounds.size.x * (tk2dSystem.IsRetina ? 0.5f : 1));
 		layouter.OccupiedPixels = entrySize;
 

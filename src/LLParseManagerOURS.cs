@@ -647,7 +647,7 @@ public class LLParseManagerOURS
     {
         GenericNetworkManager.NetworkRequest nq = new GenericNetworkManager.NetworkRequest();
         nq.WWWformData.Add("userId", userid);
-        nq.WWWformData.Add("language", LocalisationManager.Instance.RealLanguageIndex.ToString().ToString());
+        nq.WWWformData.Add("language", LocalisationManager.Instance.RealLanguageIndex.ToString());
         nq.url = "http://game-server.example:8080/game/questionList";
         nq.printResult = true;
         GenericNetworkManager.Instance.GenericAPICall(nq, CallBackGetQuestionList);

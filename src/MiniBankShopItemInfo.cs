@@ -105,7 +105,6 @@ public class MiniBankShopItemInfo
 		if (colorParas.Count >= 3) {
 			Color color = new Color(colorParas[0],colorParas[1],colorParas[2]);
 			button.image.color = color;
-			this.button.image.color = color;
 		}
 	}
 	

@@ -93,7 +93,6 @@ public class QuestionnaireUI : BaseUI {
     IEnumerator OpenTipsIEnumerator()
     {
         imageTweenColor.gameObject.SetActive(true);
-        imageTweenColor.gameObject.SetActive(true);
         imageTweenColor.PlayReverse();
         textTweenColor.PlayReverse();
         float time = 0.0f;
@@ -108,8 +107,6 @@ public class QuestionnaireUI : BaseUI {
         while(time < 1.0f)
         {
             time += Time.deltaTime;
-            imageTweenColor.gameObject.SetActive(false);
-
             imageTweenColor.gameObject.SetActive(false);
             yield return 0;
         }

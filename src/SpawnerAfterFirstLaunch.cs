@@ -101,8 +101,9 @@ public class SpawnerAfterFirstLaunch : ChunkBlockSpawner
 
     private void FirstLaunchSpawner_OnFirstLaunchStart()
     {
-        // Names from the inspector win; the resource manager is asked only when none are set
-        // there, and its names overwrite the field.
+        // Spawning opens when the inspector or the resource manager names chunks; the resource
+        // manager is asked here only when the inspector names none, and InitializeParameters
+        // takes its saved names wherever it has them.
         if (chunkNames.Length > 0 || SwrveCustomResourceManager.TryToGetChunkNamesAfterFirstFlow(out chunkNames))
         {
             InitializeParameters();

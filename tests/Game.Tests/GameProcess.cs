@@ -120,9 +120,6 @@ public sealed class GameProcess : IDisposable
 	}
 
 	/// <summary>
-	/// What the game printed from the first command that starts with the given text to the end.
-	/// </summary>
-	/// <summary>
 	/// The number a shown text holds ("text NAME: 12", a timer's ":05" too), or -1 where no such text shows.
 	/// </summary>
 	public static int Number(string output, string text)
@@ -145,6 +142,9 @@ public sealed class GameProcess : IDisposable
 		Engine.PersistentDataPath = directory;
 	}
 
+	/// <summary>
+	/// What the game printed from the first command that starts with the given text to the end.
+	/// </summary>
 	public static string After(string output, string command)
 	{
 		int start = output.IndexOf("> " + command, StringComparison.Ordinal);

@@ -32,9 +32,6 @@ public class RunTests
 		return Enumerable.Repeat("click touchButton", count).ToArray();
 	}
 
-	/// <summary>
-	/// The number a text shows (-1 when it is not shown).
-	/// </summary>
 	[Fact]
 	public void ARunStartsFromTheLevelsLobbyAndCostsEnergy()
 	{
