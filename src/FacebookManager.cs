@@ -356,7 +356,7 @@ public class FacebookManager : MonoBehaviour
 					FacebookUser fUser = InvitedFriends.Find(t => t.userName.Equals(user.userName));
 					if (fUser != null)
 					{
-						InvitedFriends.Remove(fUser);
+						RemoveInviteFrend(fUser.userName);
 					}
 				}
 			}
@@ -559,9 +559,9 @@ public class FacebookManager : MonoBehaviour
 			}
 
 			if (result2.RawResult != null) {
-				var dict = (List<object>)Facebook.MiniJSON.Json.Deserialize(result2.RawResult);
+				var batchResults = (List<object>)Facebook.MiniJSON.Json.Deserialize(result2.RawResult);
 				List<string> requestResult = new List<string>();
-				foreach (var item in dict) {
+				foreach (var item in batchResults) {
 					// Entries without a body are dropped, so result indexes shift and no longer
 					// line up with request positions.
 					if (!(item is Dictionary<string, object>))
@@ -645,7 +645,7 @@ public class FacebookManager : MonoBehaviour
 			Debug.LogError("resultError:" + result.Error);
 			Debug.LogError("resultRawResult:" + result.RawResult);
 
-			Dictionary<string, object> dict = (Dictionary<string, object>)(object)result.ResultDictionary;
+			Dictionary<string, object> dict = (Dictionary<string, object>)result.ResultDictionary;
 			bool isSended = false;
 			// Counts as sent only when the result carries a non-empty "to".
 			if (dict.ContainsKey("to"))
@@ -750,7 +750,7 @@ public class FacebookManager : MonoBehaviour
 						testName.Add (user.userName);
 						if (fUser != null)
 						{
-							InvitedFriends.Remove(fUser);
+							RemoveInviteFrend(fUser.userName);
 						}
 					}
 				}

@@ -29,12 +29,15 @@ public class GUILeaderboardControl : GUIControl, IScrollViewData
 		var usersToShow = GetUsersToShow(leaderboardType);
 		int lockedCellIndex = -1;
 
-		foreach (var user in usersToShow)
+		if (usersToShow != null)
 		{
-			lockedCellIndex++;
-			if (user.UserType == UserType.Player)
+			foreach (var user in usersToShow)
 			{
-				break;
+				lockedCellIndex++;
+				if (user.UserType == UserType.Player)
+				{
+					break;
+				}
 			}
 		}
 
@@ -136,7 +139,7 @@ public class GUILeaderboardControl : GUIControl, IScrollViewData
 
 	protected virtual GUILeaderboardEntry GetCell()
 	{
-		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : (GUILeaderboardEntry) Instantiate(template);
+		GUILeaderboardEntry cell = cellsPool.Count > 0 ? cellsPool.Pop() : Instantiate(template);
 
 		cell.gameObject.SetActive(true);
 		cell.avatar.SetDefaultAvatar();

@@ -341,7 +341,7 @@ public class GameLayerController : SingletonMonoBehaviour <GameLayerController> 
 			AssetLink assetLink = decorChunkSpawner.DecorChunksBlock.PrevChunk;
 			if (assetLink != null)
 			{
-				decorChunkSpawner.PlaceChunk((Asset)assetLink, decorChunkSpawner.EndPositionLastSpawnChunk);
+				decorChunkSpawner.PlaceChunk(assetLink, decorChunkSpawner.EndPositionLastSpawnChunk);
 			}
 			else
 			{	
@@ -418,7 +418,7 @@ public class GameLayerController : SingletonMonoBehaviour <GameLayerController> 
 		decorChunkSpawner.DecorChunksBlock.enabled = true;
 		decorChunkSpawner.PlaceChunk(decorChunkSpawner.EndPositionLastSpawnChunk);
 		decorChunkSpawner.EnqueueChunk(decorChunkSpawner.mainChunkType);
-		floorChunkSpawner.IsSpawning = true;
+		decorChunkSpawner.IsSpawning = true;
 		
 		// add jointChunk if one needed
 		emptyJointChunk.HeightCorrection = -2.0f * Mathf.Abs(decorChunkSpawner.DecorChunksBlock.LocationsCrossJoint.HeightCorrection);

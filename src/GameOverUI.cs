@@ -48,6 +48,7 @@ public class GameOverUI : BaseUI
 
     private const float START_ANIMATION_DELAY = 0f;
     private int PreviousTopScore;
+    private bool isGameOverShowed;
     #endregion
 
 
@@ -66,8 +67,15 @@ public class GameOverUI : BaseUI
 
     void Awake()
     {
-        // Every open of this screen reruns the whole result setup through InitGameOverUI.
+        // Every open of this screen reruns the result setup through InitGameOverUI; GameOver
+        // counts a run once.
         OnOpen += ShowThisScreen;
+        GameStateMachine.GameResetEvent += ResetGameOverShowed;
+    }
+
+    void ResetGameOverShowed()
+    {
+        isGameOverShowed = false;
     }
 
     void ShowThisScreen(BaseUI ui)
@@ -81,6 +89,7 @@ public class GameOverUI : BaseUI
         {
             OnOpen -= ShowThisScreen;
         }
+        GameStateMachine.GameResetEvent -= ResetGameOverShowed;
     }
 
     #region Replay Fight Cancel Button Fields
@@ -93,7 +102,7 @@ public class GameOverUI : BaseUI
         // switch 3, and an open that closed the previous screen.
         if (Profile.Instance.FunctionSwitchByNode(3) && isClosePreScreen
             && DRAROLIXScreenShotManager.Instance.HasCapturePicture()
-            && MissionManager.Instance.CurrentMission.CurrentEarnStars >= 3
+            && MissionManager.Instance.CurrentMission.CurrentEarnStars >= MissionManager.STARS_PER_NODE
             && DRAROLIXScreenShotManager.Instance.IsOldLevel())
         {
             StartCoroutine(DelayShowSharePicturePopup());
@@ -144,6 +153,14 @@ public class GameOverUI : BaseUI
 
     public void GameOver(ResultSceneType rsType)
     {
+        // Opened again for the same run (the free energy reward returns to it), the results
+        // stay as shown and nothing is awarded or counted twice.
+        if (isGameOverShowed)
+        {
+            UpdateReplayOrFightBackButtonView();
+            return;
+        }
+        isGameOverShowed = true;
         // The top score is stored before the rest of GameOver runs. UpdateImproveScore later
         // compares against the value from before this run.
         PreviousTopScore = Profile.Instance.TopScore;
@@ -383,8 +400,8 @@ public class GameOverUI : BaseUI
 
     public float ShowOverStar(int _starNum)
     {
-        OverStarUI surpriseBox = StarController.GetComponent<OverStarUI>();
-        float result = surpriseBox.UpdateStarUI(_starNum);
+        OverStarUI overStarUI = StarController.GetComponent<OverStarUI>();
+        float result = overStarUI.UpdateStarUI(_starNum);
 
         SetCurrentScore(_starNum);
 
@@ -402,13 +419,13 @@ public class GameOverUI : BaseUI
 
     public void ShowLittleTitle()
     {
-        int CoinsReward = Profile.Instance.CurrentCoins;
+        int coinsEarned = Profile.Instance.CurrentCoins;
         // The bonus is 1% of the run coins per node, rounded up. For example, 120 coins at node 25
         // gives 30, so 150 is shown. Each call adds the bonus to the balance again.
-        int mul = Mathf.CeilToInt(CoinsReward * (Profile.Instance.CurrentNode * 0.01f));
-        Profile.Instance.Coins += mul;
-        CoinsRewardBlue.text = (CoinsReward + mul).ToString() + string.Empty;
-        CoinsRewardRed.text = (CoinsReward + mul).ToString() + string.Empty;
+        int coinsBonus = Mathf.CeilToInt(coinsEarned * (Profile.Instance.CurrentNode * 0.01f));
+        Profile.Instance.Coins += coinsBonus;
+        CoinsRewardBlue.text = (coinsEarned + coinsBonus).ToString() + string.Empty;
+        CoinsRewardRed.text = (coinsEarned + coinsBonus).ToString() + string.Empty;
     }
 
     public void ShowMission(Sprite _missionicon, string _missioncontent, string _price)

@@ -113,9 +113,11 @@ public class LLParseFriendManager : MonoBehaviour {
 		nr.WWWformData.Add("availableNode", _availableNode.ToString());
 		nr.url = "http://friends.game.example:8080/game/recommondNodeFriends";
 		nr.printResult = true;
-		nodeFriendCallBack += action;
-		friendNode = _availableNode;
-		GenericNetworkManager.Instance.GenericAPICall(nr, CallBackRecommendNodeFriend);
+		GenericNetworkManager.Instance.GenericAPICall(nr, result => {
+			nodeFriendCallBack = action;
+			friendNode = _availableNode;
+			CallBackRecommendNodeFriend(result);
+		});
 	}
 
 	private void CallBackRecommendNodeFriend(GenericNetworkManager.NetworkResult nr)
@@ -241,19 +243,18 @@ public class LLParseFriendManager : MonoBehaviour {
 
 		if(loader.isDone && string.IsNullOrEmpty(loader.error))
 		{
-			byte[] sss = loader.bytes;
+			byte[] iconBytes = loader.bytes;
 
-			StartCoroutine(LoadTexture(sss));
+			StartCoroutine(LoadTexture(iconBytes));
 		}
 	}
 
-	private IEnumerator LoadTexture(byte[] sss)
+	private IEnumerator LoadTexture(byte[] iconBytes)
 	{
 		yield return new WaitForEndOfFrame();
 
-        byte[] bytes2 = sss;
         WWWForm form = new WWWForm();
-        form.AddBinaryData("fileData", bytes2);
+        form.AddBinaryData("fileData", iconBytes);
         WWW www = new WWW("http://friends.game.example:8080/game/upload", form);
 
         yield return www;

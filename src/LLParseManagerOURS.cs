@@ -126,7 +126,7 @@ public class LLParseManagerOURS
 
     private void CallbackWeChatLogin(GenericNetworkManager.NetworkResult nr)
     {
-        LoginSuccess = true;
+        LoginSuccess = nr.resultCode == 0;
 
         string weChatIconStr = WeChatManager.CurrentWeChatUserIconUrl;
         LLParseFriendManager.Instance.LoadPlayerIcon(weChatIconStr);
@@ -204,7 +204,7 @@ public class LLParseManagerOURS
 
     private void CallbackFacebookLogin(GenericNetworkManager.NetworkResult nr)
     {
-        LoginSuccess = true;
+        LoginSuccess = nr.resultCode == 0;
         string faceBookIconStr = FacebookManager.ProfilePhotoURLForUser(PlatformId);
         LLParseFriendManager.Instance.LoadPlayerIcon(faceBookIconStr);
         if (nr.resultCode == 0)
@@ -647,7 +647,7 @@ public class LLParseManagerOURS
     {
         GenericNetworkManager.NetworkRequest nq = new GenericNetworkManager.NetworkRequest();
         nq.WWWformData.Add("userId", userid);
-        nq.WWWformData.Add("language", LocalisationManager.Instance.RealLanguageIndex.ToString().ToString());
+        nq.WWWformData.Add("language", LocalisationManager.Instance.RealLanguageIndex.ToString());
         nq.url = "http://game-server.example:8080/game/questionList";
         nq.printResult = true;
         GenericNetworkManager.Instance.GenericAPICall(nq, CallBackGetQuestionList);

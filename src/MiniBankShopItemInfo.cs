@@ -98,14 +98,13 @@ public class MiniBankShopItemInfo
 		List<float> colorParas = new List<float>();
 		foreach(string item in backColorArray)
 		{
-			colorParas.Add (float.Parse(item));
+			colorParas.Add (float.Parse(item, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		// With fewer than three parts the button keeps its current color.
 		if (colorParas.Count >= 3) {
 			Color color = new Color(colorParas[0],colorParas[1],colorParas[2]);
 			button.image.color = color;
-			this.button.image.color = color;
 		}
 	}
 	
@@ -161,7 +160,7 @@ public class MiniBankShopItemInfo
 	{
 		if(connectedShopItem is StoreKitShopItem)
 		{
-			StoreKitShopItem storeKitShopItem = connectedShopItem as StoreKitShopItem;
+			StoreKitShopItem storeKitShopItem = connectedShopItem;
 			if(storeKitShopItem.IsGemsUI == true)
 			{
 				price.IsIconHidden = true;

@@ -399,8 +399,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
     {
         get
         {
-            int num = CustomPlayerPrefs.GetInt(CurrentDay, videoResurrectionNum);
-            return num;
+            return CustomPlayerPrefs.GetInt(CurrentDay, videoResurrectionNum);
         }
         set
         {
@@ -992,7 +991,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	/// </summary>
 	public void LoadData()
     {
-		FirstLaunchState = (FirstLaunchStates)CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
+		FirstLaunchState = CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
 
 		// Currency amounts
 
@@ -1037,7 +1036,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 
 	public void FirstLoadData()
 	{
-		FirstLaunchState = (FirstLaunchStates)CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
+		FirstLaunchState = CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_PROGRESS_KEY, FirstLaunchStates.Started);
 		
 		mapData.LoadMapData();
 		
@@ -1065,7 +1064,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	/// </summary>
 	public void RevampData()
 	{
-		if (AvailableNode < 53 && mapData.GetNodeCompletedStarsForNode(AvailableNode) > 0) {
+		if (AvailableNode < MapData.MAX_NODE && mapData.GetNodeCompletedStarsForNode(AvailableNode) > 0) {
 			if ((AvailableNode == 17 && AvailableZone != 3) || (AvailableNode == 30 && AvailableZone != 4) || (AvailableNode ==38 && AvailableZone != 5)) {
 				return;
 			}

@@ -150,11 +150,11 @@ namespace UnityEngine
 			for (int i = 0; i < sceneObjects.Count; i++) if (!sceneObjects[i].destroyed) yield return sceneObjects[i];
 		}
 
-		internal static IEnumerable<Object> FindLive(Type type)
+		internal static IEnumerable<Object> FindLive(Type type, bool includeInactive = false)
 		{
 			foreach (var go in SceneObjects().ToArray())
 			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) { yield return go; continue; }
 				foreach (var c in go.components) if (GameObject.Is(c, type)) yield return c;
 			}
@@ -655,7 +655,7 @@ namespace UnityEngine
 			try { root = CloneTree(srcGo, map); }
 			finally { buildingTemplate = was; }
 			foreach (var kv in map.ToArray())
-				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Object)kv.Value, map);
+				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
 			root.m_name = srcGo.m_name + "(Clone)";
 			var rt = root.m_transform;
 			if ((object)parent != null) rt.SetParent(parent, false);
