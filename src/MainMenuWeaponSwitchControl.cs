@@ -170,34 +170,11 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Both indices are found in the loop first, then a single switch is started by their signed
-	/// difference.
-	/// </summary>
 	void ScrollToLastSelectedWeapon()
 	{
         if (GunViewController.Instance.LastSelectedGun != GunViewController.Instance.CurrentGunID)
         {
-            var gunNum = 0;
-            var lastSelectedGunNum = 0;
-            for (int i = 0; i < scrollOrder.Count; i++)
-            {
-                if (scrollOrder[i] == GunViewController.Instance.CurrentGunID)
-                {
-                    gunNum = i;
-                }
-
-                if (scrollOrder[i] == GunViewController.Instance.LastSelectedGun)
-                {
-                    lastSelectedGunNum = i;
-                }
-            }
-
-            // Signed step count; for example current at 2 and target at 5 gives 3.
-            gunGradeAddition = lastSelectedGunNum - gunNum;
-            // The 0.01 multiplier makes the tween nearly instant and also tells the finish
-            // handler to skip moving the scroll snap.
-            SwitchWeapon(true, -1, 0.01f);
+            ScrollToGun(GunViewController.Instance.LastSelectedGun);
         }
 	}
 
@@ -217,6 +194,15 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 			}
 		}
 
+		ScrollToGun(targetGun);
+	}
+
+	/// <summary>
+	/// Both indices are found in the loop first, then a single switch is started by their signed
+	/// difference.
+	/// </summary>
+	private void ScrollToGun(GunID targetGun)
+	{
 		var gunNum = 0;
 		var lastSelectedGunNum = 0;
 		for (int i = 0; i < scrollOrder.Count; i++)
@@ -232,7 +218,10 @@ public class MainMenuWeaponSwitchControl: MonoBehaviour
 			}
 		}
 
+		// Signed step count; for example current at 2 and target at 5 gives 3.
 		gunGradeAddition = lastSelectedGunNum - gunNum;
+		// The 0.01 multiplier makes the tween nearly instant and also tells the finish
+		// handler to skip moving the scroll snap.
 		SwitchWeapon(true, -1, 0.01f);
 	}
 
