@@ -45,12 +45,7 @@ public class DialogPopup : BaseUI
     /// OK reports true, the same as Yes.
     /// </summary>
     void OnokBtnClick(GameObject go) {
-        Action<bool> callback = mOnClickDelegate;
-        mOnClickDelegate = null;
-        Close();
-        if (callback != null) {
-            callback(true);
-        }
+        Answer(true);
     }
     Sprite TitleSprite(DialogType type) {
         switch (type) {
@@ -61,23 +56,26 @@ public class DialogPopup : BaseUI
     }
 
     public void OnClickYesBtn(GameObject go) {
-        Action<bool> callback = mOnClickDelegate;
-        mOnClickDelegate = null;
-        Close();
-        if (callback != null) {
-            callback(true);
-        }
+        Answer(true);
     }
     public override void Close()
     {
         CloseAndNoOpenPreWind();
     }
     public void OnClickNoBtn(GameObject go) {
+        Answer(false);
+    }
+
+    /// <summary>
+    /// The callback is cleared before the close, so a callback that opens this dialog again keeps
+    /// its new callback.
+    /// </summary>
+    private void Answer(bool answer) {
         Action<bool> callback = mOnClickDelegate;
         mOnClickDelegate = null;
         Close();
         if (callback != null) {
-            callback(false);
+            callback(answer);
         }
     }
 

@@ -35,15 +35,7 @@ public class TestPopup : BaseUI {
     /// </summary>
     public void OnClickYesBtn()
     {
-        // Cleared before the close so a second click cannot run the callback again, and a
-        // callback that opens this popup again keeps its new callback.
-        System.Action<bool> callback = mOnClickDelegate;
-        mOnClickDelegate = null;
-        Close();
-        if (callback != null)
-        {
-            callback(true);
-        }
+        Answer(true);
     }
 
     public override void Close()
@@ -56,12 +48,19 @@ public class TestPopup : BaseUI {
     /// </summary>
     public void OnClickNoBtn()
     {
+        Answer(false);
+    }
+
+    private void Answer(bool answer)
+    {
+        // Cleared before the close so a second click cannot run the callback again, and a
+        // callback that opens this popup again keeps its new callback.
         System.Action<bool> callback = mOnClickDelegate;
         mOnClickDelegate = null;
         Close();
         if (callback != null)
         {
-            callback(false);
+            callback(answer);
         }
     }
 
