@@ -56,14 +56,10 @@ namespace UnityEngine
 
 		// Find
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+		public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)FindObjectOfType(typeof(T), includeInactive); }
+		public static Object FindObjectOfType(Type type, bool includeInactive = false)
 		{
-			foreach (var o in Engine.FindLive(typeof(T), includeInactive)) return (T)o;
-			return null;
-		}
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (var o in Engine.FindLive(type)) return o;
+			foreach (var o in Engine.FindLive(type, includeInactive)) return o;
 			return null;
 		}
 	}
