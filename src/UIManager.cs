@@ -33,7 +33,6 @@ public class UIManager : MonoBehaviour
 	#region properties
 
 	private BaseUI currentScreen;
-	private BaseUI previousScreen;
 	[SerializeField]
 	public ExcessiveManager excessiveManager;
 	[SerializeField]
@@ -119,7 +118,7 @@ public class UIManager : MonoBehaviour
 					}
 					DlogManager.DlogCustomEvent(DlogManager.BUTTON_OCCURRENCES, "Screens", value.ID.ToString());
 				}
-				previousScreen = currentScreen;
+				BaseUI previousScreen = currentScreen;
 				currentScreen = value;
 				DlogManager.CurrentSceneName = value.ID.ToString();
 				// The check is on the object's ToString (GameObject name plus type), so a screen
@@ -135,7 +134,7 @@ public class UIManager : MonoBehaviour
 						nodeInfoObject.SetActive(value.ID == UIScreens.MapUI);
 					}
 
-					CheckCameras(currentScreen.ID);
+					CheckCameras(currentScreen.ID, previousScreen);
 
 					if (value.showNavigationBar)
 					{
@@ -470,7 +469,7 @@ public class UIManager : MonoBehaviour
 		return en.ToString();
 	}
 
-	private void CheckCameras(UIScreens screenID)
+	private void CheckCameras(UIScreens screenID, BaseUI previousScreen)
 	{
 		//		Gyro freedom per screen view:
 		//		HeroesUI - YES
