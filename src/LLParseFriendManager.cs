@@ -100,8 +100,6 @@ public class LLParseFriendManager : MonoBehaviour {
 		}
 	}
 
-	private Action<List<PlayerInfo>> nodeFriendCallBack;
-	private int friendNode;
 	public void GetRecommendNodeFriend(int _availableNode, Action<List<PlayerInfo>> action)
 	{
 		if(!OnLineSetting.instance.IosSettingShow)
@@ -113,14 +111,10 @@ public class LLParseFriendManager : MonoBehaviour {
 		nr.WWWformData.Add("availableNode", _availableNode.ToString());
 		nr.url = "http://friends.game.example:8080/game/recommondNodeFriends";
 		nr.printResult = true;
-		GenericNetworkManager.Instance.GenericAPICall(nr, result => {
-			nodeFriendCallBack = action;
-			friendNode = _availableNode;
-			CallBackRecommendNodeFriend(result);
-		});
+		GenericNetworkManager.Instance.GenericAPICall(nr, result => CallBackRecommendNodeFriend(result, _availableNode, action));
 	}
 
-	private void CallBackRecommendNodeFriend(GenericNetworkManager.NetworkResult nr)
+	private void CallBackRecommendNodeFriend(GenericNetworkManager.NetworkResult nr, int friendNode, Action<List<PlayerInfo>> nodeFriendCallBack)
 	{
 		if(nr.resultCode == 0)
 		{
