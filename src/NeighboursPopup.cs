@@ -42,14 +42,7 @@ public class NeighboursPopup : BaseUI
         // 0 friends shrink it by 100.
         ScrollTransform.sizeDelta = new Vector2(ScrollTransform.sizeDelta.x, ScrollTransform.sizeDelta.y + (toShows.Count - 1) * 100);
         // With five entries or fewer, the list fits, so scrolling is turned off.
-        if (toShows.Count <= 5)
-        {
-            ScrollTransform.GetComponent<ScrollRect>().enabled = false;
-        }
-        else
-        {
-            ScrollTransform.GetComponent<ScrollRect>().enabled = true;
-        }
+        ScrollTransform.GetComponent<ScrollRect>().enabled = toShows.Count > 5;
 
         Title.text = LocalisationManager.Instance.GetTextByKey("gui.navigationbar.title.levelnumber") + _Node;
     }
