@@ -36,21 +36,14 @@ public class ChunksRandomizer
 
     public ChunkResourceLink GetChunk()
     {
-        List<ChunkResourceLink> canBeSpawnedChunks = new List<ChunkResourceLink>();
-        foreach (var link in availableChunks)
-        {
-            if (LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned(link))
-            {
-                canBeSpawnedChunks.Add(link);
-            }
-        }
+        List<ChunkResourceLink> canBeSpawnedChunks = availableChunks.FindAll(LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned);
 
         // When no remaining chunk is allowed, the pool is refilled and filtered by the lock
         // check again; only if every chunk is locked is the whole pool used.
         if (canBeSpawnedChunks.Count == 0) // if chunks list is empty
         {
             availableChunks = new List<ChunkResourceLink>(originalChunks);
-            canBeSpawnedChunks = availableChunks.FindAll(link => LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned(link));
+            canBeSpawnedChunks = availableChunks.FindAll(LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned);
             if (canBeSpawnedChunks.Count == 0)
                 canBeSpawnedChunks = availableChunks;
         }
