@@ -49,11 +49,17 @@ public class GUILeaderboardEntry : MonoBehaviour
 	/// -1 means no gate; stored on the friend when an invite succeeds.
 	/// </summary>
 	private int zoneUnlockGateID = -1;
-	private bool inviteDefaultsStored;
 	private Color inviteBgdDefaultColor;
 	private Color inviteLabelDefaultColor;
 	private string inviteLabelDefaultText;
 	
+
+	private void Awake()
+	{
+		inviteBgdDefaultColor = inviteButtonBgd.color;
+		inviteLabelDefaultColor = inviteButtonLabel.color;
+		inviteLabelDefaultText = inviteButtonLabel.text;
+	}
 
 	private void Start()
 	{
@@ -209,13 +215,6 @@ public class GUILeaderboardEntry : MonoBehaviour
 		invitableUser = facebookUser;
 		attachedUser = null;
 		userObj = null;
-		if (!inviteDefaultsStored)
-		{
-			inviteBgdDefaultColor = inviteButtonBgd.color;
-			inviteLabelDefaultColor = inviteButtonLabel.color;
-			inviteLabelDefaultText = inviteButtonLabel.text;
-			inviteDefaultsStored = true;
-		}
 		// Matched by user name, so two friends with the same name both show Sent; otherwise the
 		// button is restored to its initial state.
 		if (FacebookManager.InvitedFriends.Exists(t => t.userName.Equals(facebookUser.userName)))
