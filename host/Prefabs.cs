@@ -100,6 +100,8 @@ public static class Prefabs
 		Scenes.Set(loading, "FirstLogin", map.Find("firstLogin").gameObject);
 		Scenes.Set(loading, "GeneralLogin", map.Find("normalLogin").gameObject);
 		Scenes.Set(loading, "LoadingObj", Part(loading.transform, "LoadingObj"));
+		// The map's energy countdown sits in its wait-for-energy mark.
+		map.Find("timerText").SetParent(map.Find("waitEnergyObject"), false);
 		// The heroes screen's carousel switches the hero with the screen's own scroll buttons and scroll snap; its Rambo
 		// page leaves the carousel where the settings hide that hero.
 		var heroes = Resources.Load<GameObject>("Prefabs/UI/Screens/HeroesUI").GetComponent<HeroesUI>();

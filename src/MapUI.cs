@@ -984,13 +984,13 @@ public class MapUI : BaseUI
 
     void Handler_EnergyManager_OnEnergyFullAmountWasRegenerate()
     {
-        // Energy regeneration started again, so the waiting indicator comes back.
-        waitEnergyObject.SetActive(true);
+        // Energy is full again, so the waiting indicator goes.
+        waitEnergyObject.SetActive(false);
     }
 
     void Handler_EnergyTimer_OnTimerWasActivatedEvent()
     {
-        waitEnergyObject.SetActive(false);
+        waitEnergyObject.SetActive(true);
         // Only the label is set here; the bar fill is left for UpdateBarInfo.
         currentValeLabel.text = Mathf.FloorToInt(EnergyManager.Instance.EnergyAmount).ToString();
     }

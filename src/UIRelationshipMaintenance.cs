@@ -95,7 +95,7 @@ public class UIRelationshipMaintenance
 	public static void AddUIEvent(UIScreens uID, List<Action<BaseUI>> _event)
 	{
 		if (uiEvents.ContainsKey (uID)) {
-			uiEvents [uID] = _event;
+			uiEvents [uID].AddRange (_event);
 		} else {
 			uiEvents.Add (uID, _event);
 		}

@@ -231,8 +231,8 @@ public class UnlockAreaPopup : BaseUI
         KeyNeededToOpen = neededKeys;
         gateOpenPrice = price;
         unlockForGems.text = price.CurrencyAmoount.ToString();
-        // Only the Image object's name changes here; the sprite itself is not reassigned.
         icon.name = price.Currency == InGameCurrencyType.Gems ? GEMS_ICON : COINS_ICON;
+        icon.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Currency, icon.name);
         keyCount.text = "<color=\"#666666FF\">" + nodeCount + "</color>" +
                         "<color=\"#BBBBBBFF\"> / " + neededKeys + "</color>";
 

@@ -112,6 +112,19 @@ public class EconomyTests
 	}
 
 	[Fact]
+	public void TheMapsEnergyCountdownShowsWhileEnergyRefillsAndGoesWhenItIsFull()
+	{
+		using (var game = GameProcess.Completed(floats: "\"EnergyAmount\":29"))
+		{
+			var output = game.Run("click closeButton", "wait 301");
+			Assert.Contains("text timerText: 04:", GameProcess.Step(output, "click closeButton"));
+			var full = GameProcess.Step(output, "wait 301");
+			Assert.Contains("text energy: 30", full);
+			Assert.DoesNotContain("timerText", full);
+		}
+	}
+
+	[Fact]
 	public void DailyBonusPopupShowsTheWeeksRewards()
 	{
 		using (var game = GameProcess.Completed())

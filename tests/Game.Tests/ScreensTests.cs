@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 public class ScreensTests
@@ -68,5 +70,18 @@ public class ScreensTests
 			Assert.Contains("screen: MapUI", GameProcess.Step(output, "back"));
 			Assert.Contains("PausePopup", GameProcess.Step(output, "back", true));
 		}
+	}
+
+	[Fact]
+	public void CallbacksHandedToADialogRunWithThoseItHeldWhenItCloses()
+	{
+		GameProcess.FreshEngine("screens-tests");
+		var dialog = new GameObject("DialogPopup").AddComponent<DialogPopup>();
+		dialog.ID = UIScreens.DialogPopup;
+		var ran = new List<string>();
+		Assert.False(UIRelationshipMaintenance.CanOpenUI(dialog, UIScreens.NodeRewardPopup, ui => ran.Add("held")));
+		UIRelationshipMaintenance.AddUIEvent(UIScreens.DialogPopup, new List<Action<BaseUI>> { ui => ran.Add("handed") });
+		UIRelationshipMaintenance.CloseUI(dialog);
+		Assert.Equal(new[] { "held", "handed" }, ran);
 	}
 }
